@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FireBuildingPart : MonoBehaviour
+{
+	public float width = 4;
+	public float height = 4;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShowMiniGamePopup : UI3DButton 
+{
+	public JobType type;
+
+	void OnClick() {
+		if(!canceled)
+			Messenger<JobType>.Broadcast("SetupMinigame", type);
+	}
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+[RequireComponent(typeof(PhysicsVehicleRoadController))]
+public class PhysicsMobileSteer : PhysicsVehicleComponent { }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(PhysicsVehicleRoadController))]
+public class PhysicsVehicleAccelerometerInput : PhysicsVehicleComponent
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RacerLaneFunnel : MonoBehaviour {
+	public float width = 2;
+
+	void OnDrawGizmos() {
+
+	}
+}

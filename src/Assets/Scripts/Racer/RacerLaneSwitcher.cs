@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RacerLaneSwitcher : MonoBehaviour {
+
+	void OnDrawGizmos() {
+
+	}
+}

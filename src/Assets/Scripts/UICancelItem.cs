@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UICancelItem : MonoBehaviour {
+
+    void OnClick() {
+        transform.parent.gameObject.GetComponentInChildren<UIConfirmConstruction>().Cancel();
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+[RequireComponent(typeof(SphereCollider))]
+public class CornerThiefEvent : MonoBehaviour {
+    
+    public float smooth = 10;
+    public float distance = 20;
+
+    private GameObject player;
+    private bool update;
+    private Transform target;
+
+    void Awake()
+    {
+        player = GameObject.FindGameObjectWithTag("Player");
+        GetComponent<SphereCollider>().isTrigger = true;
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+		if (other.tag == "Enemy")
+        {
+			if(Vector3.Distance(player.transform.position,other.transform.position) <= distance)
+            {
+				other.GetComponent<NavAgentFlee>().enabled = false;
+				target = other.transform;
+                update = true;
+            }
+        }
+    }
+    
+    void Update()
+    {
+        if(update && target != null)
+        {
+            target.forward = Vector3.Slerp(target.forward, (player.transform.position - target.position).normalized, smooth * Time.deltaTime);
+        }
+    }
+}

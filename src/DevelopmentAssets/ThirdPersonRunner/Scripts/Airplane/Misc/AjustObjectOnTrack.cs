@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AjustObjectOnTrack : MonoBehaviour 
+{
+	public Transform crossPoint;
+	
+	void Awake()
+	{
+		transform.position = transform.position - (crossPoint.position - transform.position);
+	}
+}

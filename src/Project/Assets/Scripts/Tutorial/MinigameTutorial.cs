@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class MinigameTutorial : MonoBehaviour {
+	public abstract void Next();
+	public abstract void CompleteTutorial();
+}

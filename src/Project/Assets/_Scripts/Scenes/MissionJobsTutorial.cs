@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections;
+
+public class MissionJobsTutorial : MonoBehaviour {
+	private void Awake(){
+		Messenger<JobType, bool>.AddListener("CompleteMinigame", OnCompleteMinigame);
+	}
+	
+	private void OnDestroy(){
+		Messenger<JobType, bool>.RemoveListener("CompleteMinigame", OnCompleteMinigame);
+	}
+	
+	private IEnumerator Start(){
+		yield return 0;
+		
+		UIPopupController.DisablePopupButton(PopupButtonType.City);
+	}
+	
+	private void OnCompleteMinigame(JobType type, bool win){
+		if (win){
+			if (TutorialController.instance.stage == TutorialStage.MissionJobs){
+				VehiclePartController.instance.CollectVehiclePart(VehicleType.Fire, 1, false);
+			}
+
+			UIPopupController.DisablePopupButton(PopupButtonType.Restart);
+
+			TutorialController.instance.CompleteMissionJobsTutorial();
+		}
+	}
+}

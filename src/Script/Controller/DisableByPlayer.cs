@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class DisableByPlayer : MonoBehaviour 
+{
+	public GameObject[] element;
+	
+	void OnTriggerEnter(Collider other)
+	{
+	    if(other.tag == "Player")
+		{
+			for(int i = 0; i < element.Length; i++)
+			{
+				element[i].SetActive(false);
+			}
+		}
+	}
+}

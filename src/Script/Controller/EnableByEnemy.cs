@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class EnableByEnemy : MonoBehaviour 
+{
+	public GameObject[] element;
+	
+	void OnTriggerEnter(Collider other)
+	{
+	    if(other.tag == "Enemy")
+		{
+			for(int i = 0; i < element.Length; i++)
+			{
+				element[i].SetActive(true);
+			}
+		}
+	}
+}

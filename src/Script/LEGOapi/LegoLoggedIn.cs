@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LegoLoggedIn : MonoBehaviour
+{
+	public void onLoggedIn (string str)
+	{
+		Application.ExternalCall("console.log",str);
+	}
+}

@@ -1,0 +1,8 @@
+public enum AccessoryType {
+	Head = 0,
+	Body,
+	LeftHand,
+	RightHand,
+	LeftFoot,
+	RightFoot,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public enum AudioPoliceEmergnecy{
+	HittingCar,
+	HittingSidewalk,
+	Stud,
+	Boost
+}

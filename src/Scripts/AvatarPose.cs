@@ -1,0 +1,7 @@
+public enum AvatarPose
+{
+	None = 0,
+	Hey,
+	GoodJob,
+	Sorry
+};

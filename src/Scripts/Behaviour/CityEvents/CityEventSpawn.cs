@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CityEventSpawn : MonoBehaviour
+{
+	public CityEventType availableEvent;
+	public GameObject[] shutdownRoads;
+}

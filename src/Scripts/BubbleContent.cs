@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum BubbleContent {
+	None,
+	Minifig,
+	Garage
+}

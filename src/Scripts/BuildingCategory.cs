@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum BuildingCategory
+{
+    Rig = 0,
+    LowPoly
+}

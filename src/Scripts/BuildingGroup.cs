@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum BuildingGroup
+{
+    City = 1,
+    Arctic
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum BundleDownloadState
+{
+	InProgress,
+	Failure,
+	Success
+}

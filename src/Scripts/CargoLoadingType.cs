@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum CargoLoadingType
+{
+    Farmer,
+    Forklift,
+    Crane
+}

@@ -1,0 +1,5 @@
+public enum CargoTransportType
+{
+	Truck,
+	Trailer
+}

@@ -1,0 +1,6 @@
+public enum CargoType
+{
+	Green = 1,
+	Yellow = 2,
+	Blue = 4
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum CityEventType
+{
+	Small,
+	Medium,
+	Large
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum ControlState
+{
+    TouchControl,
+    Accelerometer,
+    defaultControl,
+    webControls
+}

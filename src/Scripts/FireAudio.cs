@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct FireAudio{
+	public FireFighterAudio.Audio audio;
+	public GameObject gameObject;
+	public string data;
+}

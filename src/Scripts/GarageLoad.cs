@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public struct GarageLoad{
+	public VehicleType category;
+	public string vehicle;
+}

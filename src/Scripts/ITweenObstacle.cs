@@ -1,0 +1,4 @@
+public interface ITweenObstacle {
+	void Begin(ObstacleNode[] nodes, TweenAnimationType animType);
+	float GetDuration(int index);
+}

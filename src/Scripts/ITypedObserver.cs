@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ITypedObserver<K>
+{
+	void Notify(K data);
+	void Notify();
+}

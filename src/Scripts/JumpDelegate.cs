@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void JumpDelegate(Track fromTrack, Track toTrack, bool forward);

@@ -1,0 +1,5 @@
+public enum LandTrailerType
+{
+	Vehicle_A = 1 << 0,
+	Vehicle_B = 1 << 1,
+}

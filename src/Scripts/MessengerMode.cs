@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum MessengerMode
+{
+    DONT_REQUIRE_LISTENER,
+    REQUIRE_LISTENER
+}

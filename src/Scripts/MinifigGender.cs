@@ -1,0 +1,6 @@
+public enum MinifigGender
+{
+	Male,
+	Female,
+	Universel
+}

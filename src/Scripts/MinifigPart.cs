@@ -1,0 +1,6 @@
+public enum MinifigPart
+{
+	Head,
+	Body,
+	Legs
+}

@@ -1,0 +1,6 @@
+public enum PopupButtonType
+{
+	Restart,
+	City,
+	Resume
+}

@@ -1,0 +1,6 @@
+public enum PromoSpecial
+{
+	RaidSwap,
+	CoastFemale,
+	FireChief
+}

@@ -1,0 +1,10 @@
+public enum TutorialPlazaStage
+{
+	Intro,
+	HeadAccessory,
+	Head,
+	Body,
+	Legs,
+	Valid,
+	Completed
+}

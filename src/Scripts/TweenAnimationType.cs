@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum TweenAnimationType {
+	Frontflip,
+	Roll,
+	PoleJump,
+	SlideUnderBelly,
+	SlideOverBelly,
+	SlideUnderBack,
+	SlideOverBack,
+	HandStandFlip,
+	HandStandSideFlip,
+	JumpRoll,
+	JumpSingleHand
+}

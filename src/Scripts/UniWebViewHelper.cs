@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UniWebViewHelper 
+{
+	public static bool RunningOnRetinaIOS() {
+		return false;
+	}
+}

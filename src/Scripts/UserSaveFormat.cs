@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum UserSaveFormat {
+	Xml,
+	Json,
+	Prefs
+}

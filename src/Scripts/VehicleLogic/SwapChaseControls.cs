@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(PhysicsMobileSteer))]
+[RequireComponent(typeof(PhysicsVehicleAccelerometerInput))]
+public class SwapChaseControls: MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+public enum VehicleShowroom
+{
+	Intro,
+	Rotate,
+	Unlocked,
+	Complete
+}

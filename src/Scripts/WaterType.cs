@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum WaterType {
+	Normal,
+	Ice,
+	Dark,
+	Islands
+}
