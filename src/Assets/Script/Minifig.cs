@@ -5,17 +5,6 @@ public class Minifig : MonoBehaviour {
     public MinifigType id;
 }
 
-public enum AccessoryType {
-    None,
-    Head,
-    Body,
-    LeftHand,
-    RightHand,
-    LeftFoot,
-    RightFoot,
-    Max
-}
-
 public class MinifigAccessory : MonoBehaviour {
     public AccessoryType type;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using VelvoNia_Local;
 
 public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
 {
@@ -78,7 +77,7 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager>
         if (loading)
         {
             JobType job = Job.GetTypeFromLevelName(level);
-            if (job == JobType.INVALID)
+            if (job == (JobType)(-1))
             {
                 loading.SetLoading(m_previousLevel);
             }

@@ -105,7 +105,7 @@ public class User : IndestructibleSingletonBehaviour <User> {
 		xs.Serialize(xw, m_data);
 		string x = sw.ToString();
 
-		SingletonBehaviour<LegoAPI>.Instance.SetState(x);
+		SingletonBehaviour<LegoAPI>.instance.SetState(x);
 	}
 
 	public void LoadUserState(string xml) {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.IO;
 
-using VelvoNia_Local;
 
 public class BuildingController : SingletonBehaviour<BuildingController>
 {

@@ -139,3 +139,51 @@ public static class Messenger<T>
 		}
 	}
 }
+
+public static class Messenger<T, U>
+{
+	private static Dictionary<string, Delegate> eventTable = MessengerInternal.eventTable;
+
+	public static void AddListener(string eventType, Callback<T, U> handler)
+	{
+		MessengerInternal.OnListenerAdding(eventType, handler);
+		eventTable[eventType] = (Callback<T, U>)eventTable[eventType] + handler;
+	}
+
+	public static void RemoveListener(string eventType, Callback<T, U> handler)
+	{
+		MessengerInternal.OnListenerRemoving(eventType, handler);
+		eventTable[eventType] = (Callback<T, U>)eventTable[eventType] - handler;
+		MessengerInternal.OnListenerRemoved(eventType);
+	}
+
+	public static void Broadcast(string eventType, T arg1)
+	{
+		Broadcast(eventType, arg1, default(U), MessengerInternal.DEFAULT_MODE);
+	}
+
+	public static void Broadcast(string eventType, T arg1, U arg2)
+	{
+		Broadcast(eventType, arg1, arg2, MessengerInternal.DEFAULT_MODE);
+	}
+
+	public static void Broadcast(string eventType, T arg1, U arg2, MessengerMode mode)
+	{
+		MessengerInternal.OnBroadcasting(eventType, mode);
+
+		Delegate callback;
+		if (eventTable.TryGetValue(eventType, out callback))
+		{
+			var callbacks = callback as Callback<T, U>;
+
+			if (callbacks != null)
+			{
+				callbacks(arg1, arg2);
+			}
+			else
+			{
+				throw MessengerInternal.CreateBroadcastSignatureException(eventType);
+			}
+		}
+	}
+}

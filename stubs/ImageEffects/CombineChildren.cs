@@ -1,0 +1,7 @@
+// Stand-in for Unity Standard Assets' CombineChildren: merges the children's meshes for drawing only, which nothing here draws.
+using UnityEngine;
+
+public class CombineChildren : MonoBehaviour
+{
+	public bool generateTriangleStrips = true;
+}

@@ -1,0 +1,23 @@
+// Stand-in for LitJson's JsonType and IJsonWrapper (LitJson, public domain): the kinds of JSON value and the interface JsonData implements.
+using System.Collections;
+using System.Collections.Specialized;
+
+namespace LitJson
+{
+	public enum JsonType { None, Object, Array, String, Int, Long, Double, Boolean }
+
+	public interface IJsonWrapper : IList, IOrderedDictionary
+	{
+		bool IsArray { get; }
+		bool IsBoolean { get; }
+		bool IsDouble { get; }
+		bool IsInt { get; }
+		bool IsLong { get; }
+		bool IsObject { get; }
+		bool IsString { get; }
+		JsonType GetJsonType();
+		void SetJsonType(JsonType type);
+		string ToJson();
+		void ToJson(JsonWriter writer);
+	}
+}
