@@ -1,5 +1,6 @@
 public enum PopupButtonType
 {
+	NONE = -1,
 	Restart,
 	City,
 	Resume

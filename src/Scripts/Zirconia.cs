@@ -17,13 +17,16 @@ public class Zirconia
 	public const int EZIRCONIA_CANNOT_CHECK = 31;
 
 	bool ignoreAdClass=false;
+	string gameObjectName;
 
 	public Zirconia (string gameObjectName)
 	{
+		this.gameObjectName = gameObjectName;
 	}
 
 	public void CheckLicense (bool checkLocalOnly, bool dontUseThread)
 	{
+		ZirconiaService.CheckLicense(gameObjectName, checkLocalOnly);
 	}
 
 	public void Teminate ()

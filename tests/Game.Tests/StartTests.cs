@@ -91,4 +91,57 @@ public class StartTests : Scene
 		PlayerLoop.Frames(3);
 		Assert.Equal(1, heard);
 	}
+
+	static UILoading LoadingScreen()
+	{
+		var root = Inactive("UILoading", typeof(UILoading));
+		var loading = root.GetComponent<UILoading>();
+		loading.background = new GameObject("Background").AddComponent<UISprite>();
+		loading.badge = new GameObject("Badge").AddComponent<UISprite>();
+		loading.background.transform.parent = root.transform;
+		loading.badge.transform.parent = root.transform;
+		var bar = new GameObject("ProgressBar");
+		bar.transform.parent = root.transform;
+		new GameObject("Slider", typeof(UISlider)).transform.parent = bar.transform;
+		new GameObject("Percent", typeof(UILabel)).transform.parent = bar.transform;
+		bar.AddComponent<UIMaskedProgressBar>();
+		root.SetActive(true);
+		return loading;
+	}
+
+	[Fact]
+	public void StartReachesTheFirstLevel()
+	{
+		GameObject preloader = null;
+		PlayerLoop.scenes["Preloader"] = () =>
+		{
+			new GameObject("SceneManager", typeof(SceneManager));
+			preloader = new GameObject("Preloader", typeof(Preloader));
+		};
+		Application.LoadLevel("Preloader");
+		PlayerLoop.Frames(2);
+		Messenger.Broadcast("Preload");
+		for (int i = 0; i < 50 && Application.loadedLevelName != "Arctic_1"; i++) PlayerLoop.Frame();
+		Assert.Equal("Arctic_1", Application.loadedLevelName);
+		Assert.Equal("Preloader", SingletonBehaviour<SceneManager>.instance.previousLevel);
+		Assert.True(preloader == null);
+	}
+
+	[Fact]
+	public void LoadingScreenShowsTheMinigameAndItsProgress()
+	{
+		UILoading loading = null;
+		PlayerLoop.scenes["Loading"] = () => loading = LoadingScreen();
+		new GameObject("SceneManager", typeof(SceneManager));
+		PlayerLoop.Frame();
+		SingletonBehaviour<SceneManager>.instance.LoadLevel("Emergency_01");
+		PlayerLoop.Frames(2);
+		Assert.Equal("loadingEmergency", loading.background.spriteName);
+		Assert.Equal("badgeLoadingEmergency", loading.badge.spriteName);
+		UILabel percent = loading.GetComponentInChildren<UILabel>();
+		for (int i = 0; i < 50 && loading != null; i++) PlayerLoop.Frame();
+		Assert.Equal("Emergency_01", Application.loadedLevelName);
+		Assert.Equal("100%", percent.text);
+		Assert.True(loading == null);
+	}
 }

@@ -45,7 +45,7 @@ public class Fire : MonoBehaviour
 
 		// Plays Extinguisher Spray Sounds
 		data = new FireAudio();
-		data.audio = Random.Range(0, 2) > 0 ? FireFighterAudio.Audio.ExtinguisherSpray1 : FireFighterAudio.Audio.ExtinguisherSpray2;
+		data.audio = Random.Range(0, 2) > 0 ? FireFighterAudio.Audio.FireExtinguishing_1 : FireFighterAudio.Audio.FireExtinguishing_2;
 		Messenger<FireAudio>.Broadcast("Audio", data, MessengerMode.DONT_REQUIRE_LISTENER);
 
 	}

@@ -72,7 +72,7 @@ public class FireSpawner : MonoBehaviour
 
 		// Plays Flame On Sound
 		data = new FireAudio();
-		data.audio = Random.Range(0, 2) > 0 ? FireFighterAudio.Audio.FlameOn2 : FireFighterAudio.Audio.FlameOn1;
+		data.audio = Random.Range(0, 2) > 0 ? FireFighterAudio.Audio.FireSpawn_2 : FireFighterAudio.Audio.FireSpawn_1;
 		Messenger<FireAudio>.Broadcast("Audio", data, MessengerMode.DONT_REQUIRE_LISTENER);
 
 
@@ -116,7 +116,7 @@ public class FireSpawner : MonoBehaviour
 		FireAudio data;
 		// Plays Clicking Sound
 		data = new FireAudio();
-		data.audio = Random.Range(0, 2) > 0 ?  FireFighterAudio.Audio.Click1 :  FireFighterAudio.Audio.Click2;
+		data.audio = Random.Range(0, 2) > 0 ?  FireFighterAudio.Audio.FireExtinguished_1 :  FireFighterAudio.Audio.FireExtinguished_2;
 		Messenger<FireAudio>.Broadcast("Audio", data, MessengerMode.DONT_REQUIRE_LISTENER);	
 	}
 }

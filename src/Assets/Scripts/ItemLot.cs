@@ -11,7 +11,7 @@ public class ItemLot : Lot
 	public int depth = 1;
 	
 	[HideInInspector]
-	public ItemCategory mask = ItemCategory.Building | ItemCategory.Vehicle;
+	public ItemCategory mask = ItemCategory.Objects | ItemCategory.Vehicles;
 
 	private string m_purchased = EMPTY_ITEM_ID;
 	public string purchased { get { return m_purchased; } }

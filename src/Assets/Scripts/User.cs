@@ -327,7 +327,7 @@ public class User : IndestructibleSingletonBehaviour <User> {
 		if(m_buildings.ContainsKey(id)) {
 			return m_buildings[id];	
 		}
-		return BuildingType.NONE;
+		return (BuildingType)(-1);
 	}
 
     public void SetBuildingType(string id, BuildingType type) {
@@ -694,7 +694,7 @@ public class User : IndestructibleSingletonBehaviour <User> {
 
             if(remoteData.customMinifigs.Length < localData.customMinifigs.Length){
 
-                merged.wins = new int[localData.customMinifigs.Length];
+                merged.customMinifigs = (CustomMinifigData[])localData.customMinifigs.Clone();
 
                 // copy completed size data 
                 for(int i=0;i<remoteData.customMinifigs.Length;i++){

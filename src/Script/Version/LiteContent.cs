@@ -54,5 +54,5 @@ public class LiteVehicle
 	public LiteVehicle() {
 	}
 	[XmlAttribute("name")] public string name { get; set; }
-	[XmlAttribute("unlocked", typeof(bool))] public bool unlocked { get; set; }
+	[XmlAttribute("unlocked")] public bool unlocked { get; set; }
 }

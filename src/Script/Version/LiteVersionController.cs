@@ -181,7 +181,7 @@ public class LiteVersionController : SingletonBehaviour<LiteVersionController>
 			{
 				LockNeighborhoods();
 			} 
-			else if (SingletonBehaviour<TutorialController>.instance.stage == TutorialStage.Title || 
+			else if (SingletonBehaviour<TutorialController>.instance.stage == TutorialStage.Intro || 
 			         SingletonBehaviour<TutorialController>.instance.stage == TutorialStage.Construction) 
 			{
 				m_buildings.Add(SingletonBehaviour<TutorialController>.instance.buildingTutorial);

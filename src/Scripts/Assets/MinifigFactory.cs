@@ -349,7 +349,7 @@ public class MinifigFactory : SingletonBehaviour<MinifigFactory>
     public int GetCustomizationMaterialCount (MinifigGender gender, MinifigPart part)
     {
         int index = (int)part;
-        if (index < 0 || index >= m_customizationParts [(int)gender] [(int)part].Count)
+        if (index < 0 || index >= m_customizationParts [(int)gender].Length)
             return -1;
         return m_customizationParts [(int)gender] [(int)part].Count;
     }
@@ -358,7 +358,7 @@ public class MinifigFactory : SingletonBehaviour<MinifigFactory>
     public int GetIndexForCustomizationMaterial (MinifigGender gender, MinifigPart part, string material)
     {
         int index = (int)part;
-        if (index < 0 || index >= m_customizationParts [(int)gender] [(int)part].Count)
+        if (index < 0 || index >= m_customizationParts [(int)gender].Length)
             return -1;
         return Array.IndexOf<string> (m_customizationParts [(int)gender] [(int)part].ToArray (), material);
     }

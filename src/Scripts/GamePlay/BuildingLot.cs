@@ -11,14 +11,14 @@ public class BuildingLot : Lot {
 
 	public event BuildingLotChangedDelegate onChange;
 	
-	private BuildingType m_typeActive = (BuildingType) -1;
-	private BuildingType m_typeSelected = (BuildingType) -1;
+	private BuildingType m_typeActive = (BuildingType)(-1);
+	private BuildingType m_typeSelected = (BuildingType)(-1);
 
 	public BuildingType buildingType {
 		get { return m_typeActive; }
 	}
 	
-	private BuildingType m_typeVisible = (BuildingType) -1;
+	private BuildingType m_typeVisible = (BuildingType)(-1);
 
 	private Dictionary<string, ItemLot> m_items = new Dictionary<string, ItemLot>();
 

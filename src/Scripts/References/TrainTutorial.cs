@@ -16,7 +16,7 @@ public class TrainTutorial : MonoBehaviour {
 	SwitchCargo m_currentSwitch;
 	// Reset
 
-	public JobType job = JobType.None;
+	public JobType job;
 
 	void Awake() {
 		Messenger.AddListener("CompleteCargo", NextStep);

@@ -34,7 +34,7 @@ public class ControlSettings : MonoBehaviour {
             _accelerometerState = true;
         }
 
-        Messenger<ControlState>.Broadcast("UpdateTutorialView", _controls);
+        Messenger<ControlState>.Broadcast("UpdateTutorialView", _controls, MessengerMode.DONT_REQUIRE_LISTENER);
         var preDataKeyName = string.Empty;
         switch (m_gameController.type)
         {
@@ -57,7 +57,7 @@ public class ControlSettings : MonoBehaviour {
             PlayerPrefs.SetInt(preDataKeyName, _accelerometerState ? 1 : 0);
         }
 
-        Messenger.Broadcast("ApplyControlChanges");
+        Messenger.Broadcast("ApplyControlChanges", MessengerMode.DONT_REQUIRE_LISTENER);
     }
 }
 

@@ -47,6 +47,7 @@ public class UIMissionController : MonoBehaviour
 	}
 
 	void OnCompleteMission(string id) {
+		m_mission.RemoveAll(m => m.id == id);
 		if (m_icons.ContainsKey(id)) {
 			var neighborhoodId = m_icons[id].GetComponentInChildren<ShowMissionProgressOnClick>().id;
 

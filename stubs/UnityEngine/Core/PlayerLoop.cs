@@ -18,6 +18,10 @@ namespace UnityEngine
 		static readonly List<(Object obj, float time)> s_destroys = new List<(Object, float)>();
 		static float s_fixedAccumulator;
 		internal static AsyncOperation s_pendingLoad;
+		static readonly Queue<Action> s_posted = new Queue<Action>();
+
+		// Calls from outside the player (the hosting page, native plugins) arrive at the start of the next frame.
+		internal static void Post(Action call) { s_posted.Enqueue(call); }
 
 		static string FindSource()
 		{
@@ -39,6 +43,7 @@ namespace UnityEngine
 			s_coroutines.Clear();
 			s_destroys.Clear();
 			s_pendingLoad = null;
+			s_posted.Clear();
 			Time.Reset();
 			Application.Reset();
 			Physics.Reset();
@@ -49,6 +54,8 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.BeginFrame(frameTime);
+			if (s_pendingLoad != null) s_pendingLoad.Advance();
+			for (int n = s_posted.Count; n > 0; n--) s_posted.Dequeue()();
 			RunStarts();
 			s_fixedAccumulator += Time.deltaTime;
 			while (s_fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.timeScale > 0f)
@@ -74,7 +81,6 @@ namespace UnityEngine
 			foreach (var d in s_destroys.ToArray())
 				if (d.time <= Time.time) { s_destroys.Remove(d); DestroyNow(d.obj); }
 			Input.NextFrame();
-			if (s_pendingLoad != null) s_pendingLoad.Advance();
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()

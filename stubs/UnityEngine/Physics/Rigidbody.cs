@@ -41,4 +41,9 @@ namespace UnityEngine
 			m_Force = m_Torque = Vector3.zero;
 		}
 	}
+
+	// A joint holds its bodies together in Unity; here it is only found and removed.
+	public class ConfigurableJoint : Component
+	{
+	}
 }

@@ -81,6 +81,7 @@ namespace UnityEngine
 	{
 		Vector3[] m_vertices = new Vector3[0];
 		Vector2[] m_uv = new Vector2[0];
+		Color[] m_colors = new Color[0];
 		int[] m_triangles = new int[0];
 		internal Component m_owner;
 
@@ -89,6 +90,7 @@ namespace UnityEngine
 		{
 			m_vertices = source.m_vertices;
 			m_uv = source.m_uv;
+			m_colors = source.m_colors;
 			m_triangles = source.m_triangles;
 			bounds = source.bounds;
 		}
@@ -96,6 +98,7 @@ namespace UnityEngine
 		public Bounds bounds { get; set; }
 		public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])m_uv.Clone(); } set { m_uv = (Vector2[])value.Clone(); } }
+		public Color[] colors { get { return (Color[])m_colors.Clone(); } set { m_colors = (Color[])value.Clone(); } }
 		public int[] triangles { get { return (int[])m_triangles.Clone(); } set { m_triangles = (int[])value.Clone(); RecalculateBounds(); } }
 
 		// A hint for the GPU upload; nothing to keep here.

@@ -172,9 +172,9 @@ public class BuildingController : SingletonBehaviour<BuildingController>
         {
             BuildingType type = m_order[i];
             
-            if (this.buildingPrefabs.Length > i && this.buildingPrefabs[i] != null)
+            if (this.buildingPrefabs.Length > (int)type && this.buildingPrefabs[(int)type] != null)
             {
-                BuildingProp prop = this.buildingPrefabs[i].GetComponent<BuildingProp>();
+                BuildingProp prop = this.buildingPrefabs[(int)type].GetComponent<BuildingProp>();
                 if (null != prop && IsUnlocked(type) && FlagsHelper.IsSet<BuildingGroup>(flags, prop.buildingGroup))
                 {
                     result.Add(type);

@@ -251,7 +251,7 @@ public class AgentFactory : SingletonBehaviour<AgentFactory>
 					GenericCarAudio gen = veh.GetComponent<GenericCarAudio>();
 					if(null != gen)
 					{
-						gen.type = bound.size.z > 10.0f ? GenericCarAudio.VehicleType.TRUCK : GenericCarAudio.VehicleType.CAR;
+						gen.type = bound.size.z > 10.0f ? GenericCarAudio.VehicleType.Truck : GenericCarAudio.VehicleType.Car;
 					}
 
                     if (trailer != null && col == null)
@@ -431,7 +431,7 @@ public class AgentFactory : SingletonBehaviour<AgentFactory>
 			TrafficStreet trafficStreet = tracks[i].gameObject.GetComponent<TrafficStreet>();
 			if(trafficStreet != null)
 			{
-				if(trafficStreet.GetDistance() > agent.length)
+				if(trafficStreet.GetDistance(null) > agent.length)
 				{
 					runner.JumpToJoint(tracks[i]);
 					runner.Move(runner.startDistance);

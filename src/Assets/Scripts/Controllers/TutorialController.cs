@@ -820,7 +820,7 @@ public class TutorialController : SingletonBehaviour<TutorialController> {
         }
 
         Neighborhood neighborhood = Neighborhood.GetById(TUT_NEIGHBORHOOD_ID);
-        neighborhood.Unlock(Neighborhood.UnlockType.Visual | Neighborhood.UnlockType.MinigameTaget);
+        neighborhood.Unlock(Neighborhood.UnlockType.Visual | Neighborhood.UnlockType.Parts);
 
         BuildingLot lot = neighborhood.GetBuildingLot(TUT_BUILDINGLOT_ID);
         lot.enabled = true;
@@ -829,7 +829,7 @@ public class TutorialController : SingletonBehaviour<TutorialController> {
 
         //Activate the next neighborhood and lock the vehicle
         Neighborhood unlockNeighborhood = Neighborhood.GetById(TUT_UNLOCK_NEIGHBORHOOD_ID);
-        unlockNeighborhood.Unlock(Neighborhood.UnlockType.Visual | Neighborhood.UnlockType.MinigameTaget);
+        unlockNeighborhood.Unlock(Neighborhood.UnlockType.Visual | Neighborhood.UnlockType.Parts);
         SingletonBehaviour<VehiclePartController>.instance.LockVehicle(SingletonBehaviour<TutorialController>.instance.unlockVehicle, 1);
 
         //Dispatch the part

@@ -88,7 +88,7 @@ public class Road : MonoBehaviour
         void UpdateTrafficJoints()
         {
                 // road joints only affect non-sidewalks
-                if (type != Vehicle.Type.CAR)
+                if (type != Vehicle.Type.Land)
                         return;
 					
                 if (m_trafficJointObj == null)
@@ -138,7 +138,7 @@ public class Road : MonoBehaviour
         public void UpdatePedestrianJoints()
         {
                 // sidewalk joints only affect roads
-                if (type != Vehicle.Type.CAR)
+                if (type != Vehicle.Type.Land)
                         return;
 
                 if (m_pedestrianJointObj == null)

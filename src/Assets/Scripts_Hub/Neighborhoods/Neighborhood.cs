@@ -268,7 +268,7 @@ public class Neighborhood : MonoBehaviour
 		m_buildingCounts = new int[System.Enum.GetValues(typeof(BuildingType)).Length];
 		foreach (BuildingLot building in m_buildingLots.Values)
 		{
-			if (building.buildingType != BuildingType.None)
+			if (building.buildingType != (BuildingType)(-1))
 			{
 				m_buildingCounts[(int)building.buildingType]++;
 			}	

@@ -37,7 +37,7 @@ public abstract class Track : TrackJoint
         {
             if (joint is Track)
             {
-                previous = joint as Track;
+                (joint as Track).previous = this;
             }
             else
             {

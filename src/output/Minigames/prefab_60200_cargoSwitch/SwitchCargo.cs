@@ -46,7 +46,7 @@ public class SwitchCargo : MonoBehaviour
 	{
 		TrainTutorial tutorial = FindObjectOfType(typeof(TrainTutorial)) as TrainTutorial;
 		
-		if (null == tutorial || tutorial.Stage != TrainTutorial.TutorialStage.SWITCH)
+		if (null == tutorial || tutorial.Stage != TrainTutorial.TrainTutorialstage.Intro)
 		{
 			StartCoroutine("NextSwitch");
 		}

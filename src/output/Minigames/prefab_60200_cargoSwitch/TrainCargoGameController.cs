@@ -136,7 +136,7 @@ public class TrainCargoGameController : MinigameController
 				m_fail += m_total;
 			}
 		
-			if ( (numTrains == m_currentTrain && m_total == 0) || (m_fail >= maxFail) )
+			if ( (numTrains == m_currentTrain && (m_total == 0 || m_timeExpire)) || (m_fail >= maxFail) )
 			{
 				m_timeExpire = false;
 

@@ -137,14 +137,8 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
 							m_shuffleListGeneric[4].Add(prefabs[i].name);
 							break;
 
-						case Vehicle.Type.RailRollingStock:
-							break;
-
 						case Vehicle.Type.Snow:
 							m_shuffleListGeneric[6].Add(prefabs[i].name);
-							break;
-
-						case Vehicle.Type.Heavy:
 							break;
 
 						case Vehicle.Type.LandTrailer:
@@ -198,14 +192,8 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
 									m_shuffleList[4].Add(SetVehicles(vehicle));
 									break;
 
-								case Vehicle.Type.RailRollingStock:
-									break;
-
 								case Vehicle.Type.Snow:
 									m_shuffleList[6].Add(SetVehicles(vehicle));
-									break;
-
-								case Vehicle.Type.Heavy:
 									break;
 
 								case Vehicle.Type.LandTrailer:
@@ -253,14 +241,8 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
 									m_shuffleList[4].Add(SetVehicles(vehicle));
 									break;
 
-								case Vehicle.Type.RailRollingStock:
-									break;
-
 								case Vehicle.Type.Snow:
 									m_shuffleList[6].Add(SetVehicles(vehicle));
-									break;
-
-								case Vehicle.Type.Heavy:
 									break;
 
 								case Vehicle.Type.LandTrailer:

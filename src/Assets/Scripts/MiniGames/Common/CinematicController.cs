@@ -2,9 +2,8 @@ using UnityEngine;
 
 public class CinematicController : MonoBehaviour
 {
-	public Animation cinematic;
-	public AnimationClip intro;
-	public AnimationClip outro;
+	public Animation intro;
+	public Animation outro;
 
 	protected virtual void Awake()
 	{
@@ -18,33 +17,25 @@ public class CinematicController : MonoBehaviour
 
 	protected virtual void Start()
 	{
-		if (cinematic == null)
+		if (intro == null)
 			return;
 
 		Messenger.Broadcast("BeginIntro", MessengerMode.DONT_REQUIRE_LISTENER);
-		Play(intro);
+		intro.Play();
 	}
 
 	void OnBeginOutro()
 	{
-		if (cinematic != null)
-			Play(outro);
+		if (outro != null)
+			outro.Play();
 	}
 
 	public void Skip()
 	{
-		if (cinematic == null)
+		if (intro == null)
 			return;
 
 		Messenger.Broadcast("SkipCinematic", MessengerMode.DONT_REQUIRE_LISTENER);
-		cinematic.Stop();
-	}
-
-	void Play(AnimationClip clip)
-	{
-		if (clip != null)
-			cinematic.Play(clip.name);
-		else
-			cinematic.Play();
+		intro.Stop();
 	}
 }

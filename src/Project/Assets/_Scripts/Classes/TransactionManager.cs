@@ -20,7 +20,7 @@ public class TransactionManager : IndestructibleSingletonBehaviour<TransactionMa
 	}
 	
 	public void SetUser(string id){
-		m_userTransactions = GetUserTransactions(id);
+		m_userTransactions = GetUserTransactions(id + "_transactions");
 		if (m_userTransactions == null){
 			m_userTransactions = new UserTransactions(id + "_transactions");
 			m_transactions.userTransactions.Add(m_userTransactions);

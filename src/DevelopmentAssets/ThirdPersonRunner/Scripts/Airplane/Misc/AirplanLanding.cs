@@ -23,6 +23,7 @@ public class AirplaneLanding : MonoBehaviour
 	
 	void Awake()
 	{
+		airplaneTrackSlider = GameObject.FindWithTag(tagObject).GetComponent<AirplaneTrackSlider>();
 		GetOpenLined();
 	}
 		

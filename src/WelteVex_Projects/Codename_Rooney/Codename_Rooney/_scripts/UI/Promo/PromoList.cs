@@ -13,7 +13,7 @@ public class PromoDataXML
 {
     [XmlAttribute("name")]
     public string code { get; set; }
-    [XmlAttribute("type", typeof(PromoType))]
+    [XmlAttribute("type")]
     public PromoType type { get; set; }
     [XmlAttribute("value")]
     public string value { get; set; }

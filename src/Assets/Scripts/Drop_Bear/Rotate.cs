@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Rotate : MonoBehaviour {
+	
+	public float speed;
+	
+	void Update () {
+		transform.Rotate(Vector3.right * speed * Time.deltaTime);
+	}
+}

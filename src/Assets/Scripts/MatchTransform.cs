@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MatchTransform : MonoBehaviour
+{
+	public Transform target;
+
+	void LateUpdate()
+	{
+		if (target)
+		{
+			transform.position = target.position;
+			transform.rotation = target.rotation;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AirplaneCross : MonoBehaviour 
+{
+	public ObjectOnTrack targetTrackObj;
+}

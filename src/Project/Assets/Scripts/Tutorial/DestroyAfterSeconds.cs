@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DestroyAfterSeconds : MonoBehaviour
+{
+	public float delay = 1.0f;
+
+	void Start()
+	{
+		Destroy(gameObject, delay);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LandTrailerTemplate : MonoBehaviour
+{
+	public LandTrailerType type;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrainsTemplate : MonoBehaviour
+{
+	public TrainType type;
+}

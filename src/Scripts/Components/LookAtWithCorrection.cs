@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LookAtWithCorrection : MonoBehaviour
+{
+	public Transform target;
+
+	void LateUpdate()
+	{
+		if (null != target)
+		{
+			transform.LookAt(target);
+		}
+	}
+}

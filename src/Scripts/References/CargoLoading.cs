@@ -1,0 +1,5 @@
+public class CargoLoading
+{
+	public CargoLot unload;
+	public CargoLot load;
+}

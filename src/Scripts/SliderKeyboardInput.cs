@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SliderKeyboardInput : MonoBehaviour
+{
+	public bool disableInIntersection;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CargoTruck : MonoBehaviour 
+{
+	public SwitchCargo switchCargo;
+}

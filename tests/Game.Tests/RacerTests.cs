@@ -1,0 +1,163 @@
+using UnityEngine;
+using Xunit;
+
+public class RacerTests : Scene
+{
+	// A closed one-arc track (its joint leads back to itself), tagged by RacerTrackParser as the scene's circuit is.
+	static ArcTrack Track(string name, float x = 0)
+	{
+		var go = Inactive(name, typeof(ArcTrack));
+		go.transform.position = new Vector3(x, 0, 0);
+		var track = go.GetComponent<ArcTrack>();
+		go.SetActive(true);
+		track.AddArc(0, 1000);
+		var joint = Inactive(name + "Joint", typeof(TrackJoint)).GetComponent<TrackJoint>();
+		joint.connections = new Track[] { track };
+		joint.gameObject.SetActive(true);
+		track.joint = joint;
+		go.AddComponent<RacerTrackParser>();
+		return track;
+	}
+
+	static GameObject Car(string tag, ArcTrack track, float startDistance, params System.Type[] components)
+	{
+		var go = Inactive(tag, typeof(Rigidbody), typeof(BoxCollider), typeof(Runner));
+		go.tag = tag;
+		go.rigidbody.useGravity = false;
+		var runner = go.GetComponent<Runner>();
+		runner.track = track;
+		runner.startDistance = startDistance;
+		foreach (System.Type t in components) go.AddComponent(t);
+		if (go.GetComponent<Racer>()) { go.GetComponent<Racer>().frontWheels = new Transform[0]; go.GetComponent<Racer>().rearWheels = new Transform[0]; }
+		return go;
+	}
+
+	GameObject player, bot;
+	RacerGameController game;
+	GameObject line;
+
+	void Race(int laps)
+	{
+		new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
+		MinigameTests.Popup();
+		MinigameTests.Timer(0);
+		player = Car("Player", Track("PlayerTrack"), 0, typeof(Racer), typeof(LapsRunnerDetails), typeof(Scoring), typeof(Collector), typeof(StudCounter));
+		bot = Car("Enemy", Track("BotTrack", 20), 0, typeof(RacerBot), typeof(LapsRunnerDetails));
+		player.SetActive(true);
+		bot.SetActive(true);
+		var go = Inactive("Game", typeof(RacerGameController));
+		game = go.GetComponent<RacerGameController>();
+		game.laps = laps;
+		game.baseTrackTimeInMilliseconds = 60000;
+		go.SetActive(true);
+		line = new GameObject("Line", typeof(BoxCollider), typeof(LapsCounter));
+		line.GetComponent<BoxCollider>().isTrigger = true;
+		line.transform.position = new Vector3(0, 100, 0);
+		PlayerLoop.Frames(2);
+		Messenger.Broadcast("CompleteIntro");
+		Messenger.Broadcast("CompleteCountdown");
+		PlayerLoop.Frames(5);
+	}
+
+	void Cross(GameObject car)
+	{
+		line.transform.position = car.transform.position;
+		PlayerLoop.Frames(2);
+		line.transform.position = new Vector3(0, 100, 0);
+		PlayerLoop.Frames(2);
+	}
+
+	[Fact]
+	public void LapsLabelShowsTheLapCount()
+	{
+		Race(4);
+		var label = Inactive("Laps", typeof(UILabel), typeof(UILaps));
+		label.GetComponent<UILaps>().lap = player.GetComponent<LapsRunnerDetails>();
+		label.SetActive(true);
+		Cross(player);
+		Assert.Equal("1/4", label.GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void StandingsOrderByLapThenDistance()
+	{
+		var track = Track("Track");
+		var a = Car("Player", track, 0, typeof(LapsRunnerDetails));
+		var b = Car("Enemy", track, 0, typeof(LapsRunnerDetails));
+		a.SetActive(true);
+		b.SetActive(true);
+		var standings = Inactive("Standings", typeof(Standings)).GetComponent<Standings>();
+		standings.runners = new[] { a.GetComponent<Runner>(), b.GetComponent<Runner>() };
+		standings.gameObject.SetActive(true);
+		var ui = Inactive("Position", typeof(UIPosition)).GetComponent<UIPosition>();
+		ui.positions = new[] { new GameObject("First"), new GameObject("Second") };
+		ui.gameObject.SetActive(true);
+		PlayerLoop.Frame();
+		ui.SendMessage("StartStandings");
+		b.GetComponent<Runner>().Move(50);
+		PlayerLoop.Frame();
+		Assert.Equal(1, standings.GetPosition(b.GetComponent<Runner>()));
+		Messenger<GameObject, float>.Broadcast("Lap", a, 1f);
+		PlayerLoop.Frames(2);
+		Assert.Equal(1, standings.GetPosition(a.GetComponent<Runner>()));
+		Assert.True(ui.positions[0].activeSelf);
+		Assert.False(ui.positions[1].activeSelf);
+	}
+
+	[Fact]
+	public void CarAcceleratesAndDerailsBackOntoTheTrack()
+	{
+		new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
+		var car = Car("Player", Track("Track"), 0, typeof(Racer), typeof(Derailer));
+		car.SetActive(true);
+		var racer = car.GetComponent<Racer>();
+		PlayerLoop.Frame();
+		Input.SetAxis("Vertical", 1);
+		PlayerLoop.Frames(10);
+		Input.SetAxis("Vertical", 0);
+		Assert.Equal(Mathf.Min(10 * 30f * Time.fixedDeltaTime, 100f), racer.speed, 3);
+		float before = car.GetComponent<Runner>().totalDistance;
+		car.SendMessage("Derail", Vector3.forward);
+		Assert.True(car.GetComponent<Derailer>().derailed);
+		PlayerLoop.Frames(Mathf.CeilToInt(1f / Time.fixedDeltaTime) + 2);
+		Assert.False(car.GetComponent<Derailer>().derailed);
+		Assert.Equal(0f, racer.speed);
+		Assert.Equal(before - 10f, car.GetComponent<Runner>().totalDistance, 3);
+	}
+
+	[Fact]
+	public void PlayerLapSwapsTheStudGroup()
+	{
+		var a = PlayerLoop.CreateAsset("GroupA");
+		var b = PlayerLoop.CreateAsset("GroupB");
+		var go = Inactive("Turn", typeof(RaceTurn));
+		go.GetComponent<RaceTurn>().prefabs = new[] { a, b };
+		go.SetActive(true);
+		GameObject first = GameObject.Find("GroupA(Clone)");
+		Assert.NotNull(first);
+		Messenger<GameObject, float>.Broadcast("Lap", new GameObject("Car") { tag = "Player" }, 1f);
+		PlayerLoop.Frame();
+		Assert.True(first == null);
+		Assert.NotNull(GameObject.Find("GroupB(Clone)"));
+	}
+
+	[Fact]
+	public void EngineRisesWithSpeed()
+	{
+		var car = Car("Player", Track("Track"), 0, typeof(Racer));
+		var enemy = Car("Enemy", Track("BotTrack"), 0, typeof(RacerBot));
+		car.SetActive(true);
+		enemy.SetActive(true);
+		var audio = new GameObject("Audio").AddComponent<RacerAudio>();
+		PlayerLoop.Frame();
+		Messenger.Broadcast("CompleteCountdown");
+		Input.SetAxis("Vertical", 1);
+		PlayerLoop.Frames(3);
+		Input.SetAxis("Vertical", 0);
+		float r = car.GetComponent<Racer>().speed / car.GetComponent<Racer>().maxSpeed;
+		float before = AudioManager.instance.GetAudioSource(audio.gameObject, "EngineHigh").pitch;
+		PlayerLoop.Frame();
+		r = car.GetComponent<Racer>().speed / car.GetComponent<Racer>().maxSpeed;
+		Assert.Equal(Mathf.Lerp(before, 1 + 2 * r, Time.deltaTime), AudioManager.instance.GetAudioSource(audio.gameObject, "EngineHigh").pitch, 3);
+	}
+}

@@ -1,0 +1,187 @@
+using UnityEngine;
+using Xunit;
+
+public class TrafficTests : Scene
+{
+	// A straight Catmull-Rom track of four points along +z, optionally a joint that tracks ending at its start link to.
+	static CatmullRomTrack Line(string name, Vector3 start, float length, bool joint = false, Transform parent = null)
+	{
+		var go = Inactive(name, typeof(CatmullRomTrack));
+		go.transform.parent = parent;
+		go.transform.position = start;
+		for (int i = 0; i < 4; i++)
+		{
+			var p = new GameObject("P" + i);
+			p.transform.parent = go.transform;
+			p.transform.position = start + Vector3.forward * (length * i / 3f);
+		}
+		if (joint)
+		{
+			go.layer = LayerMask.NameToLayer("Track Joint");
+			go.AddComponent<BoxCollider>();
+		}
+		go.SetActive(true);
+		return go.GetComponent<CatmullRomTrack>();
+	}
+
+	static GameObject Mover(string name, Track track, float maxSpeed, params System.Type[] more)
+	{
+		var go = Inactive(name, typeof(Movement));
+		foreach (var t in more) go.AddComponent(t);
+		go.GetComponent<Movement>().maxSpeed = maxSpeed;
+		go.GetComponent<Runner>().track = track;
+		go.SetActive(true);
+		return go;
+	}
+
+	[Fact]
+	public void RunnerFollowsATrackAndIsDestroyedAtItsEnd()
+	{
+		var car = Mover("Car", Line("Track", Vector3.zero, 30f), 10f, typeof(DestroyAtEndOfTrack));
+		PlayerLoop.Frames(50);
+		Assert.InRange(car.transform.position.z, 9.5f, 10.5f);
+		Assert.Equal(1f, Vector3.Dot(car.transform.forward, Vector3.forward), 3);
+		PlayerLoop.Frames(200);
+		Assert.True(car == null);
+	}
+
+	[Fact]
+	public void RunnerJumpsOnToTheJoinedTrack()
+	{
+		var next = Line("Next", new Vector3(0, 0, 30), 30f, true);
+		var first = Line("First", Vector3.zero, 30f);
+		Assert.Same(next, first.joint);
+		Assert.Same(first, next.previous);
+		Assert.Null(first.previous);
+		var car = Mover("Car", first, 10f);
+		int jumps = 0;
+		car.GetComponent<Runner>().onJump += (from, to, forward) => jumps++;
+		PlayerLoop.Frames(175);
+		Assert.Same(next, car.GetComponent<Runner>().track);
+		Assert.Equal(1, jumps);
+		Assert.InRange(car.transform.position.z, 34f, 36f);
+	}
+
+	[Fact]
+	public void TrainKeepsItsWagonsSpacedAndIsDestroyedPastTheEnd()
+	{
+		var prefab = PlayerLoop.CreateAsset("Wagon", typeof(RailVehicle));
+		var rail = prefab.GetComponent<RailVehicle>();
+		prefab.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(2, 2, 10)) };
+		foreach (float z in new[] { 2f, -2f })
+		{
+			var axle = new GameObject(z > 0 ? "Front" : "Rear");
+			axle.transform.parent = prefab.transform;
+			axle.transform.localPosition = new Vector3(0, 0, z);
+			if (z > 0) rail.frontAxle = axle.transform; else rail.rearAxle = axle.transform;
+		}
+		var wagons = new[] { (GameObject)Object.Instantiate(prefab), (GameObject)Object.Instantiate(prefab) };
+		var train = new GameObject("Train").AddComponent<Train>();
+		train.track = Line("Rail", Vector3.zero, 100f);
+		train.speed = 10f;
+		train.CreateWithVehicles(wagons);
+		PlayerLoop.Frames(50);
+		var runners = train.GetComponentsInChildren<Runner>();
+		Assert.Equal(4, runners.Length);
+		float lead = runners[0].transform.position.z - runners[2].transform.position.z;
+		float axles = runners[0].transform.position.z - runners[1].transform.position.z;
+		PlayerLoop.Frames(50);
+		Assert.Equal(lead, runners[0].transform.position.z - runners[2].transform.position.z, 3);
+		Assert.Equal(axles, runners[0].transform.position.z - runners[1].transform.position.z, 3);
+		Assert.Equal(10f, Mathf.Abs(lead), 3);
+		PlayerLoop.Frames(500);
+		Assert.True(train == null);
+	}
+
+	[Fact]
+	public void SpeedPadBoostsForItsDurationButNotGround()
+	{
+		var car = Inactive("Car", typeof(SpeedController), typeof(BoxCollider), typeof(Rigidbody));
+		car.GetComponent<Rigidbody>().useGravity = false;
+		var ground = Inactive("Ground", typeof(SpeedController), typeof(BoxCollider), typeof(Rigidbody));
+		ground.GetComponent<Rigidbody>().useGravity = false;
+		ground.layer = LayerMask.NameToLayer("Ground");
+		var pad = Inactive("Boost", typeof(BoxCollider), typeof(SpeedModifier));
+		pad.GetComponent<BoxCollider>().isTrigger = true;
+		pad.GetComponent<BoxCollider>().size = new Vector3(10, 1, 10);
+		pad.GetComponent<SpeedModifier>().amount = 2f;
+		pad.GetComponent<SpeedModifier>().duration = 1f;
+		car.SetActive(true);
+		ground.SetActive(true);
+		pad.SetActive(true);
+		PlayerLoop.Frames(5);
+		Assert.Equal(2f, car.GetComponent<SpeedController>().speed);
+		Assert.Equal(1f, ground.GetComponent<SpeedController>().speed);
+		PlayerLoop.Frames(55);
+		Assert.Equal(1f, car.GetComponent<SpeedController>().speed);
+	}
+
+	[Fact]
+	public void LaneChangerSlidesToTheLaneAndClampsSnaps()
+	{
+		var go = Inactive("Runner", typeof(LaneChanger));
+		go.SetActive(true);
+		var changer = go.GetComponent<LaneChanger>();
+		changer.MoveTo(2, false);
+		PlayerLoop.Frames(100);
+		Assert.Equal(1.5f, go.GetComponent<Runner>().offset, 3);
+		changer.MoveTo(-3, true);
+		Assert.Equal(0, changer.lane);
+		Assert.Equal(-1.5f, go.GetComponent<Runner>().offset, 3);
+	}
+
+	[Fact]
+	public void HigherPriorityDecorationWinsAndAppearsAheadOfTheRunner()
+	{
+		var track = Line("Track", Vector3.zero, 30f);
+		var container = track.gameObject.AddComponent<TrackDecorationContainer>();
+		var cone = PlayerLoop.CreateAsset("Cone", typeof(TrackDecorationTemplate)).GetComponent<TrackDecorationTemplate>();
+		var barrel = PlayerLoop.CreateAsset("Barrel", typeof(TrackDecorationTemplate)).GetComponent<TrackDecorationTemplate>();
+		cone.priority = 1;
+		barrel.priority = 2;
+		container.AddDecoration(0, 0.5f, 0f, cone);
+		container.AddDecoration(0, 0.5f, 0f, barrel);
+		container.AddDecoration(0, 0.5f, 0f, cone);
+		var decoration = Assert.Single(container.GetDecorations());
+		Assert.Same(barrel, decoration.template);
+		Mover("Runner", track, 10f, typeof(TrackDecorationInstantiator));
+		PlayerLoop.Frames(100);
+		Assert.NotNull(decoration.obj);
+		Assert.Equal(15f, decoration.obj.transform.position.z, 2);
+	}
+
+	[Fact]
+	public void OnlyAgentsNearTheCameraKeepMoving()
+	{
+		var cam = Inactive("Camera", typeof(Camera), typeof(CameraZoom), typeof(AgentActivator));
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 50, 0);
+		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+		cam.SetActive(true);
+		var near = Mover("Near", Line("A", new Vector3(10, 0, 0), 30f), 10f, typeof(TrafficAgent));
+		var far = Mover("Far", Line("B", new Vector3(500, 0, 0), 30f), 10f, typeof(TrafficAgent));
+		cam.GetComponent<AgentActivator>().RegisterAgent(near);
+		cam.GetComponent<AgentActivator>().RegisterAgent(far);
+		PlayerLoop.Frames(2);
+		Assert.True(near.GetComponent<Movement>().enabled);
+		Assert.False(far.GetComponent<Movement>().enabled);
+		Assert.False(far.GetComponent<TrafficAgent>().enabled);
+	}
+
+	[Fact]
+	public void RespawnIsTheRoadPointNearestThePlayer()
+	{
+		var player = new GameObject("Player");
+		player.tag = "Player";
+		player.transform.position = new Vector3(0, 0, 45);
+		var road = Inactive("Road", typeof(DirRoadWithRespawnPoint));
+		foreach (float z in new[] { 10f, 50f })
+		{
+			var point = new GameObject("Respawn", typeof(RespawnPoint));
+			point.transform.parent = road.transform;
+			point.transform.position = new Vector3(0, 0, z);
+		}
+		road.SetActive(true);
+		Assert.Equal(new Vector3(0, 0, 50), road.GetComponent<DirRoadWithRespawnPoint>().GetPosition());
+	}
+}
