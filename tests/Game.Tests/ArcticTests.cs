@@ -109,4 +109,149 @@ public class ArcticTests : Scene
 		Assert.True(boulder.GetComponent<Runner>().endOfTrack);
 		Assert.Equal(0f, boulder.GetComponent<Rotate>().speed);
 	}
+
+	static void Services(params string[] clips)
+	{
+		var audio = Inactive("Audio", typeof(AudioManager));
+		audio.GetComponent<AudioManager>().clip = System.Array.ConvertAll(clips, n => AudioClip.Create(n, 44100, 1, 44100, false, false));
+		audio.SetActive(true);
+		new GameObject("LegoAPI", typeof(LegoAPI), typeof(TransactionManager));
+		new GameObject("User", typeof(User));
+		new GameObject("Promo", typeof(PromoController));
+		new GameObject("Timer", typeof(GameTimer), typeof(Scoring), typeof(StudCounter));
+	}
+
+	[Fact]
+	public void ReachingTheFinishWinsByTheTimeTaken()
+	{
+		Services();
+		var car = Car(Vector3.zero, typeof(PhysicsVehicle), typeof(PhysicsVehicleKeyboardInput), typeof(PhysicsVehicleCrash));
+		car.rigidbody.mass = 1000f;
+		Storm(car).transform.position = new Vector3(0, 0, -40);
+		new GameObject("Arctic", typeof(ArcticGameController));
+		Messenger.Broadcast("BeginIntro");
+		Assert.True(car.rigidbody.isKinematic);
+		Assert.False(car.GetComponent<PhysicsVehicleKeyboardInput>().enabled);
+		Messenger.Broadcast("CompleteIntro");
+		Assert.False(car.rigidbody.isKinematic);
+		Assert.True(car.GetComponent<PhysicsVehicleKeyboardInput>().enabled);
+		PlayerLoop.Frames(50);
+		var finish = new GameObject("Finish", typeof(BoxCollider), typeof(CompleteLevelOnTriggerEnter));
+		finish.collider.isTrigger = true;
+		finish.transform.position = car.transform.position;
+		PlayerLoop.Frames(2);
+		var timer = Object.FindObjectOfType<GameTimer>();
+		Assert.Equal((int)((100000 - timer.elapsedMilliseconds) * 0.1f), Object.FindObjectOfType<Scoring>().score);
+		Assert.Equal((int)((int)(100 - timer.elapsed) * 3.5f), Object.FindObjectOfType<StudCounter>().studs);
+		Assert.Equal(0f, car.GetComponent<PhysicsVehicle>().enginePower);
+	}
+
+	[Fact]
+	public void RampCarriesTheCarOnAStuntAndLetsItGoAtTheEnd()
+	{
+		Services();
+		var jumps = new System.Collections.Generic.List<bool>();
+		Messenger<bool>.AddListener("RampJump", jumps.Add);
+		var ramp = new GameObject("Ramp");
+		var track = new GameObject("Track");
+		for (int i = 0; i < 2; i++)
+		{
+			var point = new GameObject("P" + i).transform;
+			point.position = new Vector3(0, 0, 10 + 10 * i);
+			point.parent = track.transform;
+		}
+		track.transform.position = new Vector3(0, 0, 10);
+		track.AddComponent<BezierTrack>();
+		track.transform.parent = ramp.transform;
+		var center = Inactive("Center", typeof(MeshRenderer), typeof(BoxCollider), typeof(RampCenter));
+		var jump = Inactive("Jump", typeof(MeshRenderer), typeof(BoxCollider), typeof(TrackRamp));
+		jump.transform.position = new Vector3(0, 0, 10);
+		jump.GetComponent<TrackRamp>().prefab = PlayerLoop.CreateAsset("Stunt", typeof(Movement));
+		foreach (GameObject go in new[] { center, jump })
+		{
+			go.GetComponent<BoxCollider>().isTrigger = true;
+			go.transform.parent = ramp.transform;
+		}
+		var cam = Inactive("Camera", typeof(Camera), typeof(CameraFollow));
+		cam.tag = "MainCamera";
+		var car = Car(new Vector3(0, 0, -10), typeof(PhysicsVehicle), typeof(PhysicsVehicleBoost));
+		car.rigidbody.mass = 1000f;
+		cam.GetComponent<CameraFollow>().target = car.transform;
+		cam.SetActive(true);
+		car.SetActive(true);
+		center.SetActive(true);
+		jump.SetActive(true);
+		PlayerLoop.Frame();
+		car.transform.position = Vector3.zero;
+		for (int k = 0; k < 60; k++) { PlayerLoop.Frame(); Debug.LogError("DBG " + car.transform.position + " " + car.rigidbody.velocity + " j" + jump.collider.enabled); }
+		Assert.Equal(new[] { true }, jumps);
+		Assert.Equal("Stunt(Clone)", car.transform.parent.name);
+		PlayerLoop.Frames(60);
+		Assert.Equal(new[] { true, false }, jumps);
+		Assert.Null(car.transform.parent);
+		Assert.Same(car.transform, cam.GetComponent<CameraFollow>().target);
+	}
+
+	[Fact]
+	public void WarningSoundsWhenTheStormCloses()
+	{
+		Services("Sfx_alarm_warning_loop_1", "Sfx_storm_loop", "Sfx_engine_ski_doo_loop_1", "Sfx_Music_Artic_ski_doo_action_loop");
+		SnowStorm storm = Storm(Car(new Vector3(0, 0, 50)));
+		var sound = new GameObject("Sound", typeof(ArcticAudio));
+		storm.SendMessage("StartStorm");
+		Messenger.Broadcast("CompleteIntro");
+		PlayerLoop.Frames(10);
+		Assert.False(AudioManager.instance.isPlaying(sound, "Warning"));
+		storm.player.position = new Vector3(0, 0, 20);
+		PlayerLoop.Frames(2);
+		Assert.True(AudioManager.instance.isPlaying(sound, "Warning"));
+	}
+
+	[Fact]
+	public void BoatBringsThePlayerFromTheCityAndHandsTheCameraBack()
+	{
+		Application.LoadLevel("City");
+		PlayerLoop.Frame();
+		SingletonBehaviour<SceneManager>.instance.LoadLevel("Arctic");
+		for (int i = 0; i < 200 && Application.loadedLevelName != "Arctic"; i++) PlayerLoop.Frame();
+		Assert.Equal("Arctic", Application.loadedLevelName);
+		var cam = new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
+		new GameObject("UIRoot") { tag = "UIRoot" };
+		var go = Inactive("Transition", typeof(ArcticTransition));
+		var transition = go.GetComponent<ArcticTransition>();
+		transition.boat = new GameObject("Boat");
+		transition.transitionOut = new GameObject("Out");
+		transition.transitionIn = new GameObject("In");
+		var path = transition.transitionIn.transform;
+		foreach (string name in new[] { "Animation", "Boat", "BoatRunner" })
+		{
+			var child = new GameObject(name).transform;
+			child.parent = path;
+			path = child;
+		}
+		var runner = path.gameObject;
+		new GameObject("SideCamera").transform.parent = runner.transform;
+		var track = new GameObject("Track");
+		for (int i = 0; i < 2; i++)
+		{
+			var point = new GameObject("P" + i).transform;
+			point.position = new Vector3(0, 0, 40 * i);
+			point.parent = track.transform;
+		}
+		track.AddComponent<BezierTrack>();
+		runner.AddComponent<Movement>().maxSpeed = 10f;
+		runner.GetComponent<Runner>().track = track.GetComponent<BezierTrack>();
+		var spot = new GameObject("CameraPosition").transform;
+		spot.position = new Vector3(5, 20, 0);
+		spot.parent = transition.transitionIn.transform;
+		go.SetActive(true);
+		PlayerLoop.Frames(5);
+		Assert.False(transition.boat.activeSelf);
+		Assert.Same(runner.transform.Find("SideCamera"), cam.transform.parent);
+		PlayerLoop.Frames(400);
+		Assert.True(transition.boat.activeSelf);
+		Assert.False(transition.transitionIn.activeSelf);
+		Assert.Null(cam.transform.parent);
+		Assert.Equal(spot.position, cam.transform.position);
+	}
 }

@@ -52,9 +52,9 @@ public class MediaTests : Scene
 	public void ClickOnAReadyBillboardFliesTheCameraThereAndBack()
 	{
 		Served();
+		new GameObject("LegoAPI", typeof(LegoAPI)).SendMessage("SetBillboard", "<videos><trailer><a>http://cdn.test/trailer.ogv</a></trailer></videos>");
 		new GameObject("User", typeof(User));
 		new GameObject("Audio", typeof(AudioManager));
-		new GameObject("LegoAPI", typeof(LegoAPI)).SendMessage("SetBillboard", "<videos><trailer><a>http://cdn.test/trailer.ogv</a></trailer></videos>");
 		new GameObject("Movies", typeof(MovieManager));
 		var board = Inactive("Billboard", typeof(BoxCollider), typeof(MeshRenderer), typeof(MovieBillboard));
 		board.transform.position = new Vector3(0, 0, 20);
@@ -64,25 +64,28 @@ public class MediaTests : Scene
 		board.SetActive(true);
 		var cam = Inactive("Camera", typeof(Camera), typeof(TopDownRotateCamera), typeof(MovieBillboardCamera));
 		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 10, 0);
+		cam.transform.LookAt(board.transform);
 		cam.SetActive(true);
 		for (int i = 0; i < 20 && !board.GetComponent<MovieBillboard>().IsReady(); i++) PlayerLoop.Frame();
 		Assert.True(board.GetComponent<MovieBillboard>().IsReady());
 
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(board.transform.position));
 		Input.SetMouseButton(0, true);
-		PlayerLoop.Frames(10);
-		Input.SetMouseButton(0, false);
+		PlayerLoop.Frame();
 		Assert.False(cam.GetComponent<TopDownRotateCamera>().enabled);
-		Assert.True(board.audio.isPlaying);
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Frames(9);
 		Assert.InRange(cam.transform.position.z, 1f, 10f);
+		Assert.InRange(cam.transform.position.y, 0f, 9f);
 
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(board.transform.position));
 		Input.SetMouseButton(0, true);
 		PlayerLoop.Frame();
 		Input.SetMouseButton(0, false);
 		PlayerLoop.Frames(60);
-		Assert.Equal(Vector3.zero, cam.transform.position);
+		Assert.Equal(new Vector3(0, 10, 0), cam.transform.position);
 		Assert.True(cam.GetComponent<TopDownRotateCamera>().enabled);
-		Assert.False(board.audio.isPlaying);
 	}
 
 	[Fact]

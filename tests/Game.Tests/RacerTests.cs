@@ -68,6 +68,20 @@ public class RacerTests : Scene
 	}
 
 	[Fact]
+	public void PlayerFirstOverTheLineWins()
+	{
+		Race(1);
+		bool? won = null;
+		Messenger<bool>.AddListener("CompleteLevel", w => won = w);
+		Cross(player);
+		System.Console.WriteLine("lap1 " + player.GetComponent<LapsRunnerDetails>().Lap);
+		PlayerLoop.Frames(20);
+		Cross(player);
+		System.Console.WriteLine("lap2 " + player.GetComponent<LapsRunnerDetails>().Lap + " won " + won);
+		Assert.True(won);
+	}
+
+	[Fact]
 	public void LapsLabelShowsTheLapCount()
 	{
 		Race(4);

@@ -78,6 +78,19 @@ public class VehiclesTests : Scene
 	}
 
 	[Fact]
+	public void GameDataHoldsEveryCategoryAndTheTutorialCarCostsOnePart()
+	{
+		Account();
+		VehiclePartController parts = new GameObject("VehiclePartController").AddComponent<VehiclePartController>();
+		Assert.DoesNotContain(null, parts.GetVehicleCategories());
+		Assert.Equal(TutorialController.TUT_UNLOCK_VEHICLE, parts.GetDefaultVehicleForCategory(VehicleType.Police));
+		parts.CollectVehiclePart(VehicleType.Police, 1);
+		Assert.True(parts.IsUnlocked(TutorialController.TUT_UNLOCK_VEHICLE));
+		Assert.False(parts.IsUnlocked(TutorialController.TUT_UNLOCK_VEHICLE + "_a"));
+		Assert.False(parts.AllPartsTaken);
+	}
+
+	[Fact]
 	public void WonMinigameGivesAPartThatUnlocksTheNextVehicle()
 	{
 		Application.LoadLevel("Chase_01_M");

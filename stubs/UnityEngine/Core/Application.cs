@@ -46,7 +46,7 @@ namespace UnityEngine
 		public static void RegisterLogCallback(LogCallback handler) { s_log = handler; }
 		internal static void Log(string message, string trace, LogType type)
 		{
-			Console.WriteLine((type == LogType.Log ? "" : type + ": ") + message);
+			Console.WriteLine((type == LogType.Log ? "" : type + ": ") + message + (type == LogType.Exception ? "\n" + trace : ""));
 			s_log?.Invoke(message, trace, type);
 		}
 
