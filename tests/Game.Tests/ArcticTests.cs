@@ -152,7 +152,7 @@ public class ArcticTests : Scene
 		Services();
 		var jumps = new System.Collections.Generic.List<bool>();
 		Messenger<bool>.AddListener("RampJump", jumps.Add);
-		var ramp = new GameObject("Ramp");
+		var ramp = Inactive("Ramp");
 		var track = new GameObject("Track");
 		for (int i = 0; i < 2; i++)
 		{
@@ -181,9 +181,10 @@ public class ArcticTests : Scene
 		car.SetActive(true);
 		center.SetActive(true);
 		jump.SetActive(true);
+		ramp.SetActive(true);
 		PlayerLoop.Frame();
 		car.transform.position = Vector3.zero;
-		for (int k = 0; k < 60; k++) { PlayerLoop.Frame(); Debug.LogError("DBG " + car.transform.position + " " + car.rigidbody.velocity + " j" + jump.collider.enabled); }
+		for (int i = 0; i < 60 && jumps.Count == 0; i++) PlayerLoop.Frame();
 		Assert.Equal(new[] { true }, jumps);
 		Assert.Equal("Stunt(Clone)", car.transform.parent.name);
 		PlayerLoop.Frames(60);

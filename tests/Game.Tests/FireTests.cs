@@ -113,8 +113,8 @@ public class FireTests : Scene
 		Assert.Equal(0, spawner.Extinguished);
 	}
 
-	[Fact]
-	public void FactoryBuildsTheBuildingFromItsTemplate()
+	// A factory with one template and a FireBuilding {height 2, width 3} that it builds: collider (12, 12, 4) centred at (0, 6, 2).
+	static GameObject ProceduralBuilding()
 	{
 		var template = PlayerLoop.CreateAsset("Template", typeof(FireBuildingTemplate)).GetComponent<FireBuildingTemplate>();
 		GameObject Part(string name) { var p = PlayerLoop.CreateAsset(name, typeof(FireBuildingPart)); return p; }
@@ -128,11 +128,42 @@ public class FireTests : Scene
 		go.GetComponent<FireBuilding>().height = 2;
 		go.GetComponent<FireBuilding>().width = 3;
 		go.SetActive(true);
+		return go;
+	}
+
+	[Fact]
+	public void FactoryBuildsTheBuildingFromItsTemplate()
+	{
+		var go = ProceduralBuilding();
 		var box = go.GetComponent<BoxCollider>();
 		Assert.Equal(8, go.transform.childCount);
 		Assert.Equal(new Vector3(12, 12, 4), box.size);
 		Assert.Equal(new Vector3(0, 6, 2), box.center);
 		Assert.Equal(-4f, GameObject.Find("Left(Clone)").transform.position.x, 3);
+	}
+
+	[Fact]
+	public void HoseAimsAtTheMouseWithinTheBuilding()
+	{
+		var building = ProceduralBuilding();
+		building.tag = "FireBuilding";
+		building.layer = LayerMask.NameToLayer("Building");
+		building.transform.position = new Vector3(0, 0, 20);
+		var plane = new GameObject("Input", typeof(BoxCollider)) { layer = LayerMask.NameToLayer("Input") };
+		plane.GetComponent<BoxCollider>().size = new Vector3(100, 100, 0.1f);
+		plane.transform.position = new Vector3(0, 0, 18);
+		new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" }.transform.position = new Vector3(0, 5, 0);
+		var hose = Inactive("Hose", typeof(HoseSimple)).GetComponent<HoseSimple>();
+		hose.transform.position = new Vector3(0, 0, 5);
+		hose.target = new GameObject("Target");
+		hose.target.transform.position = new Vector3(0, 0, 6);
+		hose.particles = new GameObject("Water").AddComponent<ParticleSystem>();
+		hose.secondParticles = new GameObject("Spray").AddComponent<ParticleSystem>();
+		hose.gameObject.SetActive(true);
+		Input.SetMousePosition(new Vector3(Screen.width, Screen.height / 2, 0));
+		Run(2.5f);
+		Assert.Equal(0f, Vector3.Distance(new Vector3(6, 5, 17.95f), hose.target.transform.position), 2);
+		Assert.True(Vector3.Dot(hose.transform.forward, (hose.target.transform.position - hose.transform.position).normalized) > 0.9f);
 	}
 
 	[Fact]

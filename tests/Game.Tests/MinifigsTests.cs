@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -16,5 +19,168 @@ public class MinifigsTests : Scene
 		Assert.Equal(new Vector2(1.625f, 0.75f), uv[1]);
 		go.SendMessage("SetExpression", MinifigFacialExpression.FireFighterChief_Happy);
 		Assert.Equal(new Vector2(0, 0), go.GetComponent<MeshFilter>().mesh.uv[0]);
+	}
+
+	static TextAsset Asset(string text)
+	{
+		ConstructorInfo ctor = typeof(TextAsset).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string), typeof(byte[]) }, null);
+		return (TextAsset)ctor.Invoke(new object[] { "Data", Encoding.UTF8.GetBytes(text) });
+	}
+
+	static PromoController Promos(string codes)
+	{
+		new GameObject("LegoAPI", typeof(LegoAPI));
+		new GameObject("TransactionManager", typeof(TransactionManager));
+		new GameObject("User", typeof(User));
+		var go = Inactive("Promo", typeof(PromoController));
+		go.GetComponent<PromoController>().assetPromo = Asset("<Promo>" + codes + "</Promo>");
+		go.GetComponent<PromoController>().assetAlias = Asset("<PromoAlias><Alias name=\"ALIAS\" code=\"STUDS1\"/></PromoAlias>");
+		go.SetActive(true);
+		return go.GetComponent<PromoController>();
+	}
+
+	[Fact]
+	public void PromoCodeGivesItsRewardOnceAndUnknownCodesFail()
+	{
+		PromoController promos = Promos("<Code name=\"STUDS1\" type=\"Studs\" value=\"100\"/>");
+		var heard = new List<string>();
+		Messenger<string>.AddListener("UnlockPromoSuccess", c => heard.Add("ok " + c));
+		Messenger<string>.AddListener("UnlockPromoFailed", c => heard.Add("failed " + c));
+		int before = User.instance.GetUntrackStuds();
+		promos.UnlockPromo("alias");
+		promos.UnlockPromo("studs1");
+		promos.UnlockPromo("x");
+		Assert.Equal(new[] { "ok STUDS1", "failed X" }, heard);
+		Assert.Equal(before + 100, User.instance.GetUntrackStuds());
+		Assert.True(promos.GetPromoUnlocked("STUDS1"));
+	}
+
+	[Fact]
+	public void MultiplierPromoPaysOnceForItsJobOnly()
+	{
+		PromoController promos = Promos("<Code name=\"DOUBLE\" type=\"Multiplier\" value=\"2\" data=\"Police\"/>");
+		Messenger<string>.AddListener("UnlockPromoSuccess", c => { });
+		promos.UnlockPromo("double");
+		Assert.True(promos.IsMultiplierPromoActive(JobType.Police));
+		int before = User.instance.GetUntrackStuds();
+		Assert.Equal(0, promos.ApplyMultiplier(JobType.Fire, 50));
+		Assert.Equal(100, promos.ApplyMultiplier(JobType.Police, 50));
+		Assert.Equal(before + 100, User.instance.GetUntrackStuds());
+		Assert.False(promos.IsMultiplierPromoActive(JobType.Police));
+		Assert.Equal(0, promos.ApplyMultiplier(JobType.Police, 50));
+	}
+
+	[Fact]
+	public void LiteEditionUnlocksOnlyItsVehiclesInTheCity()
+	{
+		GameController.liteExport = true;
+		try
+		{
+			Application.LoadLevel("City");
+			PlayerLoop.Frame();
+			new GameObject("LegoAPI", typeof(LegoAPI));
+			new GameObject("User", typeof(User));
+			User.instance.SetTutorialStage(TutorialStage.Completed);
+			var parts = Inactive("Parts", typeof(VehiclePartController));
+			parts.GetComponent<VehiclePartController>().asset = Asset("<Vehicles><Category name=\"Police\"><Vehicle name=\"carA\" cost=\"1\"/><Vehicle name=\"carB\" cost=\"1\"/></Category></Vehicles>");
+			parts.SetActive(true);
+			VehiclePartController vpc = parts.GetComponent<VehiclePartController>();
+			vpc.UnlockVehicle("carA");
+			vpc.UnlockVehicle("carB");
+			var lite = Inactive("Lite", typeof(LiteVersionController));
+			lite.GetComponent<LiteVersionController>().asset = Asset("<LiteVersion><Buildings/><Items/><Vehicles><Vehicle name=\"carA\" unlocked=\"true\"/></Vehicles></LiteVersion>");
+			lite.SetActive(true);
+			Assert.True(vpc.IsUnlocked("carA"));
+			Assert.False(vpc.IsUnlocked("carB"));
+		}
+		finally { GameController.liteExport = false; }
+	}
+
+	static string Fig(string name, string material, bool unlocked, string accessories = "")
+	{
+		string parts = unlocked ? "<Customization><Head gender=\"M\">" + material + "</Head><Body gender=\"M\">" + material + "</Body><Legs gender=\"M\">" + material + "</Legs></Customization><Unlocked>true</Unlocked>" : "";
+		return "<Minifig name=\"" + name + "\"><Material>" + material + "</Material><Accessories>" + accessories + "</Accessories>" + parts + "</Minifig>";
+	}
+
+	static MinifigFactory Factory(params string[] figs)
+	{
+		new GameObject("User", typeof(User));
+		var prefab = PlayerLoop.CreateAsset("Minifig", typeof(Animator));
+		PlayerLoop.CreateAsset("Body", typeof(SkinnedMeshRenderer)).transform.parent = prefab.transform;
+		PlayerLoop.CreateAsset("Head").transform.parent = prefab.transform;
+		var wig = PlayerLoop.CreateAsset("wig", typeof(MinifigAccessory));
+		var go = Inactive("Factory", typeof(MinifigFactory));
+		var factory = go.GetComponent<MinifigFactory>();
+		factory.asset = Asset("<Minifigs>" + string.Concat(figs) + "</Minifigs>");
+		factory.minifig = prefab;
+		factory.materials = new[] { new Material(Shader.Find("Diffuse")) { name = "matA" }, new Material(Shader.Find("Diffuse")) { name = "matB" } };
+		factory.accessories = new[] { wig };
+		go.SetActive(true);
+		return factory;
+	}
+
+	[Fact]
+	public void FactoryDressesMinifigsFromTheCatalogue()
+	{
+		MinifigFactory factory = Factory(Fig("a", "matA", true, "<Accessory type=\"Head\">wig</Accessory>"), Fig("b", "matB", false));
+		GameObject a = factory.Create("a");
+		Assert.Equal("matA", a.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.name);
+		Assert.Equal("Head", a.GetComponentInChildren<MinifigAccessory>().transform.parent.name);
+		Assert.True(User.instance.GetMinifigUnlocked("a"));
+		Assert.False(User.instance.GetMinifigUnlocked("b"));
+		Assert.Equal(3, factory.CreateRandom(3).Length);
+		Assert.Null(factory.Create("x"));
+	}
+
+	[Fact]
+	public void FarmShowsUnlockedMinifigsWithABadgeOnTheLastOne()
+	{
+		Factory(Fig("a", "matA", true), Fig("b", "matB", true), Fig("c", "matA", true), Fig("d", "matB", false));
+		User.instance.lastMinifigUnlocked = "b";
+		var go = Inactive("Farm", typeof(MinifigFarmSpawner));
+		go.GetComponent<MinifigFarmSpawner>().prefab = new GameObject("Container");
+		go.GetComponent<MinifigFarmSpawner>().badgePrefab = PlayerLoop.CreateAsset("Badge");
+		go.SetActive(true);
+		PlayerLoop.Frame();
+		Transform[] containers = System.Array.FindAll(Object.FindObjectsOfType<Transform>(), t => t.name == "Container(Clone)");
+		Assert.Equal(3, containers.Length);
+		Assert.Single(containers, c => c.childCount == 2);
+		Assert.Equal("", User.instance.lastMinifigUnlocked);
+	}
+
+	static CustomMinifig Plaza()
+	{
+		var plaza = Inactive("Plaza", typeof(CustomMinifigController));
+		var fig = Inactive("Custom", typeof(Animator), typeof(CustomMinifig));
+		fig.transform.parent = plaza.transform;
+		var custom = fig.GetComponent<CustomMinifig>();
+		custom.head = new[] { new GameObject("Head", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>() };
+		custom.body = new[] { new GameObject("Body", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>() };
+		custom.legs = new[] { new GameObject("Legs", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>() };
+		fig.SetActive(true);
+		plaza.SetActive(true);
+		User.instance.Load();
+		PlayerLoop.Frame();
+		return custom;
+	}
+
+	[Fact]
+	public void CustomisedMinifigIsKeptAcrossASave()
+	{
+		Factory(Fig("a", "matA", true), Fig("b", "matB", true));
+		CustomMinifig custom = Plaza();
+		Assert.Equal("matA", custom.body[0].sharedMaterial.name);
+		custom.NextBody();
+		Assert.Equal("matB", custom.body[0].sharedMaterial.name);
+		User.instance.Save();
+		Object.Destroy(custom.transform.parent.gameObject);
+		PlayerLoop.Frame();
+
+		custom = Plaza();
+		Assert.Equal("matB", custom.body[0].sharedMaterial.name);
+		Assert.Equal("matA", custom.legs[0].sharedMaterial.name);
+		custom.PrevBody();
+		custom.PrevBody();
+		Assert.Equal("matB", custom.body[0].sharedMaterial.name);
 	}
 }

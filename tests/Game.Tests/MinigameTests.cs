@@ -183,13 +183,18 @@ public class MinigameTests : Scene
 	}
 
 	[Fact]
-	public void TutorialPopupsFollowEachOther()
+	public void TutorialPopupsFollowEachOtherAndTheCompletionIsSaved()
 	{
 		var tutorial = Tutorial(true);
 		TutorialPopup second = tutorial.popups[1];
 		Run(1.2f);
 		Assert.True(tutorial.popups[0] == null);
 		Assert.True(second.gameObject.activeSelf);
+		Assert.False(User.instance.GetMinigameTutorialCompleted(JobType.Fire));
+		tutorial.CompleteTutorial();
+		User.instance.Save();
+		User.instance.Load();
+		Assert.True(User.instance.GetMinigameTutorialCompleted(JobType.Fire));
 	}
 
 	[Fact]

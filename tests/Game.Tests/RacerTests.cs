@@ -19,11 +19,13 @@ public class RacerTests : Scene
 		return track;
 	}
 
+	// The body collider is a child tagged as the car: RacerGameController looks for the car's parts above the collider that crossed the line.
 	static GameObject Car(string tag, ArcTrack track, float startDistance, params System.Type[] components)
 	{
-		var go = Inactive(tag, typeof(Rigidbody), typeof(BoxCollider), typeof(Runner));
+		var go = Inactive(tag, typeof(Rigidbody), typeof(Runner));
 		go.tag = tag;
 		go.rigidbody.useGravity = false;
+		new GameObject("Body", typeof(BoxCollider)) { tag = tag }.transform.parent = go.transform;
 		var runner = go.GetComponent<Runner>();
 		runner.track = track;
 		runner.startDistance = startDistance;
@@ -32,64 +34,82 @@ public class RacerTests : Scene
 		return go;
 	}
 
-	GameObject player, bot;
-	RacerGameController game;
-	GameObject line;
+	GameObject player, bot, line;
+	GameTimer timer;
+	bool? won;
 
-	void Race(int laps)
+	static void Run(float seconds) { PlayerLoop.Frames(Mathf.RoundToInt(seconds / PlayerLoop.frameTime)); }
+
+	// A race of the default four laps, up to the intro's end that starts the 3 s countdown.
+	void Race()
 	{
 		new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
+		new GameObject("Countdown").AddComponent<Countdown>();
 		MinigameTests.Popup();
-		MinigameTests.Timer(0);
+		timer = MinigameTests.Timer(0);
 		player = Car("Player", Track("PlayerTrack"), 0, typeof(Racer), typeof(LapsRunnerDetails), typeof(Scoring), typeof(Collector), typeof(StudCounter));
 		bot = Car("Enemy", Track("BotTrack", 20), 0, typeof(RacerBot), typeof(LapsRunnerDetails));
 		player.SetActive(true);
 		bot.SetActive(true);
 		var go = Inactive("Game", typeof(RacerGameController));
-		game = go.GetComponent<RacerGameController>();
-		game.laps = laps;
-		game.baseTrackTimeInMilliseconds = 60000;
+		go.GetComponent<RacerGameController>().baseTrackTimeInMilliseconds = 60000;
 		go.SetActive(true);
 		line = new GameObject("Line", typeof(BoxCollider), typeof(LapsCounter));
 		line.GetComponent<BoxCollider>().isTrigger = true;
 		line.transform.position = new Vector3(0, 100, 0);
+		Messenger<bool>.AddListener("CompleteLevel", w => won = w);
 		PlayerLoop.Frames(2);
 		Messenger.Broadcast("CompleteIntro");
-		Messenger.Broadcast("CompleteCountdown");
-		PlayerLoop.Frames(5);
 	}
 
-	void Cross(GameObject car)
+	void Cross(GameObject car, int times = 1)
 	{
-		line.transform.position = car.transform.position;
-		PlayerLoop.Frames(2);
-		line.transform.position = new Vector3(0, 100, 0);
-		PlayerLoop.Frames(2);
-	}
-
-	[Fact]
-	public void PlayerFirstOverTheLineWins()
-	{
-		Race(1);
-		bool? won = null;
-		Messenger<bool>.AddListener("CompleteLevel", w => won = w);
-		Cross(player);
-		System.Console.WriteLine("lap1 " + player.GetComponent<LapsRunnerDetails>().Lap);
-		PlayerLoop.Frames(20);
-		Cross(player);
-		System.Console.WriteLine("lap2 " + player.GetComponent<LapsRunnerDetails>().Lap + " won " + won);
-		Assert.True(won);
+		for (int i = 0; i < times; i++)
+		{
+			line.transform.position = car.transform.position;
+			PlayerLoop.Frames(2);
+			line.transform.position = new Vector3(0, 100, 0);
+			PlayerLoop.Frames(2);
+		}
 	}
 
 	[Fact]
-	public void LapsLabelShowsTheLapCount()
+	public void PlayerFirstOverTheLineWinsWithScoreAndStudsByTheTime()
 	{
-		Race(4);
+		Race();
+		var racer = player.GetComponent<Racer>();
+		var laps = player.GetComponent<LapsRunnerDetails>();
+		Run(2.9f);
+		Assert.False(racer.move);
+		Run(0.2f);
+		Assert.True(racer.move);
+		Assert.True(bot.rigidbody.isKinematic);
 		var label = Inactive("Laps", typeof(UILabel), typeof(UILaps));
-		label.GetComponent<UILaps>().lap = player.GetComponent<LapsRunnerDetails>();
+		label.GetComponent<UILaps>().lap = laps;
 		label.SetActive(true);
+		Cross(bot);
 		Cross(player);
 		Assert.Equal("1/4", label.GetComponent<UILabel>().text);
+		Cross(player, 4);
+		Assert.True(won);
+		Assert.False(racer.move);
+		Assert.Equal(5, laps.Lap);
+		Assert.Equal(0.08f, laps.GetChrono(2), 3);
+		Assert.Equal((int)((60000 - timer.elapsedMilliseconds) * 11f), player.GetComponent<Scoring>().score);
+		Assert.Equal((int)((int)(60 - timer.elapsed) * 5f), player.GetComponent<StudCounter>().studs);
+	}
+
+	[Fact]
+	public void BotFirstOverTheLineLosesTheRace()
+	{
+		Race();
+		Run(3.1f);
+		Cross(bot, 5);
+		Assert.False(bot.GetComponent<RacerBot>().accelerate);
+		Assert.Null(won);
+		Cross(player, 5);
+		Assert.False(won);
+		Assert.Equal((int)((int)(60 - timer.elapsed) * 5f), player.GetComponent<StudCounter>().studs);
 	}
 
 	[Fact]
@@ -121,6 +141,7 @@ public class RacerTests : Scene
 	[Fact]
 	public void CarAcceleratesAndDerailsBackOntoTheTrack()
 	{
+		Input.SetMouseButton(0, false);
 		new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
 		var car = Car("Player", Track("Track"), 0, typeof(Racer), typeof(Derailer));
 		car.SetActive(true);
@@ -168,10 +189,9 @@ public class RacerTests : Scene
 		Input.SetAxis("Vertical", 1);
 		PlayerLoop.Frames(3);
 		Input.SetAxis("Vertical", 0);
-		float r = car.GetComponent<Racer>().speed / car.GetComponent<Racer>().maxSpeed;
 		float before = AudioManager.instance.GetAudioSource(audio.gameObject, "EngineHigh").pitch;
 		PlayerLoop.Frame();
-		r = car.GetComponent<Racer>().speed / car.GetComponent<Racer>().maxSpeed;
+		float r = car.GetComponent<Racer>().speed / car.GetComponent<Racer>().maxSpeed;
 		Assert.Equal(Mathf.Lerp(before, 1 + 2 * r, Time.deltaTime), AudioManager.instance.GetAudioSource(audio.gameObject, "EngineHigh").pitch, 3);
 	}
 }

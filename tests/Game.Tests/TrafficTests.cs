@@ -184,4 +184,71 @@ public class TrafficTests : Scene
 		road.SetActive(true);
 		Assert.Equal(new Vector3(0, 0, 50), road.GetComponent<DirRoadWithRespawnPoint>().GetPosition());
 	}
+
+	// A land Road > "Traffic" > joint > street track of 60 m ending at a TrackJoint; an AgentFactory whose base vehicle is a traffic agent.
+	static CatmullRomTrack Street(out Road road, out TrackJoint end)
+	{
+		var joint0 = Inactive("End", typeof(BoxCollider), typeof(TrackJoint));
+		joint0.layer = LayerMask.NameToLayer("Track Joint");
+		joint0.transform.position = new Vector3(0, 0, 60);
+		end = joint0.GetComponent<TrackJoint>();
+		end.connections = new Track[] { Line("Next", new Vector3(0, 0, 60), 30f) };
+		joint0.SetActive(true);
+		road = new GameObject("Road", typeof(Road)).GetComponent<Road>();
+		new GameObject("Traffic Joints").transform.parent = road.transform;
+		var traffic = new GameObject("Traffic").transform;
+		traffic.parent = road.transform;
+		var joint = new GameObject("Joint").transform;
+		joint.parent = traffic;
+		CatmullRomTrack street = Line("Street", Vector3.zero, 60f, false, joint);
+		street.gameObject.AddComponent<TrafficStreet>();
+		var factory = Inactive("AgentFactory", typeof(AgentFactory));
+		factory.GetComponent<AgentFactory>().spawnVehicleAtStart = false;
+		var agent = PlayerLoop.CreateAsset("Agent", typeof(Movement), typeof(TrafficAgent), typeof(BoxCollider), typeof(Rigidbody));
+		agent.GetComponent<Movement>().maxSpeed = 10f;
+		factory.GetComponent<AgentFactory>().baseVehicle = agent;
+		factory.SetActive(true);
+		PlayerLoop.Frame();
+		return street;
+	}
+
+	static GameObject Car()
+	{
+		var car = new GameObject("Car", typeof(MeshFilter), typeof(MeshRenderer));
+		var mesh = new Mesh();
+		mesh.vertices = new[] { new Vector3(-1, 0, -2), new Vector3(1, 1.5f, 2), Vector3.zero };
+		mesh.triangles = new[] { 0, 1, 2 };
+		car.GetComponent<MeshFilter>().sharedMesh = mesh;
+		return car;
+	}
+
+	[Fact]
+	public void FactoryPutsCarsOnTheStreetsOfTheirRoadType()
+	{
+		Road road; TrackJoint end;
+		CatmullRomTrack street = Street(out road, out end);
+		Assert.Null(AgentFactory.instance.SpawnVehicles(new[] { Car() }, new[] { road }, Vehicle.Type.Water));
+		GameObject agent = AgentFactory.instance.SpawnVehicles(new[] { Car() }, new[] { road }, Vehicle.Type.Land)[0];
+		Assert.Same(street, agent.GetComponent<Runner>().track);
+		Assert.Equal(0, street.GetComponent<TrafficStreet>().GetPosition(agent.GetComponent<TrafficAgent>()));
+		Assert.Equal(4f, agent.GetComponent<TrafficAgent>().length, 3);
+		float z = agent.transform.position.z;
+		PlayerLoop.Frames(20);
+		Assert.True(agent.transform.position.z > z + 1f);
+	}
+
+	[Fact]
+	public void CarsKeepTheirGapAndStopAtAClosedJoint()
+	{
+		Road road; TrackJoint end;
+		CatmullRomTrack street = Street(out road, out end);
+		end.open = new[] { false, false, false };
+		GameObject front = AgentFactory.instance.SpawnVehicles(new[] { Car() }, new[] { road }, Vehicle.Type.Land)[0];
+		GameObject rear = AgentFactory.instance.SpawnVehicles(new[] { Car() }, new[] { road }, Vehicle.Type.Land)[0];
+		PlayerLoop.Frames(600);
+		Assert.InRange(front.transform.position.z, 54f, 57f);
+		Assert.True(front.GetComponent<Movement>().maxSpeed < 0.01f && rear.GetComponent<Movement>().maxSpeed < 0.01f);
+		Assert.Equal(7f, front.transform.position.z - rear.transform.position.z, 0);
+		Assert.Equal(1, street.GetComponent<TrafficStreet>().GetPosition(rear.GetComponent<TrafficAgent>()));
+	}
 }

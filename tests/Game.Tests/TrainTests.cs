@@ -116,4 +116,108 @@ public class TrainTests : Scene
 		Assert.Equal(1, next);
 		Assert.Equal(0, CargoController.instance.AvailableLot);
 	}
+
+	[Fact]
+	public void LastTrainEndsTheRoundWonOrLostByFails()
+	{
+		new GameObject("User", typeof(User));
+		new GameObject("Player", typeof(Scoring), typeof(Collector), typeof(StudCounter)).GetComponent<StudCounter>().AddStuds(30);
+		new GameObject("Cargo", typeof(CargoController));
+		CargoLot full = Lot(Vector3.zero, CargoType.Green, CargoTransportType.Trailer, true);
+		CargoLot empty = Lot(Vector3.right, CargoType.Green, CargoTransportType.Truck, false);
+		Lot(Vector3.left, CargoType.Blue, CargoTransportType.Trailer, true);
+		var game = Inactive("Game", typeof(TrainCargoGameController));
+		var controller = game.GetComponent<TrainCargoGameController>();
+		controller.timeByTrain = 1f;
+		controller.numTrains = 1;
+		game.SetActive(true);
+		var results = new List<string>();
+		Messenger<bool>.AddListener("CompleteLevel", won => results.Add(won ? "won" : "lost"));
+		Messenger.AddListener("NextTrain", () => results.Add("NextTrain"));
+		int before = User.instance.GetUntrackStuds();
+		PlayerLoop.Frame();
+
+		Messenger.Broadcast("Play");
+		Messenger<CargoLoading>.Broadcast("Farmer_Transport", new CargoLoading { unload = full, load = empty });
+		Messenger<CargoLot>.Broadcast("LoadedCargo", empty);
+		Assert.Empty(results);
+		PlayerLoop.Frames(75);
+		Assert.Equal(new[] { "won" }, results);
+		Assert.Equal(1, controller.Fail);
+		Assert.Equal(before + 30, User.instance.GetUntrackStuds());
+
+		controller.maxFail = 1;
+		Messenger.Broadcast("TimerExpire");
+		Assert.Equal(new[] { "won", "lost" }, results);
+	}
+
+	[Fact]
+	public void SwitchSendsAnotherTruckWithALotOfItsType()
+	{
+		new GameObject("User", typeof(User));
+		new GameObject("Cargo", typeof(CargoController));
+		var trucks = new List<GameObject>();
+		foreach (string suffix in new[] { "", "_a", "_b" })
+		{
+			GameObject truck = PlayerLoop.CreateAsset("prefab_60020_cargoTruck" + suffix, typeof(BoxCollider), typeof(CargoTemplate));
+			truck.GetComponent<CargoTemplate>().type = (CargoType)(1 << trucks.Count);
+			trucks.Add(truck);
+		}
+		var factory = Inactive("VehicleFactory", typeof(VehicleFactory));
+		factory.GetComponent<VehicleFactory>().prefabs = trucks.ToArray();
+		factory.SetActive(true);
+		var spot = new GameObject("Spot").transform;
+		var go = Inactive("Switch", typeof(SwitchCargo));
+		go.GetComponent<SwitchCargo>().transform = spot;
+		go.GetComponent<SwitchCargo>().delay = 0.5f;
+		go.SetActive(true);
+		var heard = new List<SwitchCargo>();
+		Messenger<SwitchCargo>.AddListener("SwitchCargo", heard.Add);
+		PlayerLoop.Frames(150);
+
+		Assert.Single(heard);
+		Transform first = spot.GetChild(0);
+		CargoLot lot = first.GetComponentInChildren<CargoLot>();
+		Assert.Equal(first.GetComponent<CargoTemplate>().type, lot.type);
+		Assert.Equal(CargoTransportType.Truck, lot.transport);
+		Assert.Same(go.GetComponent<SwitchCargo>(), first.GetComponent<CargoTruck>().switchCargo);
+
+		Messenger.Broadcast("Play");
+		go.GetComponent<SwitchCargo>().OnSwitch();
+		PlayerLoop.Frames(250);
+		Assert.Equal(2, heard.Count);
+		Assert.True(first == null);
+		Assert.Equal(1, spot.childCount);
+		Assert.NotNull(spot.GetChild(0).GetComponentInChildren<CargoLot>());
+	}
+
+	[Fact]
+	public void TutorialSetsUpTheLotsAndStepsWithEachCargo()
+	{
+		new GameObject("User", typeof(User));
+		var cam = Inactive("Camera", typeof(Camera), typeof(OverlayBlocker));
+		cam.tag = "MainCamera";
+		cam.SetActive(true);
+		new GameObject("Cargo", typeof(CargoController));
+		CargoLot green = Lot(Vector3.zero, CargoType.Green, CargoTransportType.Trailer, false);
+		CargoLot blue = Lot(Vector3.right, CargoType.Blue, CargoTransportType.Trailer, true);
+		foreach (CargoType type in new[] { CargoType.Green, CargoType.Yellow })
+			Lot(Vector3.back, type, CargoTransportType.Truck, false).transform.parent = new GameObject("Truck").transform;
+		var tutorial = new GameObject("Tutorial", typeof(TrainTutorial)).GetComponent<TrainTutorial>();
+		PlayerLoop.Frames(15);
+
+		Assert.True(cam.GetComponent<OverlayBlocker>().enabled);
+		Assert.True(green.full);
+		Assert.Equal(CargoType.Yellow, blue.type);
+		Assert.False(blue.full);
+		Messenger.Broadcast("Play");
+		PlayerLoop.Frame();
+		Assert.Equal(TrainTutorial.TrainTutorialstage.LoadCargo, tutorial.Stage);
+		Assert.False(blue.collider.enabled);
+		Messenger.Broadcast("CompleteCargo");
+		PlayerLoop.Frame();
+		Assert.Equal(TrainTutorial.TrainTutorialstage.UnloadCargo, tutorial.Stage);
+		Assert.True(blue.collider.enabled);
+		Assert.False(green.collider.enabled);
+	}
 }

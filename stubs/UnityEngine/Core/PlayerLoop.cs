@@ -47,6 +47,7 @@ namespace UnityEngine
 			Time.Reset();
 			Application.Reset();
 			Physics.Reset();
+			Input.Reset();
 		}
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }

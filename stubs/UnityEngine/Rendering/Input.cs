@@ -27,6 +27,14 @@ namespace UnityEngine
 			if (pressed ? s_held.Add(k) : s_held.Remove(k)) (pressed ? s_down : s_up).Add(k);
 		}
 
+		internal static void Reset()
+		{
+			s_held.Clear();
+			s_axes.Clear();
+			mousePosition = acceleration = Vector3.zero;
+			NextFrame();
+		}
+
 		internal static void NextFrame()
 		{
 			s_down.Clear();
