@@ -183,4 +183,30 @@ public class MinifigsTests : Scene
 		custom.PrevBody();
 		Assert.Equal("matB", custom.body[0].sharedMaterial.name);
 	}
+
+	[Fact]
+	public void PromoListShowsAllButHiddenCodesAndSwitchesThem()
+	{
+		PromoController promos = Promos("<Code name=\"A\" type=\"Studs\" value=\"1\"/><Code name=\"H\" type=\"Hide\" value=\"1\"/>");
+		var prefab = PlayerLoop.CreateAsset("Element", typeof(UIPromoElement));
+		var unlocked = PlayerLoop.CreateAsset("Unlocked");
+		unlocked.transform.parent = prefab.transform;
+		var image = PlayerLoop.CreateAsset("Image", typeof(UISprite));
+		image.transform.parent = unlocked.transform;
+		image.GetComponent<UISprite>().atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+		prefab.GetComponent<UIPromoElement>().unlocked = unlocked;
+		var list = Inactive("List", typeof(UIPromoIcons));
+		new GameObject("Grid", typeof(UIGrid)).transform.parent = list.transform;
+		list.GetComponent<UIPromoIcons>().prefab = prefab;
+		list.SetActive(true);
+		PlayerLoop.Frame();
+
+		Transform grid = list.GetComponentInChildren<UIGrid>().transform;
+		Assert.Equal(1, grid.childCount);
+		UIPromoElement element = grid.GetChild(0).GetComponent<UIPromoElement>();
+		Assert.Equal("000) Promo (A)", element.name);
+		Assert.False(element.unlocked.activeSelf);
+		element.OnActivate(true);
+		Assert.True(promos.GetPromoActive("A"));
+	}
 }

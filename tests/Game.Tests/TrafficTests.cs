@@ -195,7 +195,6 @@ public class TrafficTests : Scene
 		end.connections = new Track[] { Line("Next", new Vector3(0, 0, 60), 30f) };
 		joint0.SetActive(true);
 		road = new GameObject("Road", typeof(Road)).GetComponent<Road>();
-		new GameObject("Traffic Joints").transform.parent = road.transform;
 		var traffic = new GameObject("Traffic").transform;
 		traffic.parent = road.transform;
 		var joint = new GameObject("Joint").transform;

@@ -220,4 +220,69 @@ public class TrainTests : Scene
 		Assert.True(blue.collider.enabled);
 		Assert.False(green.collider.enabled);
 	}
+
+	static GameObject RailPrefab(string name, Vehicle.Type type)
+	{
+		GameObject go = PlayerLoop.CreateAsset(name, typeof(Vehicle), typeof(RailVehicle), typeof(TrainsTemplate));
+		go.GetComponent<Vehicle>().type = type;
+		go.GetComponent<TrainsTemplate>().type = TrainType.Freigth_A;
+		GameObject model = PlayerLoop.CreateAsset("Model", typeof(SkinnedMeshRenderer));
+		model.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(2, 2, 10)) };
+		model.transform.parent = go.transform;
+		foreach (float z in new[] { 3f, -3f })
+		{
+			var axle = PlayerLoop.CreateAsset(z > 0 ? "Front" : "Rear").transform;
+			axle.parent = go.transform;
+			axle.localPosition = new Vector3(0, 0, z);
+			if (z > 0) go.GetComponent<RailVehicle>().frontAxle = axle; else go.GetComponent<RailVehicle>().rearAxle = axle;
+		}
+		return go;
+	}
+
+	static Track Rail(string name, float length)
+	{
+		var go = Inactive(name, typeof(CatmullRomTrack));
+		for (int i = 0; i < 4; i++)
+		{
+			var p = new GameObject("P" + i).transform;
+			p.parent = go.transform;
+			p.position = Vector3.forward * (length * i / 3f);
+		}
+		go.SetActive(true);
+		return go.GetComponent<Track>();
+	}
+
+	[Fact]
+	public void TrainArrivesStopsAtTheStationAndPlayStarts()
+	{
+		new GameObject("User", typeof(User));
+		var factory = Inactive("VehicleFactory", typeof(VehicleFactory));
+		factory.GetComponent<VehicleFactory>().prefabs = new[] { RailPrefab("prefab_60052_cargoLocomotive@Rail", Vehicle.Type.Rail), RailPrefab("wagon", Vehicle.Type.RailTrailer) };
+		factory.SetActive(true);
+		var agents = Inactive("AgentFactory", typeof(AgentFactory));
+		agents.GetComponent<AgentFactory>().spawnVehicleAtStart = false;
+		agents.GetComponent<AgentFactory>().baseVehicle = PlayerLoop.CreateAsset("Base", typeof(Runner));
+		agents.SetActive(true);
+		Rail("Siding", 50f).gameObject.AddComponent<Road>().type = Vehicle.Type.Rail;
+		new GameObject("Input", typeof(InputCargoTrain));
+		var station = new GameObject("Station", typeof(BoxCollider), typeof(BroadCastMessageOnTrigger));
+		station.transform.position = new Vector3(0, 0, 100);
+		station.GetComponent<BoxCollider>().isTrigger = true;
+		station.GetComponent<BroadCastMessageOnTrigger>().nameFonction = "StopTrain";
+		var go = Inactive("Trains", typeof(TrainController));
+		var trains = go.GetComponent<TrainController>();
+		trains.track = Rail("Main", 300f);
+		trains.numTrailer = 2;
+		go.SetActive(true);
+		int play = 0;
+		Messenger.AddListener("Play", () => play++);
+		PlayerLoop.Frames(400);
+
+		Train train = Object.FindObjectOfType<Train>();
+		Assert.Equal(0f, train.speed);
+		Assert.Equal(1, play);
+		Assert.Equal(4, Object.FindObjectsOfType<Trailer>().Length);
+		Transform loco = Object.FindObjectOfType<Rigidbody>().transform;
+		Assert.InRange(loco.position.z, 95f, 120f);
+	}
 }
