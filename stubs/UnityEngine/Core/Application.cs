@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static string unityVersion { get { return "4.6.0f3"; } }
 		public static bool quitting { get; private set; }
 
-		internal static void Reset() { loadedLevelName = ""; loadedLevel = 0; quitting = false; }
+		internal static void Reset() { loadedLevelName = ""; loadedLevel = 0; quitting = false; externalCall = null; }
 		internal static void SetLevel(string name, int index) { loadedLevelName = name; loadedLevel = index; }
 
 		public static void RegisterLogCallback(LogCallback handler) { s_log = handler; }
