@@ -104,6 +104,29 @@ public class ChaseTests : Scene
 	}
 
 	[Fact]
+	public void ChaseSoundsFollowTheDriveAndWarnNearTheEnd()
+	{
+		Services("Sfx_other_vehicle's_engine_loop", "Sfx_Police_LoRPM", "Sfx_Police_HiRPM", "Sfx_sirene_loop_2", "Sfx_timer_warning_loop");
+		Object.FindObjectOfType<GameTimer>().startTime = 20.1f;
+		var car = Car(Vector3.zero, typeof(CaptureBehaviour), typeof(PhysicsVehicleSkidmarks));
+		car.SetActive(true);
+		var crook = new GameObject("Crook", typeof(TrackBot));
+		crook.GetComponent<TrackBot>().enabled = false;
+		var sound = new GameObject("Sound", typeof(PoliceChaseAudio));
+		AudioManager audio = AudioManager.instance;
+		car.rigidbody.velocity = Vector3.forward * 10;
+		Messenger.Broadcast("BeginDriveIntro");
+		Assert.True(audio.isPlaying(sound, "Sirene") && audio.isPlaying(crook, "AI"));
+		Assert.Equal(0.5f, audio.GetAudioSource(sound, "EngineHigh").pitch, 3);
+		PlayerLoop.Frames(3);
+		Assert.False(audio.isPlaying(sound, "TimerWarnning"));
+		PlayerLoop.Frames(5);
+		Assert.True(audio.isPlaying(sound, "TimerWarnning"));
+		Messenger<bool>.Broadcast("CompleteLevel", false);
+		Assert.False(audio.isPlaying(sound, "TimerWarnning"));
+	}
+
+	[Fact]
 	public void RoadTurnsTheCarBackAndTheKeysSteer()
 	{
 		Road(DirectionalRoad.Direction.STRAIGHT);

@@ -225,5 +225,26 @@ public class JobsTests : Scene
 		MissionController.instance.CompleteMission(mission);
 		PlayerLoop.Frame();
 		Assert.Null(hood.GetComponentInChildren<ShowMissionProgressOnClick>());
+		// the next mission there opens its own menu, not the completed one's
+		ui.prefabUI = PlayerLoop.CreateAsset("Menu", typeof(UIMission));
+		MissionController.instance.DispatchById("M02");
+		Messenger<string>.Broadcast("CreateMissionMenu", "NA01");
+		var shown = (MissionData)typeof(UIMission).GetField("data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Object.FindObjectOfType<UIMission>());
+		Assert.Equal("M02", shown.id);
+	}
+
+	[Fact]
+	public void DebugMenuLoadsThePickedMinigameAndGoesBack()
+	{
+		var hub = new GameObject("HubTMP", typeof(Camera), typeof(HubTMPController));
+		PlayerLoop.Frame();
+		GUI.Click("Police Chase");
+		PlayerLoop.Frames(5);
+		Assert.Equal("Chase_01_M", Application.loadedLevelName);
+		Assert.False(hub.GetComponent<Camera>().enabled);
+		GUI.Click("Back");
+		PlayerLoop.Frames(5);
+		Assert.Equal("HubTMP", Application.loadedLevelName);
+		Assert.True(hub == null);
 	}
 }

@@ -96,13 +96,13 @@ public class MinifigsTests : Scene
 		finally { GameController.liteExport = false; }
 	}
 
-	static string Fig(string name, string material, bool unlocked, string accessories = "")
+	internal static string Fig(string name, string material, bool unlocked, string accessories = "")
 	{
 		string parts = unlocked ? "<Customization><Head gender=\"M\">" + material + "</Head><Body gender=\"M\">" + material + "</Body><Legs gender=\"M\">" + material + "</Legs></Customization><Unlocked>true</Unlocked>" : "";
 		return "<Minifig name=\"" + name + "\"><Material>" + material + "</Material><Accessories>" + accessories + "</Accessories>" + parts + "</Minifig>";
 	}
 
-	static MinifigFactory Factory(params string[] figs)
+	internal static MinifigFactory Factory(params string[] figs)
 	{
 		new GameObject("User", typeof(User));
 		var prefab = PlayerLoop.CreateAsset("Minifig", typeof(Animator));

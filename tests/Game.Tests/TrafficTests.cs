@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -249,5 +250,101 @@ public class TrafficTests : Scene
 		Assert.True(front.GetComponent<Movement>().maxSpeed < 0.01f && rear.GetComponent<Movement>().maxSpeed < 0.01f);
 		Assert.Equal(7f, front.transform.position.z - rear.transform.position.z, 0);
 		Assert.Equal(1, street.GetComponent<TrafficStreet>().GetPosition(rear.GetComponent<TrafficAgent>()));
+	}
+	[Fact]
+	public void BotChangesLaneAroundAnObstacleAhead()
+	{
+		var cone = new GameObject("Cone", typeof(BoxCollider));
+		cone.layer = LayerMask.NameToLayer("Obstacle");
+		cone.transform.position = new Vector3(0, 0.5f, 6);
+		cone.GetComponent<BoxCollider>().size = new Vector3(0.4f, 1, 0.4f);
+		var bot = Mover("Bot", Line("Track", Vector3.zero, 30f), 1f, typeof(TrackBot));
+		bot.GetComponent<LaneChanger>().lane = 1;
+		PlayerLoop.Frames(100);
+		Assert.Equal(2, bot.GetComponent<LaneChanger>().lane);
+		Assert.Equal(1.5f, bot.GetComponent<Runner>().offset, 3);
+	}
+
+	[Fact]
+	public void StartPutsMinifigsAndTheSavedCustomOnesOnTheSidewalk()
+	{
+		var data = new UserData();
+		var custom = new CustomMinifigData(MinifigGender.Male);
+		custom.parts[(int)MinifigPart.Body] = "matB";
+		data.customMinifigs = new[] { custom, new CustomMinifigData(MinifigGender.Female) };
+		PlayerPrefs.SetString("user_default", Serializer.SerializeObjectToString(data));
+		MinifigFactory minifigs = MinifigsTests.Factory(MinifigsTests.Fig("a", "matA", true), MinifigsTests.Fig("b", "matB", true));
+		var fig = PlayerLoop.CreateAsset("Custom", typeof(Animator), typeof(CustomMinifig));
+		var parts = new SkinnedMeshRenderer[3];
+		for (int i = 0; i < 3; i++)
+		{
+			parts[i] = PlayerLoop.CreateAsset("Part" + i, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
+			parts[i].transform.parent = fig.transform;
+		}
+		fig.GetComponent<CustomMinifig>().head = new[] { parts[0] };
+		fig.GetComponent<CustomMinifig>().body = new[] { parts[1] };
+		fig.GetComponent<CustomMinifig>().legs = new[] { parts[2] };
+		minifigs.minifigCustomizable = fig;
+		var vehicles = Inactive("VehicleFactory", typeof(VehicleFactory));
+		vehicles.GetComponent<VehicleFactory>().prefabs = new GameObject[0];
+		vehicles.SetActive(true);
+		var road = new GameObject("Road", typeof(Road));
+		var sidewalk = new GameObject("Pedestrian").transform;
+		sidewalk.parent = road.transform;
+		var joint = new GameObject("Joint").transform;
+		joint.parent = sidewalk;
+		Line("Crossing", new Vector3(0, 0, 30), 10f, true);
+		Track track = Line("Sidewalk", Vector3.zero, 30f, false, joint);
+		var go = Inactive("AgentFactory", typeof(AgentFactory));
+		go.GetComponent<AgentFactory>().pedestrian = PlayerLoop.CreateAsset("Walker", typeof(Movement));
+		go.GetComponent<AgentFactory>().startingPedestrians = 2;
+		go.SetActive(true);
+		PlayerLoop.Frames(3);
+
+		Runner[] walkers = System.Array.FindAll(Object.FindObjectsOfType<Runner>(), r => r.track == track);
+		Assert.Equal(3, walkers.Length);
+		Runner mine = Assert.Single(walkers, r => r.name == "custom_minifig_0");
+		Assert.Equal("matB", mine.GetComponentInChildren<CustomMinifig>().body[0].sharedMaterial.name);
+		Assert.All(walkers, r => Assert.NotNull(r.GetComponentInChildren<SkinnedMeshRenderer>()));
+	}
+
+	[Fact]
+	public void SpawnerSendsEachBoatOnTheWaterAtItsOwnSpeedAndSide()
+	{
+		new GameObject("User", typeof(User));
+		var prefabs = new GameObject[2];
+		for (int i = 0; i < 2; i++)
+		{
+			prefabs[i] = PlayerLoop.CreateAsset("boat" + i, typeof(Vehicle));
+			prefabs[i].GetComponent<Vehicle>().type = Vehicle.Type.Water;
+			Car().transform.parent = prefabs[i].transform;
+		}
+		var vehicles = Inactive("VehicleFactory", typeof(VehicleFactory));
+		vehicles.GetComponent<VehicleFactory>().prefabs = prefabs;
+		vehicles.SetActive(true);
+		Track water = Line("Water", Vector3.zero, 100f);
+		water.gameObject.AddComponent<Road>().type = Vehicle.Type.Water;
+		var agents = Inactive("AgentFactory", typeof(AgentFactory));
+		agents.GetComponent<AgentFactory>().spawnVehicleAtStart = false;
+		agents.GetComponent<AgentFactory>().baseVehicle = PlayerLoop.CreateAsset("Agent", typeof(Movement));
+		agents.SetActive(true);
+		var boat = PlayerLoop.CreateAsset("Boat", typeof(Movement));
+		PlayerLoop.CreateAsset("Model").transform.parent = boat.transform;
+		var go = Inactive("Spawner", typeof(TrafficSpawner));
+		var spawner = go.GetComponent<TrafficSpawner>();
+		spawner.type = Vehicle.Type.Water;
+		spawner.baseVehicle = boat;
+		spawner.rangeSpeed = new[] { new MinMax { min = 5, max = 7 } };
+		go.SetActive(true);
+		PlayerLoop.Frames(50);
+
+		Runner[] boats = System.Array.FindAll(Object.FindObjectsOfType<Runner>(), r => r.name == "Boat(Clone)");
+		Assert.Equal(2, boats.Length);
+		Assert.Equal(2, Object.FindObjectsOfType<Runner>().Length);
+		Assert.All(boats, b => Assert.Same(water, b.track));
+		Assert.All(boats, b => Assert.StartsWith("boat", b.transform.FindChild("Model").GetChild(0).name));
+		Assert.Equal(new[] { -3f, 3f }, boats.Select(b => b.offset).OrderBy(o => o));
+		Assert.Equal(new[] { 5f, 6f }, boats.Select(b => b.GetComponent<Movement>().maxSpeed).OrderBy(v => v));
+		Assert.All(boats, b => Assert.InRange(b.transform.position.z, 4f, 7f));
 	}
 }

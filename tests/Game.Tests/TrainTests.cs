@@ -151,11 +151,9 @@ public class TrainTests : Scene
 		Assert.Equal(new[] { "won", "lost" }, results);
 	}
 
-	[Fact]
-	public void SwitchSendsAnotherTruckWithALotOfItsType()
+	// The three cargo trucks (Green, Yellow, Blue) in a VehicleFactory.
+	static void Trucks()
 	{
-		new GameObject("User", typeof(User));
-		new GameObject("Cargo", typeof(CargoController));
 		var trucks = new List<GameObject>();
 		foreach (string suffix in new[] { "", "_a", "_b" })
 		{
@@ -166,11 +164,25 @@ public class TrainTests : Scene
 		var factory = Inactive("VehicleFactory", typeof(VehicleFactory));
 		factory.GetComponent<VehicleFactory>().prefabs = trucks.ToArray();
 		factory.SetActive(true);
-		var spot = new GameObject("Spot").transform;
-		var go = Inactive("Switch", typeof(SwitchCargo));
+	}
+
+	static GameObject Switch(Transform spot)
+	{
+		var go = Inactive("Switch", typeof(BoxCollider), typeof(SwitchCargo));
 		go.GetComponent<SwitchCargo>().transform = spot;
 		go.GetComponent<SwitchCargo>().delay = 0.5f;
 		go.SetActive(true);
+		return go;
+	}
+
+	[Fact]
+	public void SwitchSendsAnotherTruckWithALotOfItsType()
+	{
+		new GameObject("User", typeof(User));
+		new GameObject("Cargo", typeof(CargoController));
+		Trucks();
+		var spot = new GameObject("Spot").transform;
+		var go = Switch(spot);
 		var heard = new List<SwitchCargo>();
 		Messenger<SwitchCargo>.AddListener("SwitchCargo", heard.Add);
 		PlayerLoop.Frames(150);
@@ -201,11 +213,15 @@ public class TrainTests : Scene
 		new GameObject("Cargo", typeof(CargoController));
 		CargoLot green = Lot(Vector3.zero, CargoType.Green, CargoTransportType.Trailer, false);
 		CargoLot blue = Lot(Vector3.right, CargoType.Blue, CargoTransportType.Trailer, true);
-		foreach (CargoType type in new[] { CargoType.Green, CargoType.Yellow })
-			Lot(Vector3.back, type, CargoTransportType.Truck, false).transform.parent = new GameObject("Truck").transform;
+		Trucks();
+		var spots = new Transform[3];
+		for (int i = 0; i < 3; i++) Switch(spots[i] = new GameObject("Spot").transform);
 		var tutorial = new GameObject("Tutorial", typeof(TrainTutorial)).GetComponent<TrainTutorial>();
 		PlayerLoop.Frames(15);
 
+		CargoLot[] trucks = spots.Select(t => t.GetComponentInChildren<CargoLot>()).ToArray();
+		Assert.Equal(new[] { CargoType.Green, CargoType.Yellow, CargoType.Blue }, trucks.Select(l => l.type).OrderBy(t => t));
+		Assert.All(trucks, l => Assert.Equal(l.type == CargoType.Yellow, l.full));
 		Assert.True(cam.GetComponent<OverlayBlocker>().enabled);
 		Assert.True(green.full);
 		Assert.Equal(CargoType.Yellow, blue.type);
@@ -214,11 +230,13 @@ public class TrainTests : Scene
 		PlayerLoop.Frame();
 		Assert.Equal(TrainTutorial.TrainTutorialstage.LoadCargo, tutorial.Stage);
 		Assert.False(blue.collider.enabled);
+		Assert.Equal(new[] { true, false, false }, trucks.OrderBy(l => l.type).Select(l => l.collider.enabled));
 		Messenger.Broadcast("CompleteCargo");
 		PlayerLoop.Frame();
 		Assert.Equal(TrainTutorial.TrainTutorialstage.UnloadCargo, tutorial.Stage);
 		Assert.True(blue.collider.enabled);
 		Assert.False(green.collider.enabled);
+		Assert.Equal(new[] { false, true, false }, trucks.OrderBy(l => l.type).Select(l => l.collider.enabled));
 	}
 
 	static GameObject RailPrefab(string name, Vehicle.Type type)

@@ -223,6 +223,42 @@ public class TutorialTests : Scene
 		Assert.True(Saved(TutorialStage.MissionBuildings));
 	}
 
+	static Neighborhood Hood(string id, params System.Type[] components)
+	{
+		var hood = Inactive(id, typeof(Neighborhood)).GetComponent<Neighborhood>();
+		foreach (System.Type t in components) hood.gameObject.AddComponent(t);
+		hood.neighborhoodId = id;
+		hood.roads = new Road[0];
+		hood.events = new CityEventSpawn[0];
+		hood.activeRoot = new GameObject("Active");
+		hood.activeRoot.transform.parent = hood.transform;
+		return hood;
+	}
+
+	[Fact]
+	public void MissionBuildingsStageDispatchesTheTutorialMissionOverNC01()
+	{
+		CityUI();
+		Neighborhood nc01 = Hood("NC01", typeof(MissionSpawn));
+		nc01.gameObject.SetActive(true);
+		Tutorial(TutorialStage.MissionBuildings);
+		Neighborhood na01 = Hood("NA01");
+		var lot = Inactive("Lot", typeof(BoxCollider), typeof(BuildingLot));
+		lot.transform.parent = na01.activeRoot.transform;
+		lot.SetActive(true);
+		na01.gameObject.SetActive(true);
+		var ui = Inactive("Missions", typeof(UIMissionController)).GetComponent<UIMissionController>();
+		ui.prefabIcon = PlayerLoop.CreateAsset("Icon", typeof(BoxCollider), typeof(ShowMissionProgressOnClick));
+		ui.gameObject.SetActive(true);
+		PlayerLoop.Frame();
+		Assert.Equal("NA01_1_TUT", lot.GetComponent<BuildingLot>().id);
+		MissionData mission = MissionController.instance.GetActiveMission(TutorialController.TUT_MISSION_ID);
+		Assert.Equal(1, mission.buildings[(int)BuildingType.TvStudio]);
+		Assert.Equal(1, mission.minigames[JobType.Fire.ToIndex()]);
+		Assert.Equal("NC01", nc01.GetComponentInChildren<ShowMissionProgressOnClick>().id);
+		Assert.True(nc01.unlocked);
+	}
+
 	[Fact]
 	public void WonTutorialFirefighterGivesAFirePartAndOpensTheShowroomStage()
 	{
@@ -235,6 +271,56 @@ public class TutorialTests : Scene
 		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Fire, true);
 		Assert.Equal(TutorialStage.MinifigShowroom, tutorial.stage);
 		Assert.Equal(before + 1, parts.GetVehicleCategories()[(int)VehicleType.Fire].count);
+	}
+
+	// A Plaza button: a collider with a sprite and a message, as NGUI holds it.
+	static GameObject Button(string name, Transform parent)
+	{
+		var b = new GameObject(name, typeof(BoxCollider), typeof(UISprite), typeof(UIButtonMessage));
+		b.transform.parent = parent;
+		return b;
+	}
+
+	[Fact]
+	public void PlazaTutorialLightsEachPartThenTheConfirmAndMovesOn()
+	{
+		Application.LoadLevel("Plaza");
+		PlayerLoop.Frame();
+		MinifigsTests.Factory(MinifigsTests.Fig("a", "matA", true));
+		TutorialController tutorial = Tutorial(TutorialStage.MinifigShowroom);
+		Arrow();
+		for (int i = 0; i < 2; i++)
+		{
+			var fig = Inactive("Fig" + i, typeof(BoxCollider), typeof(CustomMinifig)).GetComponent<CustomMinifig>();
+			fig.head = fig.body = fig.legs = new SkinnedMeshRenderer[0];
+			fig.gameObject.SetActive(true);
+		}
+		new GameObject("Input").AddComponent<InputCustomisation>().focus = false;
+		var parts = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			var custom = new GameObject("Part" + i).AddComponent<UICustomButton>();
+			custom.minifigParts = (UICustomButton.MinifigParts)i;
+			parts[i] = Button("Arrow", custom.transform);
+		}
+		var confirm = new GameObject("Confirm").AddComponent<UIConfirm>();
+		confirm.valid = Button("Valid", confirm.transform);
+		confirm.cancel = Button("Cancel", confirm.transform);
+		var showroom = new GameObject("Showroom").AddComponent<ShowroomTutorial>();
+		PlayerLoop.Frames(70);
+		for (int i = 0; i < 4; i++)
+		{
+			Assert.Equal(i + 1, (int)showroom.stage);
+			Assert.True(parts[i].collider.enabled);
+			Assert.False(parts[(i + 1) % 4].collider.enabled);
+			parts[i].SendMessage("OnClick");
+			PlayerLoop.Frame();
+		}
+		Assert.True(confirm.valid.collider.enabled);
+		parts[0].SendMessage("OnClick");
+		Assert.Equal(TutorialPlazaStage.Valid, showroom.stage);
+		confirm.valid.SendMessage("OnClick");
+		Assert.Equal(TutorialStage.ShowCustomMinifig, tutorial.stage);
 	}
 
 	[Fact]
