@@ -22,25 +22,14 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
-		public static readonly List<string> openedURLs = new List<string>();
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isWebPlayer { get { return platform == RuntimePlatform.OSXWebPlayer || platform == RuntimePlatform.WindowsWebPlayer; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android; } }
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get; private set; }
-		public static bool isLoadingLevel { get { return PlayerLoop.s_pendingLoad != null; } }
-		public static int levelCount { get { return PlayerLoop.levels.Count; } }
 		public static string dataPath { get { return PlayerLoop.sourcePath; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(PlayerLoop.dataPath); return PlayerLoop.dataPath; } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static string streamingAssetsPath { get { return Path.Combine(PlayerLoop.sourcePath, "StreamingAssets"); } }
-		public static string absoluteURL { get { return "file://" + PlayerLoop.sourcePath; } }
-		public static string unityVersion { get { return "4.6.0f3"; } }
-		public static bool quitting { get; private set; }
 
-		internal static void Reset() { loadedLevelName = ""; loadedLevel = 0; quitting = false; externalCall = null; }
+		internal static void Reset() { loadedLevelName = ""; loadedLevel = 0; externalCall = null; }
 		internal static void SetLevel(string name, int index) { loadedLevelName = name; loadedLevel = index; }
 
 		public static void RegisterLogCallback(LogCallback handler) { s_log = handler; }
@@ -56,41 +45,32 @@ namespace UnityEngine
 		public static void LoadLevelAdditive(int index) { Load(PlayerLoop.levels[index], true, true); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Load(name, false, false); }
 		public static AsyncOperation LoadLevelAsync(int index) { return Load(PlayerLoop.levels[index], false, false); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Load(name, true, false); }
 		static AsyncOperation Load(string name, bool additive, bool immediate)
 		{
 			return PlayerLoop.s_pendingLoad = new AsyncOperation { m_level = name, m_additive = additive, m_immediate = immediate };
 		}
 
 		public static void ExternalCall(string functionName, params object[] args) { externalCall?.Invoke(functionName, args); }
-		public static void ExternalEval(string script) { externalCall?.Invoke("eval", new object[] { script }); }
-		public static void OpenURL(string url) { openedURLs.Add(url); }
 		public static void Quit()
 		{
-			quitting = true;
 			foreach (GameObject go in GameObject.all.ToArray())
 				foreach (Component c in go.m_components.ToArray())
 					if (c is MonoBehaviour mb) Messages.Call(mb, "OnApplicationQuit");
 		}
-		public static void CaptureScreenshot(string filename) { }
 	}
 
 	public static class Time
 	{
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : s_delta; } }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float fixedTime { get { return time; } }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time - s_levelStart; } }
 		public static int frameCount { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.3333333f;
 		public static float timeScale = 1f;
 		internal static bool inFixedStep;
-		static float s_delta, s_levelStart;
+		static float s_delta;
 
 		internal static void BeginFrame(float dt)
 		{
@@ -101,13 +81,11 @@ namespace UnityEngine
 			unscaledTime += dt;
 			realtimeSinceStartup += dt;
 		}
-		internal static void LevelLoaded() { s_levelStart = time; }
-		internal static void Reset() { time = unscaledTime = realtimeSinceStartup = s_delta = s_levelStart = 0f; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { time = unscaledTime = realtimeSinceStartup = s_delta = 0f; frameCount = 0; timeScale = 1f; }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Application.Log(message?.ToString() ?? "Null", "", LogType.Log); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Application.Log(message?.ToString() ?? "Null", "", LogType.Warning); }
@@ -174,7 +152,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { return Prefs().TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
 		public static bool HasKey(string key) { return Prefs().ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Prefs().Remove(key)) Save(); }
-		public static void DeleteAll() { Prefs().Clear(); Save(); }
 	}
 
 	public class TextAsset : Object
@@ -239,6 +216,5 @@ namespace UnityEngine
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true, progress = 1f }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 		public int layer;
-		public bool isStatic;
 
 		internal static IEnumerable<GameObject> all { get { return s_all.ToArray().Where(g => !g.m_destroyed); } }
 
@@ -45,13 +44,6 @@ namespace UnityEngine
 			if (!was && activeInHierarchy) PlayerLoop.Activate(this);
 			else if (was && !activeInHierarchy) PlayerLoop.Deactivate(this);
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in transform.GetComponentsInChildren<Transform>(true)) t.gameObject.m_active = state;
-			m_active = !state;
-			SetActive(state);
-		}
-
 		public bool CompareTag(string t) { return tag == t; }
 
 		internal void Attach(Component c)
@@ -71,15 +63,9 @@ namespace UnityEngine
 			if (activeInHierarchy) PlayerLoop.Activate(this);
 			return c;
 		}
-		public Component AddComponent(string className)
-		{
-			Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className) ?? a.GetType("UnityEngine." + className)).FirstOrDefault(x => x != null);
-			return t == null ? null : AddComponent(t);
-		}
 
 		public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => c.GetType().Name == type && !c.m_destroyed); }
 		public Component[] GetComponents(Type type) { return m_components.Where(c => type.IsInstanceOfType(c) && !c.m_destroyed).ToArray(); }
 		public T[] GetComponents<T>() { return m_components.OfType<T>().Where(c => !((Component)(object)c).m_destroyed).ToArray(); }
 
@@ -108,14 +94,6 @@ namespace UnityEngine
 			for (Transform t = transform; t != null; t = t.parent)
 				if (t.gameObject.activeInHierarchy && t.GetComponent(type) != null) return t.GetComponent(type);
 			return null;
-		}
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			var list = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
 		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }

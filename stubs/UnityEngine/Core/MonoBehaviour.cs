@@ -11,10 +11,6 @@ namespace UnityEngine
 		internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 		internal readonly List<Invocation> m_invokes = new List<Invocation>();
 
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			var co = new Coroutine(this, routine);
@@ -32,7 +28,6 @@ namespace UnityEngine
 			co.m_name = methodName;
 			return co;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
 		public void StopCoroutine(string methodName) { m_coroutines.FindAll(c => c.m_name == methodName).ForEach(c => c.Stop()); }
 		public void StopCoroutine(IEnumerator routine) { m_coroutines.FindAll(c => c.m_root == routine).ForEach(c => c.Stop()); }

@@ -33,7 +33,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
 
 		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
@@ -102,8 +101,6 @@ namespace UnityEngine
 			PlayerLoop.ScheduleDestroy(obj, t);
 		}
 		public static void DestroyImmediate(Object obj) { if (obj != null) PlayerLoop.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-		public static void DestroyObject(Object obj) { Destroy(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -208,7 +208,6 @@ namespace UnityEngine
 				foreach (GameObject go in GameObject.all.Where(g => g.transform.m_parent == null && !g.m_keep).ToArray()) DestroyNow(go);
 			int index = levels.IndexOf(name);
 			Application.SetLevel(name, index);
-			Time.LevelLoaded();
 			if (scenes.TryGetValue(name, out Action build)) build();
 			foreach (MonoBehaviour mb in Behaviours().ToArray()) Messages.Call(mb, "OnLevelWasLoaded", index);
 		}
@@ -220,13 +219,11 @@ namespace UnityEngine
 		internal bool m_additive, m_done, m_immediate;
 		public float progress { get; internal set; }
 		public bool isDone { get { return m_done; } }
-		public bool allowSceneActivation { get; set; } = true;
 		public int priority { get; set; }
 
 		internal void Advance()
 		{
 			if (!m_immediate && progress < 0.9f) { progress = Math.Min(0.9f, progress + 0.3f); return; }
-			if (!allowSceneActivation) return;
 			PlayerLoop.s_pendingLoad = null;
 			PlayerLoop.LoadLevel(m_level, this);
 			progress = 1f;

@@ -14,11 +14,9 @@ namespace UnityEngine
 		internal Transform m_parent;
 		internal readonly List<Transform> m_children = new List<Transform>();
 
-		public bool hasChanged { get; set; }
-
-		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; hasChanged = true; } }
-		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; hasChanged = true; } }
+		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
+		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
+		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
 		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
@@ -59,8 +57,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-		public Vector3 TransformVector(Vector3 v) { return localToWorldMatrix.MultiplyVector(v); }
-		public Vector3 InverseTransformVector(Vector3 v) { return worldToLocalMatrix.MultiplyVector(v); }
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
@@ -68,10 +64,6 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-		public void SetSiblingIndex(int index) { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(index, this); } }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { if (m_parent != null) SetSiblingIndex(m_parent.m_children.Count - 1); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -94,8 +86,6 @@ namespace UnityEngine
 			else if (wasActive && !gameObject.activeInHierarchy) PlayerLoop.Deactivate(gameObject);
 		}
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
-
-		public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.parent = null; }
 
 		public Transform Find(string name)
 		{
