@@ -9,9 +9,8 @@ public class CurrencyService
 	public const string Secret = "<checksum-secret>";
 	public static CurrencyService current { get; private set; }
 
-	public string user { get; private set; }
 	public int balance;
-	string token;
+	string user, token;
 
 	public static CurrencyService Install()
 	{

@@ -1,9 +1,4 @@
-// Stand-in for EasyTouch's MovingJoystick (Hedgehog Team): the data of a joystick event.
-using UnityEngine;
-
+// Stand-in for EasyTouch's MovingJoystick (Hedgehog Team): the data of a joystick event, of which the game reads nothing.
 public class MovingJoystick
 {
-	public string joystickName;
-	public EasyJoystick joystick;
-	public Vector2 joystickAxis;
 }

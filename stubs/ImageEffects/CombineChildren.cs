@@ -3,5 +3,4 @@ using UnityEngine;
 
 public class CombineChildren : MonoBehaviour
 {
-	public bool generateTriangleStrips = true;
 }

@@ -1,7 +1,6 @@
-// Stand-in for the LEGO ID SDK's LEGOIDCallbackHandler: receives the SDK's answers a frame later, as native callbacks arrive, and broadcasts them on the game's Messenger.
+// Stand-in for the LEGO ID SDK's LEGOIDCallbackHandler: receives the SDK's answers and broadcasts them on the game's Messenger; its screen rect and experience go to a native window that nothing here shows.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -11,31 +10,25 @@ public class LEGOIDCallbackHandler : MonoBehaviour
 	public float xMin, yMin, width, height;
 	public string experience;
 
-	readonly Queue<KeyValuePair<string, bool>> answers = new Queue<KeyValuePair<string, bool>>();
-
 	public bool Authenticated { get; private set; }
 
 	public void Init()
 	{
 		LEGOIDFacade.Instance.ChangeEndpointConfig(endpointPath);
-		SetScreenLocation();
-		SetExperienceAndEndpoint();
 	}
 
 	public void SetScreenLocation()
 	{
-		LEGOIDFacade.Instance.screenRect = new Rect(xMin, yMin, width, height);
 	}
 
 	public void SetExperienceAndEndpoint()
 	{
-		LEGOIDFacade.Instance.experience = experience;
-		LEGOIDFacade.Instance.endpointConfig = endpointPath;
 	}
 
-	internal void Enqueue(string eventName, bool authenticated)
+	internal void Receive(string eventName, bool authenticated)
 	{
-		answers.Enqueue(new KeyValuePair<string, bool>(eventName, authenticated));
+		Authenticated = authenticated;
+		Broadcast(eventName);
 	}
 
 	internal IEnumerator Request(string url, bool authenticated)
@@ -48,16 +41,6 @@ public class LEGOIDCallbackHandler : MonoBehaviour
 		WWW www = new WWW(url);
 		yield return www;
 		Debug.Log("LEGO ID request " + url + ": " + (string.IsNullOrEmpty(www.error) ? www.text : www.error));
-	}
-
-	void Update()
-	{
-		while (answers.Count > 0)
-		{
-			KeyValuePair<string, bool> answer = answers.Dequeue();
-			Authenticated = answer.Value;
-			Broadcast(answer.Key);
-		}
 	}
 
 	static void Broadcast(string eventName)

@@ -1,4 +1,4 @@
-// Stand-in for the LEGO ID SDK's LEGOIDFacade: nobody is signed in unless a test signs a user in; answers reach the game through the LEGOIDCallbackHandler.
+// Stand-in for the LEGO ID SDK's LEGOIDFacade: nobody is signed in unless a test signs a user in; answers reach the game through the LEGOIDCallbackHandler in the next frame, as native callbacks arrive.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,13 +8,11 @@ public class LEGOIDFacade
 	public static LEGOIDFacade Instance { get { return instance ?? (instance = new LEGOIDFacade()); } }
 
 	public readonly List<string> calls = new List<string>();
-	public string endpointConfig, experience;
-	public Rect screenRect;
-	public string CurrentUser { get; private set; }
+	string user;
 
 	public void SignInForTest(string userName)
 	{
-		CurrentUser = userName;
+		user = userName;
 	}
 
 	public void GetCurrentUser()
@@ -37,7 +35,7 @@ public class LEGOIDFacade
 	public void LogOutUser()
 	{
 		calls.Add("LogOutUser");
-		CurrentUser = null;
+		user = null;
 		Answer("LegoIDLogoutComplete");
 	}
 
@@ -45,19 +43,22 @@ public class LEGOIDFacade
 	{
 		calls.Add("GetRequest");
 		LEGOIDCallbackHandler handler = Handler();
-		if (handler != null) handler.StartCoroutine(handler.Request(url, CurrentUser != null));
+		if (handler != null) handler.StartCoroutine(handler.Request(url, user != null));
 	}
 
 	public void ChangeEndpointConfig(string path)
 	{
 		calls.Add("ChangeEndpointConfig");
-		endpointConfig = path;
 	}
 
 	void Answer(string eventName)
 	{
-		LEGOIDCallbackHandler handler = Handler();
-		if (handler != null) handler.Enqueue(eventName, CurrentUser != null);
+		bool authenticated = user != null;
+		PlayerLoop.Post(() =>
+		{
+			LEGOIDCallbackHandler handler = Handler();
+			if (handler != null) handler.Receive(eventName, authenticated);
+		});
 	}
 
 	static LEGOIDCallbackHandler Handler()

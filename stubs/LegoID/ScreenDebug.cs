@@ -1,13 +1,9 @@
-// Stand-in for the LEGO ID SDK's ScreenDebug: the lines it would show on screen; ClearLog empties them.
-using System.Collections.Generic;
+// Stand-in for the LEGO ID SDK's ScreenDebug: its on-screen log, where nothing here writes, so ClearLog has nothing to clear.
 using UnityEngine;
 
 public class ScreenDebug : MonoBehaviour
 {
-	public readonly List<string> log = new List<string>();
-
 	public void ClearLog()
 	{
-		log.Clear();
 	}
 }

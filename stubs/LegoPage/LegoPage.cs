@@ -9,30 +9,26 @@ using UnityEngine;
 
 public class LegoPage
 {
-	public static LegoPage current { get; private set; }
-
 	public readonly List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
 	public readonly Dictionary<string, string> states = new Dictionary<string, string>();
 	public readonly Dictionary<string, string> config = new Dictionary<string, string>();
 	public readonly Dictionary<string, string> crooks = new Dictionary<string, string>();
 	public readonly List<string> caught = new List<string>();
 	public readonly List<KeyValuePair<string, string>> scores = new List<KeyValuePair<string, string>>();
-	public string billboard = string.Empty;
 	public int balance;
 	public bool refuseTransactions;
-	public string user { get; private set; }
+	string user;
 
-	readonly string key;
+	// The game's LegoAPI.primaryKey.
+	const string key = "YOUR_PRIMARY_KEY";
 	readonly HashSet<string> tokens = new HashSet<string>();
 
-	LegoPage(string key) { this.key = key; }
-
 	// The host puts the player in a page: every ExternalCall comes here from then on.
-	public static LegoPage Install(string primaryKey = "YOUR_PRIMARY_KEY")
+	public static LegoPage Install()
 	{
-		current = new LegoPage(primaryKey);
-		Application.externalCall = current.Call;
-		return current;
+		LegoPage page = new LegoPage();
+		Application.externalCall = page.Call;
+		return page;
 	}
 
 	// A member signs in on LEGO.com; the player hears of it when it reports APIReady.
@@ -52,7 +48,7 @@ public class LegoPage
 		return Encoding.Unicode.GetString(SHA512.HashData(buffer));
 	}
 
-	public bool Valid(string text, string checksum)
+	bool Valid(string text, string checksum)
 	{
 		return !string.IsNullOrEmpty(text) && Checksum(text, key) == checksum;
 	}
@@ -104,9 +100,6 @@ public class LegoPage
 			case "legoAPI.SetHighScore":
 				JsonElement score;
 				if (Spend(args, out score)) scores.Add(new KeyValuePair<string, string>(score.GetProperty("gameId").GetString(), score.GetProperty("score").GetString()));
-				break;
-			case "legoAPI.GetBillboard":
-				Send("SetBillboard", billboard);
 				break;
 		}
 	}

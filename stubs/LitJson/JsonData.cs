@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
-using System.Linq;
 
 namespace LitJson
 {
@@ -22,31 +21,7 @@ namespace LitJson
 		public JsonData(double number) { type = JsonType.Double; value = number; }
 		public JsonData(string str) { type = JsonType.String; value = str; }
 
-		public static implicit operator JsonData(bool data) { return new JsonData(data); }
-		public static implicit operator JsonData(int data) { return new JsonData(data); }
-		public static implicit operator JsonData(long data) { return new JsonData(data); }
-		public static implicit operator JsonData(double data) { return new JsonData(data); }
 		public static implicit operator JsonData(string data) { return new JsonData(data); }
-
-		public static explicit operator bool(JsonData data) { return (bool)data.Scalar(JsonType.Boolean); }
-		public static explicit operator int(JsonData data) { return Convert.ToInt32(data.Scalar(JsonType.Int)); }
-		public static explicit operator long(JsonData data) { return Convert.ToInt64(data.Scalar(JsonType.Long, JsonType.Int)); }
-		public static explicit operator double(JsonData data) { return Convert.ToDouble(data.Scalar(JsonType.Double, JsonType.Int, JsonType.Long)); }
-		public static explicit operator string(JsonData data) { return (string)data.Scalar(JsonType.String); }
-
-		object Scalar(params JsonType[] types)
-		{
-			if (Array.IndexOf(types, type) < 0) throw new InvalidCastException("Instance of JsonData doesn't hold a " + types[0]);
-			return value;
-		}
-
-		public bool IsArray { get { return type == JsonType.Array; } }
-		public bool IsBoolean { get { return type == JsonType.Boolean; } }
-		public bool IsDouble { get { return type == JsonType.Double; } }
-		public bool IsInt { get { return type == JsonType.Int; } }
-		public bool IsLong { get { return type == JsonType.Long; } }
-		public bool IsObject { get { return type == JsonType.Object; } }
-		public bool IsString { get { return type == JsonType.String; } }
 
 		public JsonType GetJsonType() { return type; }
 
@@ -119,17 +94,9 @@ namespace LitJson
 		}
 
 		public int Count { get { return Collection().Count; } }
-		public ICollection<string> Keys { get { return Dict().Keys.Cast<string>().ToList(); } }
 
 		public int Add(object value) { List<JsonData> l = List(); l.Add(ToJsonData(value)); return l.Count - 1; }
 		public void Clear() { if (type == JsonType.Array) list.Clear(); else if (type == JsonType.Object) dict.Clear(); }
-
-		public string ToJson()
-		{
-			JsonWriter writer = new JsonWriter();
-			ToJson(writer);
-			return writer.ToString();
-		}
 
 		public void ToJson(JsonWriter writer)
 		{

@@ -26,9 +26,7 @@ namespace LitJson
 		}
 
 		public static JsonData ToObject(string json) { return (JsonData)Parse(json, typeof(JsonData)); }
-		public static JsonData ToObject(TextReader reader) { return ToObject(reader.ReadToEnd()); }
-		public static T ToObject<T>(string json) { return (T)Parse(json, typeof(T)); }
-		public static T ToObject<T>(TextReader reader) { return ToObject<T>(reader.ReadToEnd()); }
+		public static T ToObject<T>(TextReader reader) { return (T)Parse(reader.ReadToEnd(), typeof(T)); }
 
 		static object Parse(string json, Type type)
 		{

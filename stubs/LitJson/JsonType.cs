@@ -8,16 +8,6 @@ namespace LitJson
 
 	public interface IJsonWrapper : IList, IOrderedDictionary
 	{
-		bool IsArray { get; }
-		bool IsBoolean { get; }
-		bool IsDouble { get; }
-		bool IsInt { get; }
-		bool IsLong { get; }
-		bool IsObject { get; }
-		bool IsString { get; }
-		JsonType GetJsonType();
-		void SetJsonType(JsonType type);
-		string ToJson();
 		void ToJson(JsonWriter writer);
 	}
 }

@@ -15,21 +15,12 @@ namespace LitJson
 		bool afterName;
 
 		public bool PrettyPrint { get; set; }
-		public int IndentValue { get; set; } = 4;
-		public TextWriter TextWriter { get { return writer; } }
 
 		public JsonWriter() : this(new StringBuilder()) { }
 		public JsonWriter(StringBuilder sb) : this(new StringWriter(sb)) { builder = sb; }
 		public JsonWriter(TextWriter writer) { this.writer = writer; }
 
 		public override string ToString() { return builder == null ? string.Empty : builder.ToString(); }
-
-		public void Reset()
-		{
-			counts.Clear();
-			afterName = false;
-			if (builder != null) builder.Clear();
-		}
 
 		void BeginValue()
 		{
@@ -44,7 +35,7 @@ namespace LitJson
 		void NewLine()
 		{
 			writer.Write('\n');
-			writer.Write(new string(' ', counts.Count * IndentValue));
+			writer.Write(new string(' ', counts.Count * 4));
 		}
 
 		void Close(char c)

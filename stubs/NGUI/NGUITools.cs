@@ -3,8 +3,6 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
-
 	// As NGUI under Unity 4: activating an object whose children are all inactive activates them all too.
 	public static void SetActive(GameObject go, bool state)
 	{

@@ -22,7 +22,7 @@ public class TweenAlpha : UITweener
 		if (mPanel == null) mWidget = GetComponentInChildren<UIWidget>();
 	}
 
-	protected override void OnUpdate(float factor, bool isFinished) { alpha = Mathf.Lerp(from, to, factor); }
+	protected override void OnUpdate(float factor) { alpha = Mathf.Lerp(from, to, factor); }
 
 	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
 	{

@@ -9,7 +9,7 @@ public class TweenFOV : UITweener
 
 	public float fov { get { return GetComponent<Camera>().fieldOfView; } set { GetComponent<Camera>().fieldOfView = value; } }
 
-	protected override void OnUpdate(float factor, bool isFinished) { fov = from * (1f - factor) + to * factor; }
+	protected override void OnUpdate(float factor) { fov = from * (1f - factor) + to * factor; }
 
 	public static TweenFOV Begin(GameObject go, float duration, float to)
 	{

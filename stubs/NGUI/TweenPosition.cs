@@ -8,7 +8,7 @@ public class TweenPosition : UITweener
 
 	public Vector3 position { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
-	protected override void OnUpdate(float factor, bool isFinished) { position = from * (1f - factor) + to * factor; }
+	protected override void OnUpdate(float factor) { position = from * (1f - factor) + to * factor; }
 
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
 	{

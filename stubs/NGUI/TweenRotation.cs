@@ -8,7 +8,7 @@ public class TweenRotation : UITweener
 
 	public Quaternion rotation { get { return transform.localRotation; } set { transform.localRotation = value; } }
 
-	protected override void OnUpdate(float factor, bool isFinished) { rotation = Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor); }
+	protected override void OnUpdate(float factor) { rotation = Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor); }
 
 	public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
 	{

@@ -14,11 +14,7 @@ public class UIAtlas : MonoBehaviour
 	float mPixelSize = 1f;
 	UIAtlas mReplacement;
 
-	public List<Sprite> spriteList
-	{
-		get { return mReplacement != null ? mReplacement.spriteList : sprites; }
-		set { if (mReplacement != null) mReplacement.spriteList = value; else sprites = value; }
-	}
+	public List<Sprite> spriteList { get { return mReplacement != null ? mReplacement.spriteList : sprites; } }
 
 	public float pixelSize
 	{

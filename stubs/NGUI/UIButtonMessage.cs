@@ -8,7 +8,6 @@ public class UIButtonMessage : MonoBehaviour
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren;
 
 	void OnHover(bool isOver)
 	{
@@ -29,9 +28,6 @@ public class UIButtonMessage : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(functionName)) return;
 		if (target == null) target = gameObject;
-		if (!includeChildren)
-			target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		else foreach (Transform t in target.GetComponentsInChildren<Transform>())
-			t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UICamera (Tasharen Entertainment): finds the collider under the pointer and delivers
-// OnHover/OnPress/OnSelect/OnClick/OnInput to it by SendMessage, from the mouse state of Input or from Click/Hover.
+// OnHover/OnPress/OnSelect/OnClick/OnInput to it by SendMessage, from the mouse state of Input.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,13 +11,7 @@ public class UICamera : MonoBehaviour
 	static bool mMouseSeen;
 	static Vector3 mLastMouse;
 
-	public static UICamera current;
-	public static RaycastHit lastHit;
-	public static Vector3 lastTouchPosition;
-
 	public LayerMask eventReceiverMask = -1;
-
-	public static GameObject hoveredObject { get { return mHover; } }
 
 	public static GameObject selectedObject
 	{
@@ -34,7 +28,7 @@ public class UICamera : MonoBehaviour
 	void Awake() { mList.Add(this); }
 	void OnDestroy() { mList.Remove(this); }
 
-	public static void Notify(GameObject go, string funcName, object obj)
+	static void Notify(GameObject go, string funcName, object obj)
 	{
 		if (go != null) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
@@ -48,28 +42,25 @@ public class UICamera : MonoBehaviour
 			Camera cam = uc.GetComponent<Camera>();
 			if (!uc.enabled || !uc.gameObject.activeInHierarchy) continue;
 			if (Physics.Raycast(cam.ScreenPointToRay(inPos), out hit, cam.farClipPlane - cam.nearClipPlane, cam.cullingMask & (int)uc.eventReceiverMask))
-			{
-				current = uc;
 				return true;
-			}
 		}
 		return false;
 	}
 
 	static GameObject Pick(Vector3 pos)
 	{
-		lastTouchPosition = pos;
-		return Raycast(pos, ref lastHit) ? lastHit.collider.gameObject : null;
+		RaycastHit hit = new RaycastHit();
+		return Raycast(pos, ref hit) ? hit.collider.gameObject : null;
 	}
 
-	public static void Press(Vector3 pos)
+	static void Press(Vector3 pos)
 	{
 		mPressed = Pick(pos);
 		Notify(mPressed, "OnPress", true);
 		selectedObject = mPressed;
 	}
 
-	public static void Release(Vector3 pos)
+	static void Release(Vector3 pos)
 	{
 		GameObject go = Pick(pos);
 		Notify(mPressed, "OnPress", false);
@@ -77,27 +68,16 @@ public class UICamera : MonoBehaviour
 		mPressed = null;
 	}
 
-	// A tap at a screen position: press and release on what lies under it. Returns the object clicked.
-	public static GameObject Click(Vector3 pos)
-	{
-		Press(pos);
-		GameObject go = mPressed;
-		Release(pos);
-		return go;
-	}
-
 	// The pointer moves to a screen position: OnHover(false) to what it leaves, OnHover(true) to what it enters.
-	public static GameObject Hover(Vector3 pos)
+	static void Hover(Vector3 pos)
 	{
 		GameObject old = mHover;
-		GameObject go = Pick(pos);
-		mHover = go;
-		if (old != go)
+		mHover = Pick(pos);
+		if (old != mHover)
 		{
 			Notify(old, "OnHover", false);
-			Notify(go, "OnHover", true);
+			Notify(mHover, "OnHover", true);
 		}
-		return go;
 	}
 
 	void Update()

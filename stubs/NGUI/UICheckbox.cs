@@ -1,13 +1,10 @@
 // Stand-in for NGUI's UICheckbox (Tasharen Entertainment): toggles on click, keeps its radio group to one
-// checked box, fades its check sprite and sends functionName(bool) to its eventReceiver.
+// checked box, fades its check sprite and sends functionName(bool) to its object.
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
-	public static UICheckbox current;
-
 	public UISprite checkSprite;
-	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
@@ -28,7 +25,6 @@ public class UICheckbox : MonoBehaviour
 
 	void Start()
 	{
-		if (eventReceiver == null) eventReceiver = gameObject;
 		mChecked = !startsChecked;
 		mStarted = true;
 		Set(startsChecked);
@@ -53,9 +49,6 @@ public class UICheckbox : MonoBehaviour
 				if (cb != this && cb.radioButtonRoot == radioButtonRoot) cb.Set(false);
 		mChecked = state;
 		if (checkSprite != null) TweenAlpha.Begin(checkSprite.gameObject, 0.15f, state ? 1f : 0f);
-		current = this;
-		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-			eventReceiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
-		current = null;
+		if (!string.IsNullOrEmpty(functionName)) SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
 	}
 }

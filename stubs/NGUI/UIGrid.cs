@@ -1,5 +1,4 @@
-// Stand-in for NGUI's UIGrid (Tasharen Entertainment): lays its children out in cells.
-using System.Collections.Generic;
+// Stand-in for NGUI's UIGrid (Tasharen Entertainment): lays its active children out in a row or column of cells.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
@@ -7,12 +6,9 @@ public class UIGrid : MonoBehaviour
 	public enum Arrangement { Horizontal, Vertical }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool repositionNow;
-	public bool sorted;
-	public bool hideInactive = true;
 
 	bool mStarted;
 
@@ -30,21 +26,14 @@ public class UIGrid : MonoBehaviour
 	public void Reposition()
 	{
 		if (!mStarted) { repositionNow = true; return; }
-		List<Transform> list = new List<Transform>();
+		int x = 0;
 		for (int i = 0; i < transform.childCount; ++i)
 		{
 			Transform t = transform.GetChild(i);
-			if (t.gameObject.activeInHierarchy || !hideInactive) list.Add(t);
-		}
-		if (sorted) list.Sort((a, b) => string.Compare(a.name, b.name));
-		int x = 0, y = 0;
-		foreach (Transform t in list)
-		{
+			if (!t.gameObject.activeInHierarchy) continue;
 			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
+			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, 0f, z) : new Vector3(0f, -cellHeight * x, z);
+			++x;
 		}
 	}
 }

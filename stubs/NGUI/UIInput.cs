@@ -1,17 +1,10 @@
 // Stand-in for NGUI's UIInput (Tasharen Entertainment): a text field typed into while selected; on Enter it
-// sends functionName(text) (OnSubmit) to its eventReceiver.
+// sends OnSubmit(text) to its object.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	public static UIInput current;
-
 	public UILabel label;
-	public int maxChars;
-	public string caratChar = "|";
-	public Color activeColor = Color.white;
-	public GameObject eventReceiver;
-	public string functionName = "OnSubmit";
 
 	string mText = "";
 	string mDefaultText = "";
@@ -45,8 +38,8 @@ public class UIInput : MonoBehaviour
 	{
 		if (label == null) return;
 		string shown = string.IsNullOrEmpty(mText) && !sel ? mDefaultText : mText;
-		label.text = sel ? shown + caratChar : shown;
-		label.color = sel || mText != "" ? activeColor : mDefaultColor;
+		label.text = sel ? shown + "|" : shown;
+		label.color = sel || mText != "" ? Color.white : mDefaultColor;
 	}
 
 	void OnSelect(bool isSelected)
@@ -67,14 +60,11 @@ public class UIInput : MonoBehaviour
 			}
 			else if (c == '\r' || c == '\n')
 			{
-				current = this;
-				if (eventReceiver == null) eventReceiver = gameObject;
-				eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
-				current = null;
+				SendMessage("OnSubmit", mText, SendMessageOptions.DontRequireReceiver);
 				selected = false;
 				return;
 			}
-			else if (c >= ' ' && (maxChars <= 0 || mText.Length < maxChars)) mText += c;
+			else if (c >= ' ') mText += c;
 		}
 		UpdateLabel(true);
 	}

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,8 +9,6 @@ public class AccountTests : Scene
 {
 	public AccountTests()
 	{
-		foreach (string e in new[] { "onWillSave", "onDidLoad", "onPurge" })
-			typeof(User).GetField(e, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		User.onWillSave += data => { };
 		User.onDidLoad += data => { };
 	}
@@ -128,7 +125,7 @@ public class AccountTests : Scene
 	[Fact]
 	public void BalanceAnswersAreCheckedForChecksumAndVersion()
 	{
-		LegoPage page = SignedIn(100);
+		SignedIn(100);
 		LegoAPI api = LegoAPI.instance;
 		Assert.Equal('\u4EC5', api.CalculateChecksum("100", api.primaryKey)[0]);
 		api.SetCurrencyBalanceFromData("{\"response\":\"900\",\"checksum\":\"x\",\"version\":\"0\"}");

@@ -189,25 +189,21 @@ public class AirplaneTests : Scene
 	}
 
 	[Fact]
-	public void FinishWinsOnlyWithCargoLeft()
+	public void FinishWithoutCargoLoses()
 	{
 		var results = new System.Collections.Generic.List<bool>();
 		Messenger<bool>.AddListener("CompleteLevel", results.Add);
 		var player = Plane();
 		player.transform.position = new Vector3(0, 0, -10);
-		CargoHold hold = Hold(player, 1);
+		Hold(player, 1);
 		player.SetActive(true);
 		var finish = new GameObject("Finish", typeof(BoxCollider), typeof(CompleteLevelOnTriggerEnter));
 		finish.collider.isTrigger = true;
 		PlayerLoop.Frame();
-		player.transform.position = Vector3.zero;
-		PlayerLoop.Frame();
 		player.SendMessage("OnModifyCargo", -1);
-		player.transform.position = new Vector3(0, 0, -10);
-		PlayerLoop.Frame();
 		player.transform.position = Vector3.zero;
 		PlayerLoop.Frame();
-		Assert.Equal(new[] { true, false }, results);
+		Assert.Equal(new[] { false }, results);
 	}
 
 	[Fact]

@@ -14,6 +14,20 @@ public class ArcticTests : Scene
 		return car;
 	}
 
+	// A two-point track along +z, `length` long, placed at `at`.
+	static BezierTrack Track(Vector3 at, float length)
+	{
+		var track = new GameObject("Track");
+		track.transform.position = at;
+		for (int i = 0; i < 2; i++)
+		{
+			var point = new GameObject("P" + i).transform;
+			point.parent = track.transform;
+			point.localPosition = new Vector3(0, 0, length * i);
+		}
+		return track.AddComponent<BezierTrack>();
+	}
+
 	static SnowStorm Storm(GameObject player)
 	{
 		player.SetActive(true);
@@ -80,17 +94,9 @@ public class ArcticTests : Scene
 	[Fact]
 	public void BouldersSpeedUpWhenTriggeredAndStopRollingAtTheTrackEnd()
 	{
-		var track = new GameObject("Track");
-		for (int i = 0; i < 2; i++)
-		{
-			var point = new GameObject("P" + i).transform;
-			point.position = new Vector3(0, 0, 10 * i);
-			point.parent = track.transform;
-		}
-		track.AddComponent<BezierTrack>();
 		var boulder = Inactive("Boulder", typeof(BoxCollider), typeof(IceBouler), typeof(Rotate));
 		boulder.GetComponent<Movement>().maxSpeed = 0f;
-		boulder.GetComponent<Runner>().track = track.GetComponent<BezierTrack>();
+		boulder.GetComponent<Runner>().track = Track(Vector3.zero, 10);
 		boulder.GetComponent<Rotate>().speed = 90f;
 		boulder.SetActive(true);
 		var trigger = Inactive("Trigger", typeof(BoxCollider), typeof(IceBoulder));
@@ -110,21 +116,10 @@ public class ArcticTests : Scene
 		Assert.Equal(0f, boulder.GetComponent<Rotate>().speed);
 	}
 
-	static void Services(params string[] clips)
-	{
-		var audio = Inactive("Audio", typeof(AudioManager));
-		audio.GetComponent<AudioManager>().clip = System.Array.ConvertAll(clips, n => AudioClip.Create(n, 44100, 1, 44100, false, false));
-		audio.SetActive(true);
-		new GameObject("LegoAPI", typeof(LegoAPI), typeof(TransactionManager));
-		new GameObject("User", typeof(User));
-		new GameObject("Promo", typeof(PromoController));
-		new GameObject("Timer", typeof(GameTimer), typeof(Scoring), typeof(StudCounter));
-	}
-
 	[Fact]
 	public void ReachingTheFinishWinsByTheTimeTaken()
 	{
-		Services();
+		ChaseTests.Services();
 		var car = Car(Vector3.zero, typeof(PhysicsVehicle), typeof(PhysicsVehicleKeyboardInput), typeof(PhysicsVehicleCrash));
 		car.rigidbody.mass = 1000f;
 		Storm(car).transform.position = new Vector3(0, 0, -40);
@@ -149,20 +144,11 @@ public class ArcticTests : Scene
 	[Fact]
 	public void RampCarriesTheCarOnAStuntAndLetsItGoAtTheEnd()
 	{
-		Services();
+		ChaseTests.Services();
 		var jumps = new System.Collections.Generic.List<bool>();
 		Messenger<bool>.AddListener("RampJump", jumps.Add);
 		var ramp = Inactive("Ramp");
-		var track = new GameObject("Track");
-		for (int i = 0; i < 2; i++)
-		{
-			var point = new GameObject("P" + i).transform;
-			point.position = new Vector3(0, 0, 10 + 10 * i);
-			point.parent = track.transform;
-		}
-		track.transform.position = new Vector3(0, 0, 10);
-		track.AddComponent<BezierTrack>();
-		track.transform.parent = ramp.transform;
+		Track(new Vector3(0, 0, 10), 10).transform.parent = ramp.transform;
 		var center = Inactive("Center", typeof(MeshRenderer), typeof(BoxCollider), typeof(RampCenter));
 		var jump = Inactive("Jump", typeof(MeshRenderer), typeof(BoxCollider), typeof(TrackRamp));
 		jump.transform.position = new Vector3(0, 0, 10);
@@ -196,7 +182,7 @@ public class ArcticTests : Scene
 	[Fact]
 	public void WarningSoundsWhenTheStormCloses()
 	{
-		Services("Sfx_alarm_warning_loop_1", "Sfx_storm_loop", "Sfx_engine_ski_doo_loop_1", "Sfx_Music_Artic_ski_doo_action_loop");
+		ChaseTests.Services("Sfx_alarm_warning_loop_1", "Sfx_storm_loop", "Sfx_engine_ski_doo_loop_1", "Sfx_Music_Artic_ski_doo_action_loop");
 		SnowStorm storm = Storm(Car(new Vector3(0, 0, 50)));
 		var sound = new GameObject("Sound", typeof(ArcticAudio));
 		storm.SendMessage("StartStorm");
@@ -232,16 +218,8 @@ public class ArcticTests : Scene
 		}
 		var runner = path.gameObject;
 		new GameObject("SideCamera").transform.parent = runner.transform;
-		var track = new GameObject("Track");
-		for (int i = 0; i < 2; i++)
-		{
-			var point = new GameObject("P" + i).transform;
-			point.position = new Vector3(0, 0, 40 * i);
-			point.parent = track.transform;
-		}
-		track.AddComponent<BezierTrack>();
 		runner.AddComponent<Movement>().maxSpeed = 10f;
-		runner.GetComponent<Runner>().track = track.GetComponent<BezierTrack>();
+		runner.GetComponent<Runner>().track = Track(Vector3.zero, 40);
 		var spot = new GameObject("CameraPosition").transform;
 		spot.position = new Vector3(5, 20, 0);
 		spot.parent = transition.transitionIn.transform;

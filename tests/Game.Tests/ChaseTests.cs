@@ -3,14 +3,13 @@ using Xunit;
 
 public class ChaseTests : Scene
 {
-	static GameObject Road(DirectionalRoad.Direction direction)
+	// A straight road heading +Z.
+	static void Road()
 	{
 		var road = Inactive("Road", typeof(BoxCollider), typeof(DirectionalRoad));
 		road.layer = LayerMask.NameToLayer("Road");
 		road.transform.localScale = new Vector3(100, 1, 100);
-		road.GetComponent<DirectionalRoad>().direction = direction;
 		road.SetActive(true);
-		return road;
 	}
 
 	static GameObject Car(Vector3 position, params System.Type[] components)
@@ -46,7 +45,7 @@ public class ChaseTests : Scene
 	public void CatchingTheCrookWinsByTheTimeLeft()
 	{
 		Services();
-		Road(DirectionalRoad.Direction.STRAIGHT);
+		Road();
 		var car = Car(new Vector3(0, 1, 0), typeof(PhysicsVehicleKeyboardInput), typeof(PhysicsVehicleCrash), typeof(BoxCollider), typeof(CaptureBehaviour), typeof(PoliceCarController));
 		car.tag = "Player";
 		car.GetComponent<BoxCollider>().isTrigger = true;
@@ -129,7 +128,7 @@ public class ChaseTests : Scene
 	[Fact]
 	public void RoadTurnsTheCarBackAndTheKeysSteer()
 	{
-		Road(DirectionalRoad.Direction.STRAIGHT);
+		Road();
 		var car = Car(new Vector3(0, 1, 0), typeof(PhysicsVehicleKeyboardInput));
 		car.transform.forward = Vector3.right;
 		car.GetComponent<PhysicsVehicleRoadController>().turnRange = 105;
@@ -139,14 +138,13 @@ public class ChaseTests : Scene
 
 		Input.SetAxis("Horizontal", 1);
 		PlayerLoop.Frames(25);
-		Input.SetAxis("Horizontal", 0);
 		Assert.Equal(1f, car.GetComponent<PhysicsVehicle>().steering, 3);
 	}
 
 	[Fact]
 	public void GroundedWheelsDriveAndSteerAndLeavingTheGroundIsAJump()
 	{
-		Road(DirectionalRoad.Direction.STRAIGHT);
+		Road();
 		var car = Car(new Vector3(0, 1, 0));
 		var vehicle = car.GetComponent<PhysicsVehicle>();
 		vehicle.enginePower = 10;
@@ -176,7 +174,7 @@ public class ChaseTests : Scene
 	[Fact]
 	public void SlowCarIsPutBackOnTheRoad()
 	{
-		Road(DirectionalRoad.Direction.STRAIGHT);
+		Road();
 		var car = Car(new Vector3(3, 2, 4), typeof(PhysicsVehicleCrash));
 		car.transform.forward = Vector3.right;
 		var crash = car.GetComponent<PhysicsVehicleCrash>();
@@ -192,7 +190,7 @@ public class ChaseTests : Scene
 	[Fact]
 	public void HeadOnWallCrashStopsTheCar()
 	{
-		Road(DirectionalRoad.Direction.STRAIGHT);
+		Road();
 		var car = Car(new Vector3(0, 1, 0), typeof(BoxCollider), typeof(PhysicsVehicleCrash), typeof(CrashParticles));
 		car.GetComponent<CrashParticles>().particle = PlayerLoop.CreateAsset("Smoke");
 		var sounds = new System.Collections.Generic.List<AudioPoliceEmergnecy>();
@@ -229,7 +227,7 @@ public class ChaseTests : Scene
 	[Fact]
 	public void HeadingAgainstTheRoadResetsTheCar()
 	{
-		Road(DirectionalRoad.Direction.STRAIGHT);
+		Road();
 		var car = Car(new Vector3(2, 1, 3), typeof(PhysicsVehicleCrash), typeof(PhysicDirectionStabilizer));
 		car.transform.forward = Vector3.back;
 		car.rigidbody.velocity = Vector3.back * 10;
@@ -262,7 +260,7 @@ public class ChaseTests : Scene
 	public void SlidingWheelsChainSkidmarks()
 	{
 		var marks = new GameObject("Skidmarks", typeof(SkidmarkController));
-		Road(DirectionalRoad.Direction.STRAIGHT);
+		Road();
 		var car = Car(new Vector3(0, 1, 0), typeof(PhysicsVehicleSkidmarks));
 		var vehicle = car.GetComponent<PhysicsVehicle>();
 		vehicle.rearWheels = new[] { Wheel(car, -1, -1.25f), Wheel(car, 1, -1.25f) };

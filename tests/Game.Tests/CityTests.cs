@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -215,13 +214,9 @@ public class CityTests : Scene
 	public void NeighborhoodButtonBuysItWhenTheStudsAreThere()
 	{
 		User user = City(500);
-		var hood = Inactive("NC01", typeof(Neighborhood), typeof(JobDispatcher)).GetComponent<Neighborhood>();
-		hood.neighborhoodId = "NC01";
-		hood.roads = new Road[0];
-		hood.events = new CityEventSpawn[0];
-		hood.activeRoot = new GameObject("Active");
+		Neighborhood hood = TutorialTests.Hood("NC01", typeof(JobDispatcher));
 		hood.lockRoot = new GameObject("Locked");
-		hood.activeRoot.transform.parent = hood.lockRoot.transform.parent = hood.transform;
+		hood.lockRoot.transform.parent = hood.transform;
 		var button = new GameObject("Buy", typeof(BoxCollider), typeof(UIButtonMessage));
 		button.transform.parent = hood.transform;
 		var nc = Inactive("Neighborhoods", typeof(NeighborhoodController)).GetComponent<NeighborhoodController>();

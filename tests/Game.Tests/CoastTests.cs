@@ -3,10 +3,13 @@ using Xunit;
 
 public class CoastTests : Scene
 {
-	static GameObject Helicopter()
+	// A round: the helicopter 40 behind a dinghy, the main camera following it, a drop zone 60 to the side, the sound.
+	static GameObject Helicopter(params System.Type[] extra)
 	{
+		new GameObject("Counter", typeof(RescueCounter));
 		var heli = Inactive("Helicopter", typeof(Rigidbody), typeof(BoxCollider), typeof(HelicopterControls), typeof(FuelGauge),
 			typeof(Rescuer), typeof(AboveWaterObject), typeof(Scoring), typeof(RescuerScoring), typeof(StudCounter));
+		foreach (System.Type t in extra) heli.AddComponent(t);
 		heli.tag = "Player";
 		heli.rigidbody.useGravity = false;
 		heli.GetComponent<AboveWaterObject>().height = 5f;
@@ -19,11 +22,7 @@ public class CoastTests : Scene
 		hook.transform.parent = heli.transform;
 		heli.GetComponent<Rescuer>().hook = hook.transform;
 		new GameObject("Rope", typeof(Animator)).transform.parent = heli.transform;
-		return heli;
-	}
-
-	static void Follow(GameObject heli)
-	{
+		heli.transform.position = new Vector3(0, 5, -40);
 		var cam = Inactive("Camera", typeof(Camera), typeof(CameraFollow), typeof(RotateCamera), typeof(ThirdCameraFocus));
 		cam.tag = "MainCamera";
 		cam.GetComponent<CameraFollow>().target = heli.transform;
@@ -31,9 +30,14 @@ public class CoastTests : Scene
 		cam.GetComponent<ThirdCameraFocus>().target = heli.transform;
 		cam.GetComponent<ThirdCameraFocus>().enabled = false;
 		cam.SetActive(true);
+		heli.SetActive(true);
+		Dinghy(Vector3.zero);
+		Zone(new Vector3(60, 0, 0));
+		new GameObject("Audio", typeof(CGRAudio));
+		return heli;
 	}
 
-	static GameObject Dinghy(Vector3 at)
+	static void Dinghy(Vector3 at)
 	{
 		var boat = new GameObject("Dinghy");
 		boat.transform.position = at;
@@ -44,10 +48,9 @@ public class CoastTests : Scene
 		man.transform.parent = boat.transform;
 		man.transform.localPosition = Vector3.zero;
 		man.SetActive(true);
-		return man;
 	}
 
-	static DropZone Zone(Vector3 at)
+	static void Zone(Vector3 at)
 	{
 		var zone = Inactive("Boat", typeof(BoxCollider), typeof(DropZone), typeof(Movement));
 		zone.transform.position = at;
@@ -64,23 +67,13 @@ public class CoastTests : Scene
 		}
 		track.AddComponent<BezierTrack>();
 		zone.SetActive(true);
-		return zone.GetComponent<DropZone>();
 	}
-
-	static void Seconds(float s) { PlayerLoop.Frames(Mathf.RoundToInt(s / PlayerLoop.frameTime)); }
 
 	[Fact]
 	public void RescueAndDropOffWinTheRoundWithTheControllersScoreAndStuds()
 	{
 		new GameObject("Ocean", typeof(Ocean), typeof(Wind)) { tag = "Ocean" };
-		new GameObject("Counter", typeof(RescueCounter));
 		var heli = Helicopter();
-		heli.transform.position = new Vector3(0, 5, -40);
-		Follow(heli);
-		heli.SetActive(true);
-		Dinghy(Vector3.zero);
-		Zone(new Vector3(60, 0, 0));
-		new GameObject("Audio", typeof(CGRAudio));
 		var game = Inactive("Game", typeof(GameTimer), typeof(CoastGuardGameController));
 		game.GetComponent<GameTimer>().startAutomatically = false;
 		game.GetComponent<GameTimer>().startTime = 0f;
@@ -90,9 +83,9 @@ public class CoastTests : Scene
 		Messenger.Broadcast("CompleteIntro");
 		PlayerLoop.Frame();
 		heli.transform.position = new Vector3(0, 5, 0);
-		Seconds(1.5f);
+		Run(1.5f);
 		heli.transform.position = new Vector3(60, 5, 0);
-		Seconds(0.5f);
+		Run(0.5f);
 		var counter = Object.FindObjectOfType(typeof(RescueCounter)) as RescueCounter;
 		var timer = game.GetComponent<GameTimer>();
 		Assert.Equal(1, counter.rescued);
@@ -109,7 +102,7 @@ public class CoastTests : Scene
 		heli.rigidbody.useGravity = false;
 		var fuel = heli.GetComponent<FuelGauge>();
 		fuel.RunFuelConsumption(true);
-		Seconds(7f);
+		Run(7f);
 		Assert.Equal(3f, fuel.Fuel, 2);
 		Assert.Equal(fuel.Fuel / 10f, bar.sliderValue, 4);
 		var can = new GameObject("Can", typeof(BoxCollider), typeof(FuelPickup));
@@ -132,33 +125,25 @@ public class CoastTests : Scene
 	[Fact]
 	public void StormThrowsTheHelicopterAwayAndSpoilsTheNextSave()
 	{
-		new GameObject("Counter", typeof(RescueCounter));
-		var heli = Helicopter();
-		heli.AddComponent<RotateYDuration>();
-		heli.transform.position = new Vector3(0, 5, -40);
-		Follow(heli);
-		heli.SetActive(true);
-		Dinghy(Vector3.zero);
-		Zone(new Vector3(60, 0, 0));
-		new GameObject("Audio", typeof(CGRAudio));
+		var heli = Helicopter(typeof(RotateYDuration));
 		var storm = new GameObject("Storm", typeof(BoxCollider), typeof(StormAction));
 		storm.collider.isTrigger = true;
 		storm.transform.position = new Vector3(-60, 0, 0);
 		storm.transform.localScale = new Vector3(4, 40, 4);
 		PlayerLoop.Frame();
 		heli.transform.position = new Vector3(0, 5, 0);
-		Seconds(1.5f);
+		Run(1.5f);
 		Assert.Equal(200, heli.GetComponent<Scoring>().score);
 		heli.transform.position = new Vector3(-60, 5, 0);
 		PlayerLoop.Frames(2);
 		Assert.False(heli.GetComponent<HelicopterControls>().controlEnabled);
 		Assert.Equal(15f, heli.transform.position.y, 3);
 		Assert.True(Camera.main.GetComponent<ThirdCameraFocus>().enabled);
-		Seconds(2.2f);
+		Run(2.2f);
 		Assert.True(heli.GetComponent<HelicopterControls>().controlEnabled);
 		Assert.True(Camera.main.GetComponent<CameraFollow>().enabled);
 		heli.transform.position = new Vector3(60, 5, 0);
-		Seconds(0.5f);
+		Run(0.5f);
 		Assert.Equal(400, heli.GetComponent<Scoring>().score);
 	}
 
@@ -194,7 +179,7 @@ public class CoastTests : Scene
 		Assert.True(tutorial.popups[0].gameObject.activeSelf);
 		Assert.False(tutorial.popups[1].gameObject.activeSelf);
 		Messenger.Broadcast("NextStepTutorial");
-		Seconds(0.6f);
+		Run(0.6f);
 		Assert.True(tutorial.popups[1].gameObject.activeSelf);
 		tutorial.CompleteTutorial();
 		Assert.True(User.instance.GetMinigameTutorialCompleted(JobType.CoastGuard));

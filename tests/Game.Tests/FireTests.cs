@@ -30,8 +30,6 @@ public class FireTests : Scene
 		return spawner;
 	}
 
-	static void Run(float seconds) { PlayerLoop.Frames(Mathf.RoundToInt(seconds / PlayerLoop.frameTime)); }
-
 	[Fact]
 	public void PuttingOutEveryFireWinsWithScoreAndStudsFromTheTime()
 	{
@@ -117,7 +115,7 @@ public class FireTests : Scene
 	static GameObject ProceduralBuilding()
 	{
 		var template = PlayerLoop.CreateAsset("Template", typeof(FireBuildingTemplate)).GetComponent<FireBuildingTemplate>();
-		GameObject Part(string name) { var p = PlayerLoop.CreateAsset(name, typeof(FireBuildingPart)); return p; }
+		GameObject Part(string name) { return PlayerLoop.CreateAsset(name, typeof(FireBuildingPart)); }
 		template.bases = new[] { Part("Base2"), Part("Base3"), Part("Base4") };
 		template.roofs = new[] { Part("Roof2"), Part("Roof3"), Part("Roof4") };
 		template.floors = new[] { new FireBuildingFloor { left = Part("Left"), center = Part("Center"), right = Part("Right") } };

@@ -204,12 +204,8 @@ public class JobsTests : Scene
 	public void DispatchedMissionGetsAnIconOverAnUnlockedNeighbourhoodUntilCompleted()
 	{
 		Jobs();
-		var hood = Inactive("NA01", typeof(Neighborhood), typeof(JobDispatcher), typeof(MissionSpawn)).GetComponent<Neighborhood>();
-		hood.neighborhoodId = "NA01";
+		Neighborhood hood = TutorialTests.Hood("NA01", typeof(JobDispatcher), typeof(MissionSpawn));
 		hood.unlocked = true;
-		hood.roads = new Road[0];
-		hood.events = new CityEventSpawn[0];
-		hood.activeRoot = new GameObject("Active");
 		hood.GetComponent<JobDispatcher>().jobType = new List<JobType>();
 		hood.GetComponent<JobDispatcher>().numberMissions = new List<int>();
 		hood.gameObject.SetActive(true);

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -19,12 +17,6 @@ public class MinifigsTests : Scene
 		Assert.Equal(new Vector2(1.625f, 0.75f), uv[1]);
 		go.SendMessage("SetExpression", MinifigFacialExpression.FireFighterChief_Happy);
 		Assert.Equal(new Vector2(0, 0), go.GetComponent<MeshFilter>().mesh.uv[0]);
-	}
-
-	static TextAsset Asset(string text)
-	{
-		ConstructorInfo ctor = typeof(TextAsset).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string), typeof(byte[]) }, null);
-		return (TextAsset)ctor.Invoke(new object[] { "Data", Encoding.UTF8.GetBytes(text) });
 	}
 
 	static PromoController Promos(string codes)

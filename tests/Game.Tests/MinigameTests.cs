@@ -47,8 +47,6 @@ public class MinigameTests : Scene
 		return timer;
 	}
 
-	static void Run(float seconds) { PlayerLoop.Frames(Mathf.RoundToInt(seconds / PlayerLoop.frameTime)); }
-
 	[Fact]
 	public void WinningScoresEarnsSavesAndShowsTheWinMenu()
 	{

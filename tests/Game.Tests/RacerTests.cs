@@ -20,15 +20,13 @@ public class RacerTests : Scene
 	}
 
 	// The body collider is a child tagged as the car: RacerGameController looks for the car's parts above the collider that crossed the line.
-	static GameObject Car(string tag, ArcTrack track, float startDistance, params System.Type[] components)
+	static GameObject Car(string tag, ArcTrack track, params System.Type[] components)
 	{
 		var go = Inactive(tag, typeof(Rigidbody), typeof(Runner));
 		go.tag = tag;
 		go.rigidbody.useGravity = false;
 		new GameObject("Body", typeof(BoxCollider)) { tag = tag }.transform.parent = go.transform;
-		var runner = go.GetComponent<Runner>();
-		runner.track = track;
-		runner.startDistance = startDistance;
+		go.GetComponent<Runner>().track = track;
 		foreach (System.Type t in components) go.AddComponent(t);
 		if (go.GetComponent<Racer>()) { go.GetComponent<Racer>().frontWheels = new Transform[0]; go.GetComponent<Racer>().rearWheels = new Transform[0]; }
 		return go;
@@ -38,8 +36,6 @@ public class RacerTests : Scene
 	GameTimer timer;
 	bool? won;
 
-	static void Run(float seconds) { PlayerLoop.Frames(Mathf.RoundToInt(seconds / PlayerLoop.frameTime)); }
-
 	// A race of the default four laps, up to the intro's end that starts the 3 s countdown.
 	void Race()
 	{
@@ -47,8 +43,8 @@ public class RacerTests : Scene
 		new GameObject("Countdown").AddComponent<Countdown>();
 		MinigameTests.Popup();
 		timer = MinigameTests.Timer(0);
-		player = Car("Player", Track("PlayerTrack"), 0, typeof(Racer), typeof(LapsRunnerDetails), typeof(Scoring), typeof(Collector), typeof(StudCounter));
-		bot = Car("Enemy", Track("BotTrack", 20), 0, typeof(RacerBot), typeof(LapsRunnerDetails));
+		player = Car("Player", Track("PlayerTrack"), typeof(Racer), typeof(LapsRunnerDetails), typeof(Scoring), typeof(Collector), typeof(StudCounter));
+		bot = Car("Enemy", Track("BotTrack", 20), typeof(RacerBot), typeof(LapsRunnerDetails));
 		player.SetActive(true);
 		bot.SetActive(true);
 		var go = Inactive("Game", typeof(RacerGameController));
@@ -116,8 +112,8 @@ public class RacerTests : Scene
 	public void StandingsOrderByLapThenDistance()
 	{
 		var track = Track("Track");
-		var a = Car("Player", track, 0, typeof(LapsRunnerDetails));
-		var b = Car("Enemy", track, 0, typeof(LapsRunnerDetails));
+		var a = Car("Player", track, typeof(LapsRunnerDetails));
+		var b = Car("Enemy", track, typeof(LapsRunnerDetails));
 		a.SetActive(true);
 		b.SetActive(true);
 		var standings = Inactive("Standings", typeof(Standings)).GetComponent<Standings>();
@@ -141,9 +137,8 @@ public class RacerTests : Scene
 	[Fact]
 	public void CarAcceleratesAndDerailsBackOntoTheTrack()
 	{
-		Input.SetMouseButton(0, false);
 		new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
-		var car = Car("Player", Track("Track"), 0, typeof(Racer), typeof(Derailer));
+		var car = Car("Player", Track("Track"), typeof(Racer), typeof(Derailer));
 		car.SetActive(true);
 		var racer = car.GetComponent<Racer>();
 		PlayerLoop.Frame();
@@ -179,8 +174,8 @@ public class RacerTests : Scene
 	[Fact]
 	public void EngineRisesWithSpeed()
 	{
-		var car = Car("Player", Track("Track"), 0, typeof(Racer));
-		var enemy = Car("Enemy", Track("BotTrack"), 0, typeof(RacerBot));
+		var car = Car("Player", Track("Track"), typeof(Racer));
+		var enemy = Car("Enemy", Track("BotTrack"), typeof(RacerBot));
 		car.SetActive(true);
 		enemy.SetActive(true);
 		var audio = new GameObject("Audio").AddComponent<RacerAudio>();

@@ -3,8 +3,6 @@ using Xunit;
 
 public class RaidTests : Scene
 {
-	static void Run(float seconds) { PlayerLoop.Frames(Mathf.RoundToInt(seconds / PlayerLoop.frameTime)); }
-
 	static GameObject Ground()
 	{
 		var ground = new GameObject("Ground", typeof(BoxCollider));
@@ -105,21 +103,25 @@ public class RaidTests : Scene
 		Assert.True(burglar.GetComponent<NavMeshAgent>().destination.x > 5);
 	}
 
-	[Fact]
-	public void BurglarDropsStudsAsItRuns()
+	static ObjectDropper Dropper(int maxDrops)
 	{
-		var stud = PlayerLoop.CreateAsset("Stud", typeof(Collectable));
-		stud.tag = "Stud";
 		var go = Inactive("Burglar", typeof(SphereCollider), typeof(Rigidbody), typeof(ObjectDropper));
 		go.rigidbody.isKinematic = true;
 		var dropper = go.GetComponent<ObjectDropper>();
-		dropper.prefab = stud;
+		dropper.prefab = PlayerLoop.CreateAsset("Stud", typeof(Collectable));
 		dropper.minDistance = dropper.maxDistance = 2;
-		dropper.maxDrops = 3;
+		dropper.maxDrops = maxDrops;
 		go.SetActive(true);
+		return dropper;
+	}
+
+	[Fact]
+	public void BurglarDropsStudsAsItRuns()
+	{
+		ObjectDropper dropper = Dropper(3);
 		for (int i = 0; i < 60; i++)
 		{
-			go.transform.position += Vector3.right * 0.2f;
+			dropper.transform.position += Vector3.right * 0.2f;
 			PlayerLoop.Frame();
 		}
 		Assert.Equal(3, Object.FindObjectsOfType(typeof(Collectable)).Length);
@@ -129,18 +131,12 @@ public class RaidTests : Scene
 	[Fact]
 	public void PickedUpStudLetsTheDropperDropAgain()
 	{
-		var stud = PlayerLoop.CreateAsset("Stud", typeof(Collectable));
-		var go = Inactive("Burglar", typeof(SphereCollider), typeof(Rigidbody), typeof(ObjectDropper));
-		go.rigidbody.isKinematic = true;
-		var dropper = go.GetComponent<ObjectDropper>();
-		dropper.prefab = stud;
-		dropper.minDistance = dropper.maxDistance = 2;
-		go.SetActive(true);
+		ObjectDropper dropper = Dropper(10);
 		PlayerLoop.Frames(3);
 		Assert.Equal(49, dropper.DropperLeft);
-		go.transform.position += Vector3.right * 1.5f;
+		dropper.transform.position += Vector3.right * 1.5f;
 		PlayerLoop.Frames(3);
-		go.transform.position -= Vector3.right * 1.5f;
+		dropper.transform.position -= Vector3.right * 1.5f;
 		PlayerLoop.Frames(3);
 		Assert.Equal(49, dropper.DropperLeft);
 		Object.Destroy(Object.FindObjectOfType(typeof(Collectable)) as Collectable);

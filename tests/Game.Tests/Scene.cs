@@ -13,6 +13,7 @@ public abstract class Scene : IDisposable
 	protected Scene()
 	{
 		PlayerLoop.Reset();
+		PlayerLoop.scenes.Clear();
 		MessengerInternal.eventTable.Clear();
 		ForgetSceneObjects();
 		PlayerLoop.dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -43,5 +44,14 @@ public abstract class Scene : IDisposable
 		go.SetActive(false);
 		foreach (Type t in components) go.AddComponent(t);
 		return go;
+	}
+
+	protected static void Run(float seconds) { PlayerLoop.Frames(Mathf.RoundToInt(seconds / PlayerLoop.frameTime)); }
+
+	// A TextAsset holding the given text, as a scene's asset field holds a data file.
+	protected static TextAsset Asset(string text)
+	{
+		ConstructorInfo ctor = typeof(TextAsset).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string), typeof(byte[]) }, null);
+		return (TextAsset)ctor.Invoke(new object[] { "Data", System.Text.Encoding.UTF8.GetBytes(text) });
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 public class TrafficTests : Scene
 {
 	// A straight Catmull-Rom track of four points along +z, optionally a joint that tracks ending at its start link to.
-	static CatmullRomTrack Line(string name, Vector3 start, float length, bool joint = false, Transform parent = null)
+	internal static CatmullRomTrack Line(string name, Vector3 start, float length, bool joint = false, Transform parent = null)
 	{
 		var go = Inactive(name, typeof(CatmullRomTrack));
 		go.transform.parent = parent;
@@ -251,6 +251,7 @@ public class TrafficTests : Scene
 		Assert.Equal(7f, front.transform.position.z - rear.transform.position.z, 0);
 		Assert.Equal(1, street.GetComponent<TrafficStreet>().GetPosition(rear.GetComponent<TrafficAgent>()));
 	}
+
 	[Fact]
 	public void BotChangesLaneAroundAnObstacleAhead()
 	{

@@ -257,19 +257,6 @@ public class TrainTests : Scene
 		return go;
 	}
 
-	static Track Rail(string name, float length)
-	{
-		var go = Inactive(name, typeof(CatmullRomTrack));
-		for (int i = 0; i < 4; i++)
-		{
-			var p = new GameObject("P" + i).transform;
-			p.parent = go.transform;
-			p.position = Vector3.forward * (length * i / 3f);
-		}
-		go.SetActive(true);
-		return go.GetComponent<Track>();
-	}
-
 	[Fact]
 	public void TrainArrivesStopsAtTheStationAndPlayStarts()
 	{
@@ -281,7 +268,7 @@ public class TrainTests : Scene
 		agents.GetComponent<AgentFactory>().spawnVehicleAtStart = false;
 		agents.GetComponent<AgentFactory>().baseVehicle = PlayerLoop.CreateAsset("Base", typeof(Runner));
 		agents.SetActive(true);
-		Rail("Siding", 50f).gameObject.AddComponent<Road>().type = Vehicle.Type.Rail;
+		TrafficTests.Line("Siding", Vector3.zero, 50f).gameObject.AddComponent<Road>().type = Vehicle.Type.Rail;
 		new GameObject("Input", typeof(InputCargoTrain));
 		var station = new GameObject("Station", typeof(BoxCollider), typeof(BroadCastMessageOnTrigger));
 		station.transform.position = new Vector3(0, 0, 100);
@@ -289,7 +276,7 @@ public class TrainTests : Scene
 		station.GetComponent<BroadCastMessageOnTrigger>().nameFonction = "StopTrain";
 		var go = Inactive("Trains", typeof(TrainController));
 		var trains = go.GetComponent<TrainController>();
-		trains.track = Rail("Main", 300f);
+		trains.track = TrafficTests.Line("Main", Vector3.zero, 300f);
 		trains.numTrailer = 2;
 		go.SetActive(true);
 		int play = 0;

@@ -52,21 +52,11 @@ public class TutorialTests : Scene
 		Assert.True(Saved(TutorialStage.Zooming));
 	}
 
-	// The minigame's pause and results popups.
-	static void Popups()
-	{
-		var popup = Inactive("Popup", typeof(UIPopupController)).GetComponent<UIPopupController>();
-		popup.pauseMenu = new GameObject("Pause");
-		popup.resultsWinMenu = new GameObject("Win");
-		popup.resultsLoseMenu = new GameObject("Lose");
-		popup.gameObject.SetActive(true);
-	}
-
 	[Fact]
 	public void WonTutorialChaseMovesOnToNeighborhoods()
 	{
 		TutorialController tutorial = Tutorial(TutorialStage.Jobs);
-		Popups();
+		MinigameTests.Popup();
 		new GameObject("Chase").AddComponent<JobsTutorial>();
 		PlayerLoop.Frame();
 		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, false);
@@ -207,11 +197,7 @@ public class TutorialTests : Scene
 		var prices = Inactive("Neighborhoods", typeof(NeighborhoodController)).GetComponent<NeighborhoodController>();
 		prices.asset = Resources.Load("GameData/NeighborhoodCost") as TextAsset;
 		prices.gameObject.SetActive(true);
-		var hood = Inactive("NC01", typeof(Neighborhood)).GetComponent<Neighborhood>();
-		hood.neighborhoodId = "NC01";
-		hood.roads = new Road[0];
-		hood.events = new CityEventSpawn[0];
-		hood.activeRoot = new GameObject("Active");
+		Neighborhood hood = Hood("NC01");
 		hood.gameObject.SetActive(true);
 		SingletonBehaviour<User>.instance.AddStuds(1000);
 		TutorialController tutorial = Tutorial(TutorialStage.Neighborhoods);
@@ -223,7 +209,7 @@ public class TutorialTests : Scene
 		Assert.True(Saved(TutorialStage.MissionBuildings));
 	}
 
-	static Neighborhood Hood(string id, params System.Type[] components)
+	internal static Neighborhood Hood(string id, params System.Type[] components)
 	{
 		var hood = Inactive(id, typeof(Neighborhood)).GetComponent<Neighborhood>();
 		foreach (System.Type t in components) hood.gameObject.AddComponent(t);
@@ -263,7 +249,7 @@ public class TutorialTests : Scene
 	public void WonTutorialFirefighterGivesAFirePartAndOpensTheShowroomStage()
 	{
 		TutorialController tutorial = Tutorial(TutorialStage.MissionJobs);
-		Popups();
+		MinigameTests.Popup();
 		VehiclePartController parts = SingletonBehaviour<VehiclePartController>.instance;
 		int before = parts.GetVehicleCategories()[(int)VehicleType.Fire].count;
 		new GameObject("Firefighter").AddComponent<MissionJobsTutorial>();

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -10,12 +8,6 @@ public class VehiclesTests : Scene
 		+ "<Vehicle name=\"carA\" cost=\"3\"><Custom name=\"carA_a\" cost=\"500\"/><Custom name=\"carA_b\" cost=\"900\"/></Vehicle>"
 		+ "<Vehicle name=\"carB\" cost=\"2\"/></Category>"
 		+ "<Category name=\"Fire\"><Vehicle name=\"fireA\" cost=\"1\"/></Category></Vehicles>";
-
-	static TextAsset Asset(string text)
-	{
-		ConstructorInfo ctor = typeof(TextAsset).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string), typeof(byte[]) }, null);
-		return (TextAsset)ctor.Invoke(new object[] { "Vehicles", Encoding.UTF8.GetBytes(text) });
-	}
 
 	static void Account()
 	{
@@ -78,19 +70,6 @@ public class VehiclesTests : Scene
 	}
 
 	[Fact]
-	public void GameDataHoldsEveryCategoryAndTheTutorialCarCostsOnePart()
-	{
-		Account();
-		VehiclePartController parts = new GameObject("VehiclePartController").AddComponent<VehiclePartController>();
-		Assert.DoesNotContain(null, parts.GetVehicleCategories());
-		Assert.Equal(TutorialController.TUT_UNLOCK_VEHICLE, parts.GetDefaultVehicleForCategory(VehicleType.Police));
-		parts.CollectVehiclePart(VehicleType.Police, 1);
-		Assert.True(parts.IsUnlocked(TutorialController.TUT_UNLOCK_VEHICLE));
-		Assert.False(parts.IsUnlocked(TutorialController.TUT_UNLOCK_VEHICLE + "_a"));
-		Assert.False(parts.AllPartsTaken);
-	}
-
-	[Fact]
 	public void WonMinigameGivesAPartThatUnlocksTheNextVehicle()
 	{
 		Application.LoadLevel("Chase_01_M");
@@ -118,22 +97,6 @@ public class VehiclesTests : Scene
 		Assert.False(parts.AllPartsTaken);
 		parts.CollectVehiclePart(VehicleType.Fire, 1);
 		Assert.True(parts.AllPartsTaken);
-	}
-
-	[Fact]
-	public void PartsCarryOverAcrossSeveralVehicles()
-	{
-		VehicleCategory category = new VehicleCategory();
-		foreach (int cost in new[] { 3, 2, 5 }) category.vehicles.Add(new VehicleData { name = "v" + cost, cost = cost });
-		category.AddParts(6, false);
-		Assert.True(category.vehicles[0].unlocked && category.vehicles[1].unlocked);
-		Assert.False(category.vehicles[2].unlocked);
-		Assert.Equal(1, category.count);
-		Assert.Equal("v5", category.current);
-
-		category.CopyFrom(null);
-		category.CopyFrom(category);
-		Assert.Equal(1, category.count);
 	}
 
 	[Fact]

@@ -51,9 +51,9 @@ public static class GameObjectExtensions
 
     public static void DestroyAllChildrenImmediate(this Transform transform)
     {
-        foreach (Transform child in transform)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
-            Object.DestroyImmediate(child.gameObject);
+            Object.DestroyImmediate(transform.GetChild(i).gameObject);
         }
     }
 

@@ -10,10 +10,10 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+		public Vector3 extents { get { return m_Extents; } }
+		public Vector3 size { get { return m_Extents * 2f; } }
+		public Vector3 min { get { return m_Center - m_Extents; } }
+		public Vector3 max { get { return m_Center + m_Extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{
@@ -26,14 +26,7 @@ namespace UnityEngine
 			Encapsulate(bounds.min);
 			Encapsulate(bounds.max);
 		}
-		public void Expand(float amount) { m_Extents += new Vector3(amount, amount, amount) * 0.5f; }
-		public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
 
-		public bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
 		public bool Intersects(Bounds b)
 		{
 			Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
@@ -42,7 +35,6 @@ namespace UnityEngine
 		public Vector3 ClosestPoint(Vector3 point) { return Vector3.Max(min, Vector3.Min(max, point)); }
 		public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
 
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 		// Slab test; the distance is negative when the ray starts inside the box.
 		public bool IntersectRay(Ray ray, out float distance)
 		{
@@ -65,8 +57,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
-		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
 		public override bool Equals(object other) { return other is Bounds b && m_Center.Equals(b.m_Center) && m_Extents.Equals(b.m_Extents); }
 		public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }

@@ -11,7 +11,7 @@ namespace UnityEngine
 
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public int value { get { return m_Mask; } }
 
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
@@ -21,16 +21,6 @@ namespace UnityEngine
 		{
 			if (string.IsNullOrEmpty(layerName)) return -1;
 			return System.Array.IndexOf(s_Names, layerName);
-		}
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int l = NameToLayer(n);
-				if (l != -1) mask |= 1 << l;
-			}
-			return mask;
 		}
 	}
 }

@@ -40,12 +40,6 @@ namespace UnityEngine
 		}
 
 		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; } }
-
-		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
@@ -55,10 +49,6 @@ namespace UnityEngine
 					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
 			return m;
 		}
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-		{
-			return new Vector4(Vector4.Dot(m.GetRow(0), v), Vector4.Dot(m.GetRow(1), v), Vector4.Dot(m.GetRow(2), v), Vector4.Dot(m.GetRow(3), v));
-		}
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
 		{
 			for (int i = 0; i < 16; i++) if (a[i] != b[i]) return false;
@@ -66,27 +56,12 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !(a == b); }
 
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			Vector3 p = MultiplyPoint3x4(v);
-			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			return p / w;
-		}
 		public Vector3 MultiplyPoint3x4(Vector3 v) { return MultiplyVector(v) + new Vector3(m03, m13, m23); }
 		public Vector3 MultiplyVector(Vector3 v)
 		{
 			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 m = new Matrix4x4();
-				for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[c, r] = this[r, c];
-				return m;
-			}
-		}
 		public Matrix4x4 inverse { get { return Inverse(this); } }
 		// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero, as in Unity.
 		public static Matrix4x4 Inverse(Matrix4x4 m)
@@ -113,7 +88,6 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Matrix4x4 Scale(Vector3 v) { return new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1f }; }
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 r = q * new Vector3(s.x, 0f, 0f), u = q * new Vector3(0f, s.y, 0f), f = q * new Vector3(0f, 0f, s.z);
@@ -123,24 +97,9 @@ namespace UnityEngine
 				m02 = f.x, m12 = f.y, m22 = f.z,
 				m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1f };
 		}
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-		// OpenGL-style projections, as Unity builds them.
-		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-		{
-			float cot = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f), d = zNear - zFar;
-			return new Matrix4x4 { m00 = cot / aspect, m11 = cot, m22 = (zFar + zNear) / d, m23 = 2f * zFar * zNear / d, m32 = -1f };
-		}
-		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-		{
-			return new Matrix4x4 {
-				m00 = 2f / (right - left), m03 = -(right + left) / (right - left),
-				m11 = 2f / (top - bottom), m13 = -(top + bottom) / (top - bottom),
-				m22 = -2f / (zFar - zNear), m23 = -(zFar + zNear) / (zFar - zNear), m33 = 1f };
-		}
 
 		public override bool Equals(object other) { return other is Matrix4x4 m && this == m; }
-		public override int GetHashCode() { return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1); }
+		public override int GetHashCode() { int h = 0; for (int i = 0; i < 16; i++) h = h * 31 + this[i].GetHashCode(); return h; }
 		public override string ToString()
 		{
 			var s = new System.Text.StringBuilder();

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public float this[int index]
 		{
@@ -31,16 +30,12 @@ namespace UnityEngine
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public Vector3 normalized { get { return Normalize(this); } }
 		public void Normalize() { this = Normalize(this); }
-		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
-		public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
 		public static Vector3 Normalize(Vector3 value)
 		{
 			float m = value.magnitude;
 			return m > kEpsilon ? value / m : zero;
 		}
-		public static float Magnitude(Vector3 a) { return a.magnitude; }
-		public static float SqrMagnitude(Vector3 a) { return a.sqrMagnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{
@@ -56,22 +51,9 @@ namespace UnityEngine
 		{
 			return (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
 		}
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float d = Dot(onNormal, onNormal);
-			return d < Mathf.Epsilon ? zero : onNormal * (Dot(vector, onNormal) / d);
-		}
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) { return vector - Project(vector, planeNormal); }
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return inDirection - 2f * Dot(inNormal, inDirection) * inNormal; }
 		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
 		{
 			return vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
-		}
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
 		}
 
 		// Turns direction a towards b by angle (radians) around their common normal.
@@ -95,38 +77,6 @@ namespace UnityEngine
 			float dot = Mathf.Clamp(Dot(a, b), -1f, 1f);
 			if (dot > 1f - kEpsilon) return LerpUnclamped(a * la, b * lb, t);
 			return Turn(a, b, dot, (float)Math.Acos(dot) * t) * (la + (lb - la) * t);
-		}
-		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-		{
-			float lc = current.magnitude, lt = target.magnitude;
-			if (lc < kEpsilon || lt < kEpsilon) return MoveTowards(current, target, maxMagnitudeDelta);
-			Vector3 a = current / lc, b = target / lt;
-			float dot = Mathf.Clamp(Dot(a, b), -1f, 1f), angle = (float)Math.Acos(dot);
-			float len = Mathf.MoveTowards(lc, lt, maxMagnitudeDelta);
-			if (angle <= maxRadiansDelta) return b * len;
-			return Turn(a, b, dot, maxRadiansDelta) * len;
-		}
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed = Mathf.Infinity)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			Vector3 goal = target, d = current - target;
-			smoothTime = Mathf.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			d = ClampMagnitude(d, maxSpeed * smoothTime);
-			target = current - d;
-			Vector3 temp = (currentVelocity + omega * d) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			Vector3 result = target + (d + temp) * exp;
-			if (Dot(goal - current, result - goal) > 0f)
-			{
-				result = goal;
-				currentVelocity = zero;
-			}
-			return result;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }

@@ -7,16 +7,9 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		internal CharacterController m_Controller;
 		internal Collider m_Collider;
-		internal Vector3 m_Point, m_Normal, m_MoveDirection;
 
-		public CharacterController controller { get { return m_Controller; } }
-		public Collider collider { get { return m_Collider; } }
 		public GameObject gameObject { get { return m_Collider.gameObject; } }
-		public Vector3 point { get { return m_Point; } }
-		public Vector3 normal { get { return m_Normal; } }
-		public Vector3 moveDirection { get { return m_MoveDirection; } }
 	}
 
 	public class CharacterController : Collider
@@ -26,13 +19,8 @@ namespace UnityEngine
 		float m_Radius = 0.5f, m_Height = 2f, m_StepOffset = 0.3f;
 		CollisionFlags m_Flags;
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
-		public float stepOffset { get { return m_StepOffset; } set { m_StepOffset = value; } }
 		public Vector3 velocity { get { return m_Velocity; } }
 		public bool isGrounded { get { return (m_Flags & CollisionFlags.Below) != 0; } }
-		public CollisionFlags collisionFlags { get { return m_Flags; } }
 		public override Bounds bounds
 		{
 			get
@@ -63,9 +51,7 @@ namespace UnityEngine
 					Bounds cb = c.bounds;
 					if (b.Intersects(cb) || !swept.Intersects(cb) || cb.max.y <= b.min.y + m_StepOffset) continue;
 					d[i] = motion[i] > 0f ? Mathf.Max(0f, Mathf.Min(d[i], cb.min[i] - b.max[i])) : Mathf.Min(0f, Mathf.Max(d[i], cb.max[i] - b.min[i]));
-					Vector3 n = Vector3.zero;
-					n[i] = -Mathf.Sign(motion[i]);
-					hits.Add(Hit(c, cb.ClosestPoint(b.center), n, motion));
+					hits.Add(new ControllerColliderHit { m_Collider = c });
 					m_Flags |= CollisionFlags.Sides;
 				}
 				b.center += d;
@@ -84,20 +70,14 @@ namespace UnityEngine
 			}
 			if (stop != null)
 			{
-				Bounds cb = stop.bounds;
 				m_Flags |= motion.y <= 0f ? CollisionFlags.Below : CollisionFlags.Above;
-				hits.Add(Hit(stop, cb.ClosestPoint(b.center), motion.y <= 0f ? Vector3.up : Vector3.down, motion));
+				hits.Add(new ControllerColliderHit { m_Collider = stop });
 			}
 			b.center += new Vector3(0f, dy, 0f);
 			transform.position = start + (b.center - bounds.center);
 			if (Time.deltaTime > 0f) m_Velocity = (transform.position - start) / Time.deltaTime;
 			foreach (ControllerColliderHit h in hits) SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
 			return m_Flags;
-		}
-
-		ControllerColliderHit Hit(Collider c, Vector3 point, Vector3 normal, Vector3 motion)
-		{
-			return new ControllerColliderHit { m_Controller = this, m_Collider = c, m_Point = point, m_Normal = normal, m_MoveDirection = motion.normalized };
 		}
 	}
 }

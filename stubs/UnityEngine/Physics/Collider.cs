@@ -73,7 +73,6 @@ namespace UnityEngine
 		Vector3 m_Center;
 		float m_Radius = 0.5f;
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 		internal Vector3 worldCenter { get { return transform.TransformPoint(m_Center); } }
 		internal float worldRadius
@@ -115,8 +114,6 @@ namespace UnityEngine
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 		public float suspensionDistance { get { return m_SuspensionDistance; } set { m_SuspensionDistance = value; } }
 		public JointSpring suspensionSpring { get { return m_Spring; } set { m_Spring = value; } }
-		public float motorTorque { get; set; }
-		public float brakeTorque { get; set; }
 		public float steerAngle { get; set; }
 		public bool isGrounded { get { WheelHit h; return GetGroundHit(out h); } }
 

@@ -36,11 +36,9 @@ namespace UnityEngine
 
 		public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
 		public float speed { get { return m_Speed; } set { m_Speed = value; } }
-		public float angularSpeed { get { return m_AngularSpeed; } set { m_AngularSpeed = value; } }
 		public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
 		public bool updatePosition { get { return m_UpdatePosition; } set { m_UpdatePosition = value; } }
 		public bool updateRotation { get { return m_UpdateRotation; } set { m_UpdateRotation = value; } }
-		public bool hasPath { get { return m_HasPath; } }
 		public bool pathPending { get { return false; } }
 		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 		public Vector3 velocity { get { return m_Velocity; } }

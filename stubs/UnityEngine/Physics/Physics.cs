@@ -46,10 +46,6 @@ namespace UnityEngine
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Hits(new Ray(origin, direction), distance, layerMask).Count > 0;
-		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
@@ -159,7 +155,7 @@ namespace UnityEngine
 			s_Contacts = now;
 			foreach (var kv in now) Send(last.ContainsKey(kv.Key) ? "Stay" : "Enter", kv.Value);
 			foreach (var kv in last)
-				if (!now.ContainsKey(kv.Key) && kv.Value.a && kv.Value.b) Send("Exit", kv.Value);
+				if (!now.ContainsKey(kv.Key) && cols.Contains(kv.Value.a) && cols.Contains(kv.Value.b)) Send("Exit", kv.Value);
 		}
 
 		static void Send(string stage, Contact c)

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
 		public float mass { get { return m_Mass; } set { m_Mass = value; } }
 		public float drag { get { return m_Drag; } set { m_Drag = value; } }
-		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
 		public float maxAngularVelocity { get { return m_MaxAngularVelocity; } set { m_MaxAngularVelocity = value; } }
 		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }

@@ -1,16 +1,15 @@
-// Stand-in for UnityEngine's legacy Animation (states whose time runs while playing) and the Animator (parameters, layer weights, bones).
+// Stand-in for UnityEngine's legacy Animation (states whose time runs while playing) and the Animator (bones found by name).
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1 }
 
 	public sealed class AnimationClip : Object
 	{
 		// A blank clip lasts a second; the host or a test sets the length of its clips.
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 	}
 
@@ -25,7 +24,6 @@ namespace UnityEngine
 		public float weight { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 
 		internal AnimationState CopyFor(Animation owner)
 		{
@@ -53,7 +51,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return States().Find(s => s.name == name); } }
 		public bool isPlaying { get { return States().Exists(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -90,46 +87,16 @@ namespace UnityEngine
 
 	public sealed class Animator : Behaviour
 	{
-		List<string> m_names = new List<string>();
-		List<float> m_values = new List<float>();
-		List<float> m_layerWeights = new List<float> { 1f };
-		float m_normalizedTime, m_lookAtWeight, m_bodyWeight, m_headWeight, m_eyesWeight, m_clampWeight;
-		Vector3 m_lookAtPosition;
-
 		public float speed { get; set; } = 1f;
 		public bool applyRootMotion { get; set; } = true;
 
-		void Set(string name, float value)
-		{
-			int i = m_names.IndexOf(name);
-			if (i < 0) { m_names.Add(name); m_values.Add(value); }
-			else m_values[i] = value;
-		}
-		float Get(string name) { int i = m_names.IndexOf(name); return i < 0 ? 0f : m_values[i]; }
-
-		public void SetBool(string name, bool value) { Set(name, value ? 1f : 0f); }
-		public bool GetBool(string name) { return Get(name) != 0f; }
-		public void SetFloat(string name, float value) { Set(name, value); }
-		public float GetFloat(string name) { return Get(name); }
-
-		// The base layer always weighs 1, as in Unity.
-		public void SetLayerWeight(int layerIndex, float weight)
-		{
-			while (m_layerWeights.Count <= layerIndex) m_layerWeights.Add(0f);
-			if (layerIndex > 0) m_layerWeights[layerIndex] = weight;
-		}
-		public float GetLayerWeight(int layerIndex) { return layerIndex < m_layerWeights.Count ? m_layerWeights[layerIndex] : 0f; }
-
-		public void ForceStateNormalizedTime(float normalizedTime) { m_normalizedTime = normalizedTime; }
-		public void SetLookAtPosition(Vector3 lookAtPosition) { m_lookAtPosition = lookAtPosition; }
-		public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight)
-		{
-			m_lookAtWeight = weight;
-			m_bodyWeight = bodyWeight;
-			m_headWeight = headWeight;
-			m_eyesWeight = eyesWeight;
-			m_clampWeight = clampWeight;
-		}
+		// Nothing here reads parameters, weights or the look-at back, so setting them has no effect.
+		public void SetBool(string name, bool value) { }
+		public void SetFloat(string name, float value) { }
+		public void SetLayerWeight(int layerIndex, float weight) { }
+		public void ForceStateNormalizedTime(float normalizedTime) { }
+		public void SetLookAtPosition(Vector3 lookAtPosition) { }
+		public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight) { }
 
 		// The rig's bone is the descendant named after it ("Head", "Bip01 Left Hand", "left_hand"...); exact names first.
 		public Transform GetBoneTransform(HumanBodyBones humanBoneId)
@@ -141,16 +108,5 @@ namespace UnityEngine
 		}
 	}
 
-	public enum HumanBodyBones
-	{
-		Hips, LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg, LeftFoot, RightFoot, Spine, Chest, Neck, Head,
-		LeftShoulder, RightShoulder, LeftUpperArm, RightUpperArm, LeftLowerArm, RightLowerArm, LeftHand, RightHand,
-		LeftToes, RightToes, LeftEye, RightEye, Jaw,
-		LeftThumbProximal, LeftThumbIntermediate, LeftThumbDistal, LeftIndexProximal, LeftIndexIntermediate, LeftIndexDistal,
-		LeftMiddleProximal, LeftMiddleIntermediate, LeftMiddleDistal, LeftRingProximal, LeftRingIntermediate, LeftRingDistal,
-		LeftLittleProximal, LeftLittleIntermediate, LeftLittleDistal,
-		RightThumbProximal, RightThumbIntermediate, RightThumbDistal, RightIndexProximal, RightIndexIntermediate, RightIndexDistal,
-		RightMiddleProximal, RightMiddleIntermediate, RightMiddleDistal, RightRingProximal, RightRingIntermediate, RightRingDistal,
-		RightLittleProximal, RightLittleIntermediate, RightLittleDistal, LastBone
-	}
+	public enum HumanBodyBones { Spine, Head, LeftFoot, RightFoot, LeftHand, RightHand }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's audio: AudioSource plays a clip for the clip's length (or loops), AudioClip knows its length.
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+	public enum AudioRolloffMode { Linear = 1 }
 
 	public sealed class AudioClip : Object
 	{
@@ -53,7 +53,6 @@ namespace UnityEngine
 			m_oneShotEnd = 0f;
 		}
 		public void Pause() { m_paused = m_playing; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip != null) m_oneShotEnd = Mathf.Max(m_oneShotEnd, Time.unscaledTime + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f));

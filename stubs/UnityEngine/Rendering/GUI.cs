@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+	public enum ScaleMode { StretchToFill = 0 }
 
 	public class GUIStyleState
 	{
@@ -52,7 +52,7 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+		public static Matrix4x4 matrix { get; set; }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }

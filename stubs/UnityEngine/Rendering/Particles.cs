@@ -14,20 +14,14 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 		public int maxParticles { get; set; } = 1000;
 		public float startLifetime { get; set; } = 5f;
-		public float startSpeed { get; set; } = 5f;
 		public float startSize { get; set; } = 1f;
 		public float startRotation { get; set; }
-		public Color startColor { get; set; } = Color.white;
 		public float gravityModifier { get; set; }
 		public float duration { get; set; } = 5f;
 		public bool loop { get; set; } = true;
 		public bool playOnAwake { get; set; } = true;
 		public float playbackSpeed { get; set; } = 1f;
 		public float time { get; set; }
-		public int particleCount { get { return m_ages.Count; } }
-		public bool isPlaying { get { return m_playing && !m_paused; } }
-		public bool isPaused { get { return m_paused; } }
-		public bool isStopped { get { return !m_playing; } }
 
 		void Each(bool withChildren, System.Action<ParticleSystem> action)
 		{
@@ -36,7 +30,6 @@ namespace UnityEngine
 		}
 		public void Play(bool withChildren = true) { Each(withChildren, p => { if (!p.m_playing) p.time = 0f; p.m_playing = true; p.m_paused = false; }); }
 		public void Stop(bool withChildren = true) { Each(withChildren, p => { p.m_playing = p.m_paused = false; }); }
-		public void Pause(bool withChildren = true) { Each(withChildren, p => p.m_paused = p.m_playing); }
 		public void Clear(bool withChildren = true) { Each(withChildren, p => { p.m_ages.Clear(); p.m_toEmit = 0f; }); }
 
 		internal override void EngineAwake() { if (playOnAwake) Play(false); }

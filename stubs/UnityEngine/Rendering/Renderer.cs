@@ -134,7 +134,6 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color color) { m_props[propertyName] = color; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_props[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetTexture(string propertyName, Texture texture) { m_props[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 	}
@@ -168,7 +167,6 @@ namespace UnityEngine
 		}
 		int Index(int x, int y) { return ((y % height + height) % height) * width + (x % width + width) % width; }
 		public void SetPixel(int x, int y, Color color) { m_pixels[Index(x, y)] = color; }
-		public Color GetPixel(int x, int y) { return m_pixels[Index(x, y)]; }
 	}
 
 	public sealed class RenderTexture : Texture { }
@@ -189,26 +187,20 @@ namespace UnityEngine
 	// Nothing is drawn here, so image effects have nothing to copy.
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 
 	public sealed class Light : Behaviour
 	{
 		public float intensity { get; set; } = 1f;
-		public Color color { get; set; } = Color.white;
-		public float range { get; set; } = 10f;
 	}
 
 	public sealed class Projector : Behaviour
 	{
-		public float nearClipPlane { get; set; } = 0.1f;
 		public float farClipPlane { get; set; } = 100f;
-		public Material material { get; set; }
 	}
 
 	public sealed class Skybox : Behaviour
 	{
-		public Material material { get; set; }
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.RenderSettings, QualitySettings and SystemInfo: settings kept as set; the host may set the device it runs as.
 namespace UnityEngine
 {
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+	public enum FogMode { ExponentialSquared = 3 }
 
 	public static class RenderSettings
 	{
@@ -20,10 +20,8 @@ namespace UnityEngine
 		static readonly string[] s_names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		static int s_level = 3;
 
-		public static string[] names { get { return (string[])s_names.Clone(); } }
 		public static int vSyncCount { get; set; } = 1;
 		public static int antiAliasing { get; set; }
-		public static int GetQualityLevel() { return s_level; }
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_level = Mathf.Clamp(index, 0, s_names.Length - 1); }
 	}

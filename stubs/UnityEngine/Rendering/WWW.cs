@@ -82,9 +82,6 @@ namespace UnityEngine
 		readonly List<Object> m_assets;
 		internal AssetBundle(string name, IEnumerable<Object> assets) { this.name = name; m_assets = assets.ToList(); }
 
-		public Object mainAsset { get { return m_assets.FirstOrDefault(); } }
-		public bool Contains(string name) { return m_assets.Exists(a => a.name == name); }
-		public Object Load(string name) { return m_assets.Find(a => a.name == name); }
 		public Object[] LoadAll() { return m_assets.ToArray(); }
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -5,17 +5,17 @@ public class CinematicController : MonoBehaviour
 	public Animation intro;
 	public Animation outro;
 
-	protected virtual void Awake()
+	void Awake()
 	{
 		Messenger.AddListener("BeginOutro", OnBeginOutro);
 	}
 
-	protected virtual void OnDestroy()
+	void OnDestroy()
 	{
 		Messenger.RemoveListener("BeginOutro", OnBeginOutro);
 	}
 
-	protected virtual void Start()
+	void Start()
 	{
 		if (intro == null)
 			return;
