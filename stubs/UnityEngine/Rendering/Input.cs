@@ -14,9 +14,13 @@ namespace UnityEngine
 		public static string inputString { get; private set; } = "";
 
 		// Host and test side.
+		public static void SetKey(KeyCode key, bool pressed) { Set(key, pressed); }
+		public static void SetButton(string buttonName, bool pressed) { Set(buttonName, pressed); }
 		public static void SetMouseButton(int button, bool pressed) { Set(KeyCode.Mouse0 + button, pressed); }
 		public static void SetAxis(string axisName, float value) { s_axes[axisName] = value; }
 		public static void SetMousePosition(Vector3 position) { mousePosition = position; }
+		public static void SetAcceleration(Vector3 value) { acceleration = value; }
+		public static void AddInputString(string typed) { inputString += typed; }
 
 		static void Set(object k, bool pressed)
 		{
