@@ -133,9 +133,17 @@ public class StartTests : Scene
 		UILoading loading = null;
 		PlayerLoop.scenes["Loading"] = () => loading = LoadingScreen();
 		new GameObject("SceneManager", typeof(SceneManager));
+		new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
+		var button = new GameObject("Button", typeof(BoxCollider), typeof(LoadSceneOnClick));
+		button.transform.position = new Vector3(0, 0, 5);
+		button.GetComponent<LoadSceneOnClick>().levelName = "Emergency_01";
 		PlayerLoop.Frame();
-		SingletonBehaviour<SceneManager>.instance.LoadLevel("Emergency_01");
+		Input.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Frame();
+		Input.SetMouseButton(0, false);
 		PlayerLoop.Frames(2);
+		Assert.Equal("Loading", Application.loadedLevelName);
 		Assert.Equal("loadingEmergency", loading.background.spriteName);
 		Assert.Equal("badgeLoadingEmergency", loading.badge.spriteName);
 		UILabel percent = loading.GetComponentInChildren<UILabel>();

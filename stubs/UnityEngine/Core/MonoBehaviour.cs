@@ -73,6 +73,7 @@ namespace UnityEngine
 		readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal object m_wait;
 		float m_until;
+		int m_frame;
 		internal bool m_done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -90,7 +91,7 @@ namespace UnityEngine
 
 		internal bool Ready(string phase)
 		{
-			if (m_done) return false;
+			if (m_done || phase == "update" && Time.frameCount <= m_frame) return false;
 			switch (m_wait)
 			{
 				case null: return phase == "update";
@@ -117,6 +118,7 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator nested) { m_stack.Push(nested); continue; }
 				m_wait = y;
+				m_frame = Time.frameCount;
 				if (y is WaitForSeconds ws) m_until = Time.time + ws.m_seconds;
 				return;
 			}
