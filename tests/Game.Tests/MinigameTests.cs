@@ -52,16 +52,24 @@ public class MinigameTests : Scene
 	{
 		var popup = Popup();
 		Timer(60);
-		var player = new GameObject("Player", typeof(Scoring), typeof(Collector), typeof(StudCounter));
+		var player = new GameObject("Player", typeof(Scoring), typeof(Collector), typeof(StudCounter), typeof(BoxCollider), typeof(Rigidbody));
+		player.collider.isTrigger = true;
+		player.GetComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+		player.rigidbody.useGravity = false;
+		var stud = new GameObject("Stud", typeof(Collectable), typeof(BoxCollider)) { tag = "Stud" };
+		stud.transform.position = new Vector3(0, 0, 5);
 		var game = new GameObject("Game").AddComponent<TestGame>();
 		int before = User.instance.GetUntrackStuds(), finished = 0;
 		Messenger<JobType, bool>.AddListener("CompleteMinigame", (t, win) => { if (t == JobType.Police && win) finished++; });
 		PlayerLoop.Frame();
+		stud.transform.position = new Vector3(0, 0, 2f);
+		Run(1f);
+		Assert.True(stud == null);
 		Messenger<bool>.Broadcast("CompleteLevel", true);
 		PlayerLoop.Frame();
 		Assert.Equal(100, player.GetComponent<Scoring>().score);
-		Assert.Equal(7, player.GetComponent<StudCounter>().studs);
-		Assert.Equal(before + 7, User.instance.GetUntrackStuds());
+		Assert.Equal(8, player.GetComponent<StudCounter>().studs);
+		Assert.Equal(before + 8, User.instance.GetUntrackStuds());
 		Assert.True(game.torn);
 		Assert.True(popup.resultsWinMenu.activeSelf);
 		Assert.False(popup.resultsLoseMenu.activeSelf);

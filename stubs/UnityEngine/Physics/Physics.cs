@@ -155,8 +155,11 @@ namespace UnityEngine
 			s_Contacts = now;
 			foreach (var kv in now) Send(last.ContainsKey(kv.Key) ? "Stay" : "Enter", kv.Value);
 			foreach (var kv in last)
-				if (!now.ContainsKey(kv.Key) && cols.Contains(kv.Value.a) && cols.Contains(kv.Value.b)) Send("Exit", kv.Value);
+				if (!now.ContainsKey(kv.Key) && cols.Contains(kv.Value.a) && cols.Contains(kv.Value.b) && !SameBody(kv.Value.a, kv.Value.b)) Send("Exit", kv.Value);
 		}
+
+		// A collider parented into the other's body joins it: Unity sends no exit for that pair.
+		static bool SameBody(Collider a, Collider b) { return a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody; }
 
 		static void Send(string stage, Contact c)
 		{
