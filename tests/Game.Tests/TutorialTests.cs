@@ -162,6 +162,11 @@ public class TutorialTests : Scene
 	{
 		Application.LoadLevel("City");
 		PlayerLoop.Frame();
+		UIRoot();
+	}
+
+	static void UIRoot()
+	{
 		var root = new GameObject("UIRoot");
 		root.tag = "UIRoot";
 		Path(root.transform, "Camera/Anchor - Left/Buttons");
@@ -190,23 +195,50 @@ public class TutorialTests : Scene
 		Assert.Null(Camera.main.GetComponent<ZoomTutorial>());
 	}
 
-	[Fact]
-	public void TutorialNeighbourhoodButtonBuysNC01()
+	// The City scene's tutorial part: NA01 with the tutorial lot, NC01 with its buy button, prices, mission icons, the tutorial.
+	static void TutorialCity()
 	{
-		CityUI();
+		UIRoot();
 		var prices = Inactive("Neighborhoods", typeof(NeighborhoodController)).GetComponent<NeighborhoodController>();
 		prices.asset = Resources.Load("GameData/NeighborhoodCost") as TextAsset;
 		prices.gameObject.SetActive(true);
-		Neighborhood hood = Hood("NC01");
-		hood.gameObject.SetActive(true);
-		SingletonBehaviour<User>.instance.AddStuds(1000);
-		TutorialController tutorial = Tutorial(TutorialStage.Neighborhoods);
+		Neighborhood na01 = Hood("NA01");
+		var lot = new GameObject("Lot", typeof(BoxCollider), typeof(BuildingLot));
+		lot.transform.parent = na01.activeRoot.transform;
+		new GameObject("Model").transform.parent = lot.transform;
+		Neighborhood nc01 = Hood("NC01", typeof(MissionSpawn));
+		var buy = new GameObject("UI", typeof(UINeighborhood));
+		buy.transform.parent = nc01.transform;
+		buy.GetComponent<UINeighborhood>().unlockButton = new GameObject("Buy", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+		nc01.gameObject.SetActive(true);
+		Tutorial(SingletonBehaviour<User>.instance.GetTutorialStage());
+		new GameObject("UI Camera", typeof(UICameraEnableDisable)).transform.parent = Camera.main.transform;
+		na01.gameObject.SetActive(true);
+		var ui = Inactive("Missions", typeof(UIMissionController)).GetComponent<UIMissionController>();
+		ui.prefabIcon = PlayerLoop.CreateAsset("Icon", typeof(BoxCollider), typeof(ShowMissionProgressOnClick));
+		ui.gameObject.SetActive(true);
+	}
+
+	[Fact]
+	public void BackFromTheTutorialChaseTheCityOffersNC01AndItsPurchaseMovesOnToMissionBuildings()
+	{
+		PlayerLoop.scenes["City"] = TutorialCity;
+		PlayerLoop.scenes["Chase_CityTutorial"] = () => { MinigameTests.Popup(); new GameObject("Chase").AddComponent<JobsTutorial>(); };
+		SingletonBehaviour<User>.instance.SetTutorialStage(TutorialStage.Neighborhoods);
+		Application.LoadLevel("City");
+		Run(1.2f);
+		Application.LoadLevel("Chase_CityTutorial");
 		PlayerLoop.Frame();
-		tutorial.SendMessage("CompleteNeighborhoodsTutorial");
-		Assert.True(hood.unlocked);
-		Assert.Equal(0, SingletonBehaviour<User>.instance.GetStuds());
-		Assert.Equal(TutorialStage.MissionBuildings, tutorial.stage);
+		Messenger<JobType, bool>.Broadcast("CompleteMinigame", JobType.Police, true);
+		Application.LoadLevel("City");
+		Run(1.2f);
+		GameObject.Find("Buy").SendMessage("OnClick");
+		PlayerLoop.Frame();
+		Assert.Equal(TutorialStage.MissionBuildings, TutorialController.instance.stage);
 		Assert.True(Saved(TutorialStage.MissionBuildings));
+		Assert.True(Neighborhood.GetById("NC01").unlocked);
+		Assert.Equal(0, SingletonBehaviour<User>.instance.GetStuds());
+		Assert.Equal("NC01", Neighborhood.GetById("NC01").GetComponentInChildren<ShowMissionProgressOnClick>().id);
 	}
 
 	internal static Neighborhood Hood(string id, params System.Type[] components)

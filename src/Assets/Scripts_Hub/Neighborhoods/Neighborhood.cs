@@ -303,7 +303,7 @@ public class Neighborhood : MonoBehaviour
 	
 	public static Neighborhood GetById(string id)
 	{
-		if(s_neighborhoods == null || s_neighborhoods.ContainsValue(null))
+		if(s_neighborhoods == null || new List<Neighborhood>(s_neighborhoods.Values).Exists(n => n == null))
 		{
 			s_neighborhoods = new Dictionary<string, Neighborhood>();
 			Object[] ns = FindObjectsOfType(typeof(Neighborhood));
