@@ -1,10 +1,12 @@
 // Stand-in for NGUI's UIInput (Tasharen Entertainment): a text field typed into while selected; on Enter it
-// sends OnSubmit(text) to its object.
+// sends functionName (OnSubmit) with the text to its eventReceiver, its own object when that is unset.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
+	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
 
 	string mText = "";
 	string mDefaultText = "";
@@ -60,7 +62,8 @@ public class UIInput : MonoBehaviour
 			}
 			else if (c == '\r' || c == '\n')
 			{
-				SendMessage("OnSubmit", mText, SendMessageOptions.DontRequireReceiver);
+				if (eventReceiver == null) eventReceiver = gameObject;
+				eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
 				selected = false;
 				return;
 			}

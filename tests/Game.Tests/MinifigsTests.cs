@@ -31,6 +31,32 @@ public class MinifigsTests : Scene
 		return go.GetComponent<PromoController>();
 	}
 
+	// The "UI Promo" screen with its code entry, whose input the scene sends to the screen.
+	static GameObject CodeEntry()
+	{
+		new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
+		var screen = Inactive("UI Promo", typeof(UIPanel), typeof(UIPromo));
+		var promo = screen.GetComponent<UIPromo>();
+		promo.codeEntry = new GameObject("CodeEntry", typeof(UILabel), typeof(UIInput), typeof(TweenPosition));
+		promo.codeEntry.transform.parent = screen.transform;
+		promo.codeEntry.GetComponent<UIInput>().eventReceiver = screen;
+		promo.promoGrid = new GameObject("Grid", typeof(UIGrid), typeof(SpringPanel));
+		promo.promoGrid.transform.parent = screen.transform;
+		promo.minifig = new GameObject("Minifig");
+		promo.keyboardSprite = new GameObject("Keyboard").AddComponent<UISprite>();
+		promo.inputLabel = promo.codeEntry.GetComponent<UILabel>();
+		screen.SetActive(true);
+		screen.SetActive(true);
+		return promo.codeEntry;
+	}
+
+	static void Type(GameObject entry, string code)
+	{
+		UICamera.selectedObject = entry;
+		Input.AddInputString(code + "\r");
+		PlayerLoop.Frame();
+	}
+
 	[Fact]
 	public void PromoCodeGivesItsRewardOnceAndUnknownCodesFail()
 	{
@@ -39,10 +65,11 @@ public class MinifigsTests : Scene
 		Messenger<string>.AddListener("UnlockPromoSuccess", c => heard.Add("ok " + c));
 		Messenger<string>.AddListener("UnlockPromoFailed", c => heard.Add("failed " + c));
 		int before = User.instance.GetUntrackStuds();
-		promos.UnlockPromo("alias");
-		promos.UnlockPromo("studs1");
-		promos.UnlockPromo("x");
-		Assert.Equal(new[] { "ok STUDS1", "failed X" }, heard);
+		GameObject entry = CodeEntry();
+		Type(entry, "x");
+		Type(entry, "\balias");
+		Type(entry, "\b\b\b\b\bstuds1");
+		Assert.Equal(new[] { "failed X", "ok STUDS1" }, heard);
 		Assert.Equal(before + 100, User.instance.GetUntrackStuds());
 		Assert.True(promos.GetPromoUnlocked("STUDS1"));
 	}
