@@ -1,4 +1,4 @@
-// Stand-in for the LEGO.com page that hosts the web player: it takes Application.ExternalCall("legoAPI....") and answers from its own state (saved states, studs balance and tokens, crooks, scores, config) by SendMessage to the LegoAPI object in a later frame, with the checksum rule LegoAPI uses.
+// Stand-in for the LEGO.com page that hosts the web player: it takes Application.ExternalCall("legoAPI....") and answers from its own state (saved states, studs balance and tokens, crooks, scores, config, billboard list) by SendMessage to the LegoAPI object in a later frame, with the checksum rule LegoAPI uses.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +15,7 @@ public class LegoPage
 	public readonly Dictionary<string, string> crooks = new Dictionary<string, string>();
 	public readonly List<string> caught = new List<string>();
 	public readonly List<KeyValuePair<string, string>> scores = new List<KeyValuePair<string, string>>();
+	public string billboard;
 	public int balance;
 	public bool refuseTransactions;
 	string user;
@@ -79,6 +80,9 @@ public class LegoPage
 				break;
 			case "legoAPI.GetCrooks":
 				Send("SetCrooks", "<crooks>" + string.Concat(crooks.Select(c => "<" + c.Key + ">" + c.Value + "</" + c.Key + ">")) + "</crooks>");
+				break;
+			case "legoAPI.GetBillboard":
+				if (billboard != null) Send("SetBillboard", billboard);
 				break;
 			case "legoAPI.CatchCrook":
 				foreach (string k in crooks.Where(c => c.Value == a0).Select(c => c.Key).ToList()) crooks.Remove(k);

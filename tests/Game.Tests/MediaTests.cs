@@ -52,7 +52,10 @@ public class MediaTests : Scene
 	public void ClickOnAReadyBillboardFliesTheCameraThereAndBack()
 	{
 		Served();
-		new GameObject("LegoAPI", typeof(LegoAPI)).SendMessage("SetBillboard", "<videos><trailer><a>http://cdn.test/trailer.ogv</a></trailer></videos>");
+		LegoPage page = LegoPage.Install();
+		page.billboard = "<videos><trailer><a>http://cdn.test/trailer.ogv</a></trailer></videos>";
+		page.SignIn("42", 0);
+		new GameObject("LegoAPI", typeof(LegoAPI)).GetComponent<LegoAPI>().APIReady();
 		new GameObject("User", typeof(User));
 		new GameObject("Audio", typeof(AudioManager));
 		new GameObject("Movies", typeof(MovieManager));

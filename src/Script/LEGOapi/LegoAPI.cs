@@ -63,6 +63,7 @@ public class LegoAPI : IndestructibleSingletonBehaviour<LegoAPI>
 		isLogged = true;
         GetState();
 		GetCrooks();
+		Billboard();
     }
 
     // This is the first part of handling a secure request to LEGO's API.
