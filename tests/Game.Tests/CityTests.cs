@@ -275,9 +275,11 @@ public class CityTests : Scene
 		grid.transform.parent = menu.animationRoot;
 		new GameObject("Confirm", typeof(BoxCollider), typeof(UIConfirmConstruction)).transform.parent = menu.animationRoot;
 		menu.gameObject.SetActive(true);
+		MainCamera(typeof(CameraZoom), typeof(TopDownFocusCamera), typeof(TopDownRotateCamera)).SetActive(true);
+		BuildingLot lot = Lot("NA01_1");
 		PlayerLoop.Frames(2);
-		var lot = new GameObject("Lot");
-		UIBuildingMenu.SetTarget(lot);
+		lot.SendMessage("OnSelectLot");
+		Assert.True(menu.visible);
 		Assert.True(grid.transform.Find("14) School").gameObject.activeSelf);
 		Assert.False(grid.transform.Find("1) Bank").gameObject.activeSelf);
 		Assert.True(UIBuildingMenu.GetButton((BuildingType)(-1)).GetComponent<UICheckbox>().isChecked);

@@ -19,16 +19,23 @@ public abstract class Scene : IDisposable
 		PlayerLoop.dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 	}
 
-	// The game's statics that hold scene objects or listeners start empty, as in a new player.
+	// The game's statics that hold scene objects or listeners go back to what their initializer set, collections emptied, as in a new player.
+	static readonly System.Collections.Generic.Dictionary<FieldInfo, object> s_initial = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+
 	static void ForgetSceneObjects()
 	{
 		foreach (Type t in typeof(User).Assembly.GetTypes())
 		{
 			if (t.ContainsGenericParameters) continue;
 			var fields = t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.Where(f => !f.IsLiteral && !f.IsInitOnly && (typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Delegate).IsAssignableFrom(f.FieldType) || (f.FieldType.IsGenericType && f.FieldType.GetGenericArguments().Any(a => typeof(Object).IsAssignableFrom(a))))).ToArray();
-			foreach (FieldInfo f in fields) f.SetValue(null, null);
-			if (fields.Length > 0) t.TypeInitializer?.Invoke(null, null);
+				.Where(f => !f.IsLiteral && (typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Delegate).IsAssignableFrom(f.FieldType) || (f.FieldType.IsGenericType && f.FieldType.GetGenericArguments().Any(a => typeof(Object).IsAssignableFrom(a))))).ToArray();
+			foreach (FieldInfo f in fields)
+			{
+				object initial;
+				if (!s_initial.TryGetValue(f, out initial)) s_initial[f] = initial = f.GetValue(null);
+				if (initial is System.Collections.IEnumerable) initial.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(initial, null);
+				if (!f.IsInitOnly) f.SetValue(null, initial);
+			}
 		}
 	}
 
