@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -20,7 +21,7 @@ public abstract class Scene : IDisposable
 	}
 
 	// The game's statics that hold scene objects or listeners go back to what their initializer set, collections emptied, as in a new player.
-	static readonly System.Collections.Generic.Dictionary<FieldInfo, object> s_initial = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+	static readonly Dictionary<FieldInfo, object> s_initial = new Dictionary<FieldInfo, object>();
 
 	static void ForgetSceneObjects()
 	{
