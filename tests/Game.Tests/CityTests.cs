@@ -20,13 +20,6 @@ public class CityTests : Scene
 		return go;
 	}
 
-	static void Press(bool down)
-	{
-		Input.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-		Input.SetMouseButton(0, down);
-		PlayerLoop.Frame();
-	}
-
 	[Fact]
 	public void ClickOnAWorldObjectReachesItsClickableUntilInputIsOff()
 	{

@@ -54,6 +54,14 @@ public abstract class Scene : IDisposable
 		return go;
 	}
 
+	// The mouse at the middle of the screen, its button pressed or released, for a frame.
+	protected static void Press(bool down)
+	{
+		Input.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+		Input.SetMouseButton(0, down);
+		PlayerLoop.Frame();
+	}
+
 	protected static void Run(float seconds) { PlayerLoop.Frames(Mathf.RoundToInt(seconds / PlayerLoop.frameTime)); }
 
 	// A TextAsset holding the given text, as a scene's asset field holds a data file.

@@ -138,11 +138,9 @@ public class StartTests : Scene
 		button.transform.position = new Vector3(0, 0, 5);
 		button.GetComponent<LoadSceneOnClick>().levelName = "Emergency_01";
 		PlayerLoop.Frame();
-		Input.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-		Input.SetMouseButton(0, true);
+		Press(true);
+		Press(false);
 		PlayerLoop.Frame();
-		Input.SetMouseButton(0, false);
-		PlayerLoop.Frames(2);
 		Assert.Equal("Loading", Application.loadedLevelName);
 		Assert.Equal("loadingEmergency", loading.background.spriteName);
 		Assert.Equal("badgeLoadingEmergency", loading.badge.spriteName);

@@ -256,20 +256,12 @@ public class TutorialTests : Scene
 	[Fact]
 	public void MissionBuildingsStageDispatchesTheTutorialMissionOverNC01()
 	{
-		CityUI();
-		Neighborhood nc01 = Hood("NC01", typeof(MissionSpawn));
-		nc01.gameObject.SetActive(true);
-		Tutorial(TutorialStage.MissionBuildings);
-		Neighborhood na01 = Hood("NA01");
-		var lot = Inactive("Lot", typeof(BoxCollider), typeof(BuildingLot));
-		lot.transform.parent = na01.activeRoot.transform;
-		lot.SetActive(true);
-		na01.gameObject.SetActive(true);
-		var ui = Inactive("Missions", typeof(UIMissionController)).GetComponent<UIMissionController>();
-		ui.prefabIcon = PlayerLoop.CreateAsset("Icon", typeof(BoxCollider), typeof(ShowMissionProgressOnClick));
-		ui.gameObject.SetActive(true);
+		PlayerLoop.scenes["City"] = TutorialCity;
+		SingletonBehaviour<User>.instance.SetTutorialStage(TutorialStage.MissionBuildings);
+		Application.LoadLevel("City");
 		PlayerLoop.Frame();
-		Assert.Equal("NA01_1_TUT", lot.GetComponent<BuildingLot>().id);
+		Neighborhood nc01 = Neighborhood.GetById("NC01");
+		Assert.Equal("NA01_1_TUT", Neighborhood.GetById("NA01").GetComponentInChildren<BuildingLot>(true).id);
 		MissionData mission = MissionController.instance.GetActiveMission(TutorialController.TUT_MISSION_ID);
 		Assert.Equal(1, mission.buildings[(int)BuildingType.TvStudio]);
 		Assert.Equal(1, mission.minigames[JobType.Fire.ToIndex()]);

@@ -145,7 +145,8 @@ namespace UnityEngine
 					bool trigger = a.isTrigger || b.isTrigger;
 					// A CharacterController counts as a kinematic body; collision events need a body that is not kinematic.
 					if (ra == null && rb == null && !(a is CharacterController) && !(b is CharacterController)) continue;
-					if (ra != null && ra == rb) continue;
+					// A collider that joins the other's body (parented into it) leaves the pair with no exit, as in Unity.
+					if (ra != null && ra == rb) { s_Contacts.Remove(Key(a, b)); continue; }
 					if (!trigger && !(ra != null && !ra.isKinematic) && !(rb != null && !rb.isKinematic)) continue;
 					if (!bounds[i].Intersects(bounds[j]) || Ignored(a, b)) continue;
 					if (b is SphereCollider sb ? !a.Overlaps(sb.worldCenter, sb.worldRadius) : a is SphereCollider sa && !b.Overlaps(sa.worldCenter, sa.worldRadius)) continue;
@@ -155,11 +156,8 @@ namespace UnityEngine
 			s_Contacts = now;
 			foreach (var kv in now) Send(last.ContainsKey(kv.Key) ? "Stay" : "Enter", kv.Value);
 			foreach (var kv in last)
-				if (!now.ContainsKey(kv.Key) && cols.Contains(kv.Value.a) && cols.Contains(kv.Value.b) && !SameBody(kv.Value.a, kv.Value.b)) Send("Exit", kv.Value);
+				if (!now.ContainsKey(kv.Key) && cols.Contains(kv.Value.a) && cols.Contains(kv.Value.b)) Send("Exit", kv.Value);
 		}
-
-		// A collider parented into the other's body joins it: Unity sends no exit for that pair.
-		static bool SameBody(Collider a, Collider b) { return a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody; }
 
 		static void Send(string stage, Contact c)
 		{
