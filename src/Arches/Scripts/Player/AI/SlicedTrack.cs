@@ -66,7 +66,7 @@ public abstract class SlicedTrack : Track
     public Vector3 GetDirectionAtDistance(float distance)
     {
         int i = 0;
-        while (i < segments - 1 && distance - m_distances[i] > Vector3.Distance(m_points[i], m_points[i + 1]))
+        while (i < segments - 2 && distance - m_distances[i] > Vector3.Distance(m_points[i], m_points[i + 1]))
         {
             i++;
         }
