@@ -14,7 +14,7 @@ public class ObjectOnTrack : MonoBehaviour {
 		if(null != track){
 			var points = track.GetPoints(startDistance, track.length);
 			
-			if(buildOnTrack)
+			if(buildOnTrack && Application.isPlaying)
 			for(int index = 0; index < points.Length - 1; index +=5){
 				var go = Instantiate(prefab, points[index],
 				           Quaternion.LookRotation((points[index] - points[index + 1]).normalized)) as GameObject;
