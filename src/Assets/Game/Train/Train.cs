@@ -16,6 +16,7 @@ public class Train : MonoBehaviour {
    }
 
 	public void CreateWithVehicles(GameObject[] railVehicles) {
+		this.railVehicles = railVehicles;
 		runners = new Runner[railVehicles.Length * 2];
 		movements = new Movement[railVehicles.Length * 2];
 		float distance = 0;
@@ -64,7 +65,7 @@ public class Train : MonoBehaviour {
 					movements[i].maxSpeed = speed;
 				}
 
-				if ( runners[i].track == null) Destroy(gameObject);
+				if ( runners[i].track == null) DestroyTrain();
 			}
 		}
 	}
