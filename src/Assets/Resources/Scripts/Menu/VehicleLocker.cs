@@ -5,6 +5,7 @@ public class VehicleLocker : MonoBehaviour {
 
 	MeshRenderer[] renderers;
 	Material[] unlockedMaterials;
+	Material[][] unlockedMaterialSets;
 	Material[] lockedMaterials;
 
 	SkinnedMeshRenderer[] skinnedRenderers;
@@ -14,10 +15,12 @@ public class VehicleLocker : MonoBehaviour {
 	void Awake() {
 		renderers = gameObject.GetComponentsInChildren<MeshRenderer>();
 		unlockedMaterials = new Material[renderers.Length];
+		unlockedMaterialSets = new Material[renderers.Length][];
 		lockedMaterials = new Material[renderers.Length];
 
 		for (int i = 0; i < renderers.Length; i++) {
 			unlockedMaterials[i] = renderers[i].sharedMaterial;
+			unlockedMaterialSets[i] = renderers[i].sharedMaterials;
 
 			if (renderers[i].name.ToLower().Contains("shadow") == false) {
 				lockedMaterials[i] = new Material(Shader.Find("Diffuse"));
@@ -47,7 +50,7 @@ public class VehicleLocker : MonoBehaviour {
 			if (!renderers[i]){
 				continue;
 			}
-			lockedMaterials[i].color = color;
+			if (lockedMaterials[i] != unlockedMaterials[i]) lockedMaterials[i].color = color;
 			Material[] mats = renderers[i].sharedMaterials;
 			for (int j = 0; j < mats.Length; j++)
 			{
@@ -72,7 +75,7 @@ public class VehicleLocker : MonoBehaviour {
 			if (!renderers[i]){
 				continue;
 			}
-			renderers[i].sharedMaterial = unlockedMaterials[i];
+			renderers[i].sharedMaterials = unlockedMaterialSets[i];
 		}
 
 		for (int i = 0; i < skinnedRenderers.Length; i++) {
