@@ -25,6 +25,7 @@ public class TrafficSpawner : MonoBehaviour {
     private int count;
     private GameObject[] 			m_vehicles;
     private List<List<int>> m_speedAvailable = new List<List<int>>();
+    private List<GameObject> m_spawned = new List<GameObject>();
     
     void Awake()
 	{
@@ -58,6 +59,9 @@ public class TrafficSpawner : MonoBehaviour {
 		{
 			CreateVehicle(vehicle);
 		}
+
+        if (m_spawned.Count > 0)
+            m_vehicles = m_spawned.ToArray();
 
         // Enable with delay
         if (delay > 0.0f)
@@ -195,15 +199,12 @@ public class TrafficSpawner : MonoBehaviour {
 
         for (int i = 0; i < rangeSpeed.Length; i++)
         {
-            if (i == rangeSpeed.Length - 1)
+            m_speedAvailable[i].Shuffle();
+            if (m_speedAvailable[i].Count > 0)
             {
-                m_speedAvailable[rangeSpeed.Length - 1 - i].Shuffle();
-                if (m_speedAvailable[rangeSpeed.Length - 1 - i].Count > 0)
-                {
-                    train.speed = m_speedAvailable[rangeSpeed.Length - 1 - i][0];
-                    m_speedAvailable[rangeSpeed.Length - 1 - i].RemoveAt(0);
-                    break;
-                }
+                train.speed = m_speedAvailable[i][0];
+                m_speedAvailable[i].RemoveAt(0);
+                break;
             }
         }
 
@@ -235,6 +236,8 @@ public class TrafficSpawner : MonoBehaviour {
 
 	void SetupVehicle(GameObject obj, Runner runner)
 	{
+		m_spawned.Add(obj);
+
 		// Setup
 		MeshRenderer[] meshes = obj.GetComponentsInChildren<MeshRenderer>();
 		Bounds bound = new Bounds(obj.transform.position, Vector3.zero);
@@ -252,15 +255,12 @@ public class TrafficSpawner : MonoBehaviour {
         Movement movement = runner.gameObject.GetComponent<Movement>();
         for (int i = 0; i < rangeSpeed.Length; i++)
         {
-            if (i == rangeSpeed.Length - 1)
+            m_speedAvailable[i].Shuffle();
+            if (m_speedAvailable[i].Count > 0)
             {
-                m_speedAvailable[rangeSpeed.Length - 1 - i].Shuffle();
-                if (m_speedAvailable[rangeSpeed.Length - 1 - i].Count > 0)
-                {
-                    movement.maxSpeed = m_speedAvailable[rangeSpeed.Length - 1 - i][0];
-                    m_speedAvailable[rangeSpeed.Length - 1 - i].RemoveAt(0);
-                    break;
-                }
+                movement.maxSpeed = m_speedAvailable[i][0];
+                m_speedAvailable[i].RemoveAt(0);
+                break;
             }
         }
 
