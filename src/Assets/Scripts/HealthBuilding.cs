@@ -40,6 +40,7 @@ public class HealthBuilding : MonoBehaviour
 		{
 			m_hotProgress -= m_fireSpawner.maxActiveFires * burnDown * Time.deltaTime;
 		}
+		m_hotProgress = Mathf.Clamp01(m_hotProgress);
 
 		if (m_hotProgress > 0.7f)
 		{
