@@ -122,6 +122,8 @@ public class PhysicsVehicleCrash : PhysicsVehicleComponent
                     SendMessage("OnCreateParticles", collision.contacts[0].point);
                     crashed = true;
                     StopAllCoroutines();
+                    if (!m_nextCheck)
+                        StartCoroutine("NextCheck");
                     StartCoroutine(OnCollisionWalls(collision.contacts[0].point));
                 } else {
                     Messenger<AudioPoliceEmergnecy, string>.Broadcast("Audio", AudioPoliceEmergnecy.HittingSidewalk, null, MessengerMode.DONT_REQUIRE_LISTENER);
