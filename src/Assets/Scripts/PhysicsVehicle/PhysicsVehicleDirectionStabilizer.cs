@@ -48,7 +48,7 @@ public class PhysicDirectionStabilizer : MonoBehaviour
                     if (Physics.Raycast(new Ray(transform.position + new Vector3(0, 1, 0), Vector3.down), out hit, Mathf.Infinity, mask))
                     {
                         DirectionalRoad dirRoad = hit.collider.gameObject.GetComponentInChildren<DirectionalRoad>();
-                        if (Vector3.Dot(dirRoad.GetResetDirection(), forward) < 0)
+                        if (dirRoad != null && Vector3.Dot(dirRoad.GetResetDirection(), forward) < 0)
                         {
                             forward *= -1;
                         }
@@ -74,7 +74,7 @@ public class PhysicDirectionStabilizer : MonoBehaviour
             if (Physics.Raycast(new Ray(transform.position + new Vector3(0, 1, 0), Vector3.down), out hit, Mathf.Infinity, mask))
             {
                 DirectionalRoad dirRoad = hit.collider.gameObject.GetComponentInChildren<DirectionalRoad>();
-                if (Vector3.Dot(dirRoad.GetResetDirection(), transform.forward) < -0.5f)
+                if (dirRoad != null && Vector3.Dot(dirRoad.GetResetDirection(), transform.forward) < -0.5f)
                 {
                     SendMessage("Reset", SendMessageOptions.DontRequireReceiver);
                 }
