@@ -43,7 +43,7 @@ public class PhysicsVehicleVirtualJoystickInput : PhysicsVehicleComponent
                 axis.x = 0.0f;
             }
 
-            axis = axis * sensitivity * Time.fixedDeltaTime;
+            axis = axis * sensitivity;
             dragging = true;
         } else {
             axis = Vector2.zero;
