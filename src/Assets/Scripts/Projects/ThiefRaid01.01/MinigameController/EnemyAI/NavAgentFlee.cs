@@ -164,7 +164,7 @@ public class NavAgentFlee : MonoBehaviour {
 						                Mathf.Clamp01( Vector3.Dot( transform.forward, bridge.transform.forward ) ),
 						                Mathf.Clamp01( Vector3.Dot( transform.forward, bridgeDirection ) ) );
 					float distance = ( bridge.transform.position - transform.position ).magnitude * angle;
-					if ( distance > 5.0f && distance < 5.0f && distance < minDist ) {
+					if ( distance > 0.0f && distance < 5.0f && distance < minDist ) {
 						minDist = distance;
 						direction = ( bridge.transform.position - transform.position ).normalized * ( 5.0f / distance );
 					}
