@@ -10,8 +10,12 @@ public class Rescuable : MonoBehaviour
 	void Awake()
 	{
 		m_animator = GetComponentInChildren<Animator>();
-		Messenger<int>.Broadcast("CreateRescuables", 1, MessengerMode.DONT_REQUIRE_LISTENER);
 		Messenger<GameObject>.Broadcast("CreateIndicator", gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
+	}
+	
+	void Start()
+	{
+		Messenger<int>.Broadcast("CreateRescuables", 1, MessengerMode.DONT_REQUIRE_LISTENER);
 	}
 	
 	void Update()
