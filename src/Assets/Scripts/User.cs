@@ -876,7 +876,7 @@ public class User : IndestructibleSingletonBehaviour <User> {
                     else{
 
                         // merge vehicles
-                        for(int j=0;j<localVC.vehicles.Count;j++){
+                        for(int j=0;j<localVC.vehicles.Count && j<mergedVC.vehicles.Count;j++){
 
                             if(localVC.vehicles[j].unlocked){
 
@@ -895,7 +895,7 @@ public class User : IndestructibleSingletonBehaviour <User> {
                         }
 
                         // merge promotions
-                        for(int j=0;j<localVC.promotions.Count;j++){
+                        for(int j=0;j<localVC.promotions.Count && j<mergedVC.promotions.Count;j++){
 
                             if(localVC.promotions[j].unlocked){
 
