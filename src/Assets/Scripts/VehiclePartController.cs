@@ -199,7 +199,7 @@ public class VehiclePartController : IndestructibleSingletonBehaviour<VehiclePar
                     vehicle.unlocked = false;
                 }
                 foreach (var vehicle in category.promotions) {
-                   if (vehicle.name == name) vehicle.unlocked = false;
+                    vehicle.unlocked = false;
                 }
             }
         }
@@ -215,11 +215,9 @@ public class VehiclePartController : IndestructibleSingletonBehaviour<VehiclePar
                     }
                 }
                 foreach (var vehicle in category.promotions) {
-                    if (vehicle.name == name) {
-                        vehicle.unlocked = true;
-                        foreach (VehicleCustom custom in vehicle.customs) {
-                            custom.unlocked = true;
-                        }
+                    vehicle.unlocked = true;
+                    foreach (VehicleCustom custom in vehicle.customs) {
+                        custom.unlocked = true;
                     }
                 }
             }
