@@ -511,6 +511,9 @@ public class UIGarage : MonoBehaviour
 		{
 			for(int i = 0; i < m_vehicleCategories.Length; i++)
 			{
+				if(!iconeCategory.ContainsKey((VehicleType)i))
+					continue;
+
 				iconeCategory[(VehicleType)i].gameObject.collider.enabled = false;
 				
 				if(category != i)
@@ -530,11 +533,11 @@ public class UIGarage : MonoBehaviour
 
 	public void LockedAllCategoryIcons()
 	{
-		for(int i = 0; i < iconeCategory.Count; i++)
+		foreach(CategoryIcon cIcon in iconeCategory.Values)
 		{
-			iconeCategory[(VehicleType)i].gameObject.collider.enabled = false;
+			cIcon.gameObject.collider.enabled = false;
 
-			UISprite[] uis = iconeCategory[(VehicleType)i].GetComponentsInChildren<UISprite>();
+			UISprite[] uis = cIcon.GetComponentsInChildren<UISprite>();
 			foreach(UISprite ui in uis)
 			{
 				if(ui.name != "Selected")
