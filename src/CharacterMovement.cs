@@ -19,6 +19,7 @@ public class CharacterMovement : MonoBehaviour
     private bool m_inputEnabled = true;
     private Vector3 m_input = Vector3.zero;
     private bool animationGrounded = false;
+    private bool m_falling = false;
 
     public bool inputEnabled
     {
@@ -38,6 +39,8 @@ public class CharacterMovement : MonoBehaviour
         animator.SetFloat("angular_speed", 0.0f);
         animator.SetFloat("speed", 0.0f);
         animator.SetBool("jump", false);
+        StopCoroutine("OnFalling");
+        m_falling = false;
     }
 
     // Update is called once per frame
@@ -106,8 +109,9 @@ public class CharacterMovement : MonoBehaviour
             }
             m_animationSpeed = Mathf.Lerp(m_animationSpeed, 0, 5 * Time.deltaTime);
         }
-        if (!animationGrounded)
+        if (!animationGrounded && !m_falling)
         {
+            m_falling = true;
             StartCoroutine("OnFalling");
         }
 
@@ -129,6 +133,7 @@ public class CharacterMovement : MonoBehaviour
         {
             yield return 0;
         }        
+        m_falling = false;
 
         if (gameObject.CompareTag("Player"))
         {
