@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -160,8 +159,7 @@ public class AccountTests : Scene
 	{
 		LegoPage page = LegoPage.Install();
 		AnalyticsManager.instance.LogEvent(new Dictionary<string, string> { { "category", "Building" }, { "action", "Constructed" }, { "label", "Bank" } });
-		ArrayList pushed = (ArrayList)page.calls.Single(c => c.Key == "_gaq.push").Value[0];
-		Assert.Equal(new object[] { "_trackEvent", "Building", "Constructed", "Bank", 0 }, pushed.ToArray());
+		Assert.Equal("_gaq.push(['_trackEvent','Building','Constructed','Bank',0]);", page.calls.Single(c => c.Key == "eval").Value[0]);
 		Assert.Throws<KeyNotFoundException>(() => AnalyticsManager.instance.LogEvent(new Dictionary<string, string> { { "action", "Constructed" } }));
 	}
 

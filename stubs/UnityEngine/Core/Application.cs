@@ -51,6 +51,7 @@ namespace UnityEngine
 		}
 
 		public static void ExternalCall(string functionName, params object[] args) { externalCall?.Invoke(functionName, args); }
+		public static void ExternalEval(string script) { externalCall?.Invoke("eval", new object[] { script }); }
 		public static void Quit()
 		{
 			foreach (GameObject go in GameObject.all.ToArray())
