@@ -27,6 +27,9 @@ public class AirplaneLandingZone : MonoBehaviour
 			}					
 		}
 		
+		if (!other.CompareTag("Player"))
+			return;
+		
 		if (m_fader == null)
 		{
 			m_fader = Camera.main.gameObject.AddComponent<CameraFader>();
