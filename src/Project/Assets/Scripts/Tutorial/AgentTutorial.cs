@@ -60,8 +60,10 @@ public class AgentTutorial : MonoBehaviour {
 		}
 		
 		GameObject[] results = AgentFactory.instance.SpawnCustomPedestrian(data, roadList.ToArray());
-		roadList[0].pedestrians_Top = true;
-		roadList[0].UpdatePedestrianJoints();
+		if (roadList.Count > 0){
+			roadList[0].pedestrians_Top = true;
+			roadList[0].UpdatePedestrianJoints();
+		}
 		
 		if (results != null && results.Length > 0){
 			SkinnedMeshRenderer[] renderers = results[0].GetComponentsInChildren<SkinnedMeshRenderer>();
