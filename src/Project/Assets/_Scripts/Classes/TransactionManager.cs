@@ -34,7 +34,7 @@ public class TransactionManager : IndestructibleSingletonBehaviour<TransactionMa
 		
 		foreach(CurrencyTransaction t in m_userTransactions.transactions){
 			if (!t.waitForResponse){
-				ApplyTransaction(t);
+				StartCoroutine(ApplyTransaction(t));
 			}
 		}
 	}
@@ -66,6 +66,7 @@ public class TransactionManager : IndestructibleSingletonBehaviour<TransactionMa
 				ReverseApplyTransaction(t);
 			
 			PopTransaction(t);
+			SaveTransactions();
 		}
 	}
 	
