@@ -58,7 +58,7 @@ public class AirplaneTutorial : MinigameTutorial {
 		for(int i = 0; i < m_popups.Count; i++){
 			float length = m_popups[i].maxDuration;
 
-			if (i-1 > 0 && i-1 < m_popups.Count){
+			if (i-1 >= 0 && i-1 < m_popups.Count){
 				if (m_popups[i-1] != null)
 					Destroy(m_popups[i-1].gameObject);
 			}
@@ -66,8 +66,10 @@ public class AirplaneTutorial : MinigameTutorial {
 			m_popups[i].gameObject.SetActive(true);
 
 			m_next = false;
+			time = 0f;
 			
 			while(time < length && !m_next){
+				time += Time.deltaTime;
 				yield return 0;
 			}
 			
