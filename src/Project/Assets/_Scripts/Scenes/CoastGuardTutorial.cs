@@ -54,7 +54,7 @@ public class CoastGuardTutorial : MinigameTutorial {
 		for(int i = 0; i < popups.Length; i++){
 			float length = popups[i].maxDuration;
 			
-			if (i-1 > 0 && i-1 < popups.Length){
+			if (i-1 >= 0 && i-1 < popups.Length){
 				if (popups[i-1] != null)
 					Destroy(popups[i-1].gameObject);
 			}
@@ -62,8 +62,10 @@ public class CoastGuardTutorial : MinigameTutorial {
 			popups[i].gameObject.SetActive(true);
 			
 			m_next = false;
+			time = 0f;
 			
 			while(time < length && !m_next){
+				time += Time.deltaTime;
 				yield return 0;
 			}
 			
