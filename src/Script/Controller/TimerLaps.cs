@@ -24,8 +24,8 @@ public class TimerLaps : MonoBehaviour
 		currentTime += Time.time - (startTimer + currentTime);
         if(!stop)
 		{
-        	sec = currentTime;
-        	min = (int)currentTime / 60;
+        	sec = currentTime % 60;
+        	min = ((int)currentTime / 60) % 60;
         	hour= (int)currentTime / 3600;
 		}
     }
@@ -39,6 +39,7 @@ public class TimerLaps : MonoBehaviour
 	public void Resume()
 	{
 		stop = false;
+		startTimer += currentTime - pauseTime;
 		currentTime -= (currentTime - pauseTime);
 	}
 	
