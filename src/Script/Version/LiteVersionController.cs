@@ -136,8 +136,6 @@ public class LiteVersionController : SingletonBehaviour<LiteVersionController>
          	LiteVehicle veh = new LiteVehicle(kvp.Key, kvp.Value);
 			data.liteVehicles.Add(veh);
 		}
-
-		m_vehicles.Clear();
 	}
 
 	private void HandleUserPurge(UserData data)
