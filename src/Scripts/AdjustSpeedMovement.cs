@@ -30,7 +30,7 @@ public class AdjustSpeedMovement : MonoBehaviour
 			movement.maxSpeed = maxSpeed * (1.0f - ((distance - range) * 0.01f));
 		}
 		
-		if( timer )
+		if( timer && decayTime > 0 )
 		{
 			movement.maxSpeed *= 1.0f - (decay * (timer.elapsed / decayTime ) );
 		}
