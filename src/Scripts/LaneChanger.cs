@@ -17,7 +17,7 @@ public class LaneChanger : LaneMover {
 	}
 
 	public override void RecalculatePositionFromOffset(float offset) {
-		lane = Mathf.RoundToInt(((offset / (width * 0.5f) + 1) * 0.5f) * lanes);
+		lane = Mathf.RoundToInt(((offset / (width * 0.5f) + 1) * 0.5f) * (lanes - 1));
 		StopCoroutine("MoveToRoutine");
 		m_changing = false;
 	}
