@@ -69,7 +69,7 @@ public class RampCenter : MonoBehaviour
 			
 			m_vehicle.transform.rotation = Quaternion.Slerp( m_vehicle.transform.rotation , m_vehicle.transform.rotation * Quaternion.AngleAxis( -MathUtil.SignedAngle( rampForward, vehicleForward, Vector3.up) , Vector3.up), m_time);
 
-			Vector3 localPosition = m_track.transform.InverseTransformPoint( m_track.transform.position );
+			Vector3 localPosition = m_track.transform.InverseTransformPoint( m_vehicle.transform.position );
 			localPosition.z = 0.0f;
 			
 			m_vehicle.transform.position = Vector3.Lerp( m_vehicle.transform.position , m_track.transform.TransformPoint( localPosition ), m_time);
