@@ -81,8 +81,10 @@ public class TransportCargo : MonoBehaviour {
 			yield return 0;
 		}
 		Debug.Log("Loading...");
-		cargo.transform.parent = null;
-		m_current.load.LoadCargo(cargo);
+		if(cargo != null) {
+			cargo.transform.parent = null;
+			m_current.load.LoadCargo(cargo);
+		}
 		yield return new WaitForSeconds(1.0f);
 		Messenger<CargoLot>.Broadcast("LoadedCargo", m_current.load, MessengerMode.DONT_REQUIRE_LISTENER);
 		yield return new WaitForSeconds(1.0f);
