@@ -16,7 +16,7 @@ public class SnapToParent : MonoBehaviour {
 
     void LateUpdate() {
         if (_cam != null) {
-            transform.position = _cam.ScreenToViewportPoint(_cam.WorldToScreenPoint(transform.parent.position));
+            transform.position = _cam.ScreenToWorldPoint(_cam.WorldToScreenPoint(transform.parent.position));
         }
     }
 }
