@@ -46,6 +46,11 @@ public class Stalactite : MonoBehaviour
 			
 			yield return new WaitForSeconds( delay );
 			
+			if( m_list.Count == 0 )
+			{
+				yield break;
+			}
+			
 			int index = Random.Range( 0 , m_list.Count);
 			
 			m_list[index].rigidbody.useGravity = true;
