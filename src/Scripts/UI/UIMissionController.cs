@@ -127,9 +127,11 @@ public class UIMissionController : MonoBehaviour
 	}
 
 	void OnCreateMissionMenu(string id) {
+		MissionData data = GetMission(id);
+		if (data == null)
+			return;
 		GameObject go = (GameObject)Instantiate(prefabUI, Vector3.zero, Quaternion.identity);
 		
-		MissionData data = GetMission(id);
 		MissionData defaultData = MissionController.instance.GetDefaultMission(data.id);
 		go.GetComponent<UIMission>().SetData(data, defaultData);
 	}
