@@ -112,10 +112,15 @@ public class LegoCurrencyManager : MonoBehaviour {
 						case CurrentOperation.Login:
 						case CurrentOperation.CheckStatus:
 						case CurrentOperation.WebviewSession:
-                                studsFromWebBeforeDeposit = System.Convert.ToInt32(GetCurrentBalance(data)); 
-								Messenger<string, CurrentOperation>.Broadcast("CurrentBalance", studsFromWebBeforeDeposit.ToString(), _currentOp);
+                                string balance = GetCurrentBalance(data);
+                                if(int.TryParse(balance, out studsFromWebBeforeDeposit))
+                                {
+                                        balance = studsFromWebBeforeDeposit.ToString();
+                                }
+								Messenger<string, CurrentOperation>.Broadcast("CurrentBalance", balance, _currentOp);
 								break;
 						case CurrentOperation.DepositStuds:
+								studsFromUserProfile = SingletonBehaviour<User>.instance.GetStuds();
 								CalculateCheckSumAndDeposit(data, studsFromUserProfile.ToString());				//first retrieve token and convert with hash to use in deposit request api
 								break;
 
@@ -124,6 +129,7 @@ public class LegoCurrencyManager : MonoBehaviour {
                                 if(studsFromWebAfterDeposit == (studsFromUserProfile + studsFromWebBeforeDeposit))
                                 {    
                                         Debug.Log("Depositing balance");
+                                        studsFromWebBeforeDeposit = studsFromWebAfterDeposit;
                                         Messenger<int>.Broadcast("BalanceDeposited",studsFromUserProfile);  
                                         Messenger<bool>.Broadcast("TransferResultReceived", true);
                                         Messenger<bool>.Broadcast("SetDepositButtonState",true);
