@@ -86,7 +86,7 @@ public class Standings: MonoBehaviour
                         return a.distance.CompareTo(b.distance);
                     }
 
-                    return (indexA < indexB)? compare : -compare;        
+                    return compare;        
                 }
                 return a.lap.CompareTo(b.lap);
             }); 
@@ -123,7 +123,7 @@ public class Standings: MonoBehaviour
                         return -a.distance.CompareTo(b.distance);
                     }
 
-                    return (indexA > indexB)? -compare : compare;                                                            
+                    return -compare;                                                            
                 }
                 return -a.lap.CompareTo(b.lap);
             });
