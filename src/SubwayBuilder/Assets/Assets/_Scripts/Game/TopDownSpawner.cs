@@ -24,7 +24,7 @@ namespace TopDown
                 {
                     float x = (UnityEngine.Random.Range(0f,width)-width*0.5f);
                     float z = (UnityEngine.Random.Range(0f,length)-length*0.5f);
-                    position = transform.position + new Vector3(x,transform.position.y,z);
+                    position = transform.position + new Vector3(x,0f,z);
                     bool needsBreak = false;
                     foreach(Vector3 each in positions)
                     {
