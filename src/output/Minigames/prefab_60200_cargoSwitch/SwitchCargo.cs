@@ -249,7 +249,7 @@ public class SwitchCargo : MonoBehaviour
 			lotObject.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);			
 		}
 		
-		CargoLot lot = lotObject.GetComponent<CargoLot>();
+		CargoLot lot = (null != lotObject) ? lotObject.GetComponent<CargoLot>() : null;
 		
 		if (null != lot)
 		{
