@@ -20,6 +20,9 @@ public class SlicedTrackDecorationBlocker : TrackDecorationBlocker
 
 		if (sp > startDistance && sp < startDistance + length)
 			return true;
+
+		if (sp <= startDistance && ep >= startDistance + length)
+			return true;
 		
 		return false;
 	}
