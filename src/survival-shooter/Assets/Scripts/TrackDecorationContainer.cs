@@ -20,7 +20,7 @@ public class TrackDecorationContainer : MonoBehaviour
 	
 	private void Awake()
 	{
-		if (s_blockers == null)
+		if (s_blockers == null || s_blockers.Length == 0 || s_blockers[0] == null)
 			s_blockers = FindObjectsOfType(typeof(TrackDecorationBlocker)) as TrackDecorationBlocker[];
 
 		m_track = GetComponent<Track>();
@@ -88,6 +88,9 @@ public class TrackDecorationContainer : MonoBehaviour
 	
 	public bool AddDecoration(TrackDecoration decoration)
 	{
+		if (BlockerCollisionTest(m_track, decoration))
+			return false;
+
 		for (int i=0; i<m_decorations.Count; ++i)
 		{
 			if (TrackCollisionTest(m_track, decoration, m_decorations[i]))
@@ -105,10 +108,6 @@ public class TrackDecorationContainer : MonoBehaviour
 						return false;
 					}
 				}
-			}
-			else if (BlockerCollisionTest(m_track, decoration))
-			{
-				return false;
 			}
 		}
 		
