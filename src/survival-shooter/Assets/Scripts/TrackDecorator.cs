@@ -18,6 +18,8 @@ public class TrackDecorator : MonoBehaviour
 		}
 		
 		public T GetNext() {
+			if (list.Count == 0)
+				return default(T);
 			if (i < 0) {
 				list.Shuffle();
 				i = list.Count - 1;
