@@ -78,9 +78,10 @@ public class AccountTests : Scene
 		var minifig = new CustomMinifigData(MinifigGender.Female);
 		minifig.parts[0] = "mat_head";
 		local.customMinifigs = new[] { minifig };
+		local.vehicleCategories[0] = new VehicleCategory { vehicles = { new VehicleData { name = "carA" }, new VehicleData { name = "carB", unlocked = true } } };
 		PlayerPrefs.SetString("42", Serializer.SerializeObjectToString(local));
 		LegoPage page = LegoPage.Install();
-		page.states["42"] = "<User><wins><int>5</int></wins></User>";
+		page.states["42"] = "<User><wins><int>5</int></wins><vehicleCategories><VehicleCategory><Vehicle name=\"carA\"/></VehicleCategory></vehicleCategories></User>";
 		page.SignIn("42", 0);
 		User user = Boot();
 		LegoAPI.instance.APIReady();
@@ -107,6 +108,19 @@ public class AccountTests : Scene
 		TransactionManager.instance.SetUser("42");
 		TransactionManager.instance.Deposit(0);
 		Assert.Single(Serializer.DeserializeStringToObject<Transactions>(PlayerPrefs.GetString("Transactions")).userTransactions);
+	}
+
+	[Fact]
+	public void DepositLeftPendingByAnEarlierRunIsSentAndForgottenOnceConfirmed()
+	{
+		var pending = new UserTransactions("42_transactions");
+		pending.transactions.Add(new CurrencyTransaction("t1", 50, TransactionType.Deposit));
+		var transactions = new Transactions();
+		transactions.userTransactions.Add(pending);
+		PlayerPrefs.SetString("Transactions", Serializer.SerializeObjectToString(transactions));
+		LegoPage page = SignedIn(200);
+		Assert.Equal(250, page.balance);
+		Assert.Empty(Serializer.DeserializeStringToObject<Transactions>(PlayerPrefs.GetString("Transactions")).userTransactions.Single().transactions);
 	}
 
 	[Fact]

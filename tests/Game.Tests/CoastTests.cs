@@ -150,8 +150,8 @@ public class CoastTests : Scene
 	[Fact]
 	public void CounterShowsRescuedOverRequired()
 	{
-		new GameObject("Counter", typeof(RescueCounter));
 		Dinghy(Vector3.zero);
+		new GameObject("Counter", typeof(RescueCounter));
 		Dinghy(new Vector3(10, 0, 0));
 		var label = new GameObject("Label", typeof(UILabel), typeof(UIRescueCounter)).GetComponent<UILabel>();
 		PlayerLoop.Frame();
@@ -181,6 +181,7 @@ public class CoastTests : Scene
 		Messenger.Broadcast("NextStepTutorial");
 		Run(0.6f);
 		Assert.True(tutorial.popups[1].gameObject.activeSelf);
+		Assert.True(tutorial.popups[0] == null);
 		tutorial.CompleteTutorial();
 		Assert.True(User.instance.GetMinigameTutorialCompleted(JobType.CoastGuard));
 	}

@@ -111,6 +111,9 @@ public class MinifigsTests : Scene
 			lite.SetActive(true);
 			Assert.True(vpc.IsUnlocked("carA"));
 			Assert.False(vpc.IsUnlocked("carB"));
+			User.instance.Save();
+			User.instance.Save();
+			Assert.Contains(Serializer.DeserializeStringToObject<UserData>(PlayerPrefs.GetString(User.DEFAULT_ID)).liteVehicles, v => v.name == "carA" && v.unlocked);
 		}
 		finally { GameController.liteExport = false; }
 	}

@@ -92,6 +92,7 @@ public class TrafficTests : Scene
 		Assert.Equal(10f, Mathf.Abs(lead), 3);
 		PlayerLoop.Frames(500);
 		Assert.True(train == null);
+		Assert.True(wagons[0] == null && wagons[1] == null);
 	}
 
 	[Fact]
