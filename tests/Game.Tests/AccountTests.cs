@@ -173,7 +173,7 @@ public class AccountTests : Scene
 	{
 		LegoPage page = LegoPage.Install();
 		AnalyticsManager.instance.LogEvent(new Dictionary<string, string> { { "category", "Building" }, { "action", "Constructed" }, { "label", "Bank" } });
-		Assert.Equal("_gaq.push(['_trackEvent','Building','Constructed','Bank',0]);", page.calls.Single(c => c.Key == "eval").Value[0]);
+		Assert.Equal("_gaq.push([\"_trackEvent\",\"Building\",\"Constructed\",\"Bank\",0]);", page.calls.Single(c => c.Key == "eval").Value[0]);
 		Assert.Throws<KeyNotFoundException>(() => AnalyticsManager.instance.LogEvent(new Dictionary<string, string> { { "action", "Constructed" } }));
 	}
 

@@ -19,22 +19,7 @@ public class GoogleAnalytics : IndestructibleSingletonBehaviour<GoogleAnalytics>
         }
         actionArgs.Add(val);
 
-        Application.ExternalEval("_gaq.push(" + ToJsArray(actionArgs) + ");");
+        Application.ExternalEval("_gaq.push(" + LitJson.JsonMapper.ToJson(actionArgs) + ");");
         Application.ExternalCall("console.log", actionArgs.ToArray());
-    }
-
-    private static string ToJsArray(ArrayList items)
-    {
-        List<string> parts = new List<string>();
-        foreach (object item in items)
-        {
-            if (item == null)
-                parts.Add("null");
-            else if (item is string)
-                parts.Add("'" + ((string)item).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\n", "\\n").Replace("\r", "\\r") + "'");
-            else
-                parts.Add(item.ToString());
-        }
-        return "[" + string.Join(",", parts.ToArray()) + "]";
     }
 }
