@@ -20,7 +20,7 @@ public class UITimer : MonoBehaviour
 	{
 		if(gameTimer != null && label != null)
 		{
-			label.text = GameTimer.SecondsToString(gameTimer.elapsed);
+			label.text = GameTimer.SecondsToString(gameTimer.countDown && !showElapsedForCountdown ? gameTimer.remaining : gameTimer.elapsed);
 		}
 	}
 }

@@ -84,6 +84,7 @@ public class MinigameTests : Scene
 		var timer = Timer(2, countDown: true, auto: true);
 		new GameObject("Player", typeof(Scoring), typeof(Collector), typeof(StudCounter));
 		var label = new GameObject("Stopwatch", typeof(UILabel), typeof(UIStopwatch)).GetComponent<UILabel>();
+		var countdown = new GameObject("Countdown", typeof(UILabel), typeof(UITimer)).GetComponent<UILabel>();
 		new GameObject("Game").AddComponent<TestGame>();
 		int expired = 0;
 		Messenger.AddListener("TimerExpire", () => expired++);
@@ -92,6 +93,7 @@ public class MinigameTests : Scene
 		Assert.Equal(0f, timer.remaining);
 		Assert.True(popup.resultsLoseMenu.activeSelf);
 		Assert.Equal("00.0", label.text);
+		Assert.Equal("00.0", countdown.text);
 	}
 
 	[Fact]

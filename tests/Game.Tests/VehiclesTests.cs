@@ -134,14 +134,15 @@ public class VehiclesTests : Scene
 	}
 
 	[Fact]
-	public void DispatchAfterTheTutorialNeedsAnOpenSpawnAndAMissingPart()
+	public void DispatchNeedsAnOpenSpawnAndAfterTheTutorialAMissingPart()
 	{
 		Account();
-		User.instance.SetTutorialStage(TutorialStage.Completed);
 		VehiclePartController parts = Parts();
 		var dispatcher = new GameObject("Dispatcher").AddComponent<VehiclePartDispatcher>();
 		dispatcher.prefabs = new GameObject[6];
 		dispatcher.prefabs[0] = PlayerLoop.CreateAsset("PolicePart", typeof(VehiclePart));
+		Assert.False(dispatcher.Dispatch(VehicleType.Police));
+		User.instance.SetTutorialStage(TutorialStage.Completed);
 		Assert.False(dispatcher.Dispatch());
 		dispatcher.AddSpawn(new GameObject("S").AddComponent<VehiclePartSpawn>());
 		parts.CollectVehiclePart(VehicleType.Police, 5);

@@ -38,11 +38,11 @@ public class VehiclePartDispatcher : MonoBehaviour {
                 Debug.LogWarning("Dispatch vehicle part failed! All parts have been collected");
                 return false;
             }
-            // Check if we have space in the open list
-            if (open.Count <= 0) {
-                Debug.LogWarning("Dispatch vehicle part failed! No space in open list");
-                return false;
-            }
+        }
+        // Check if we have space in the open list
+        if (open.Count <= 0) {
+            Debug.LogWarning("Dispatch vehicle part failed! No space in open list");
+            return false;
         }
 
         open.Shuffle();
